@@ -1,0 +1,297 @@
+namespace MelnoNo.Shared
+{
+  using System;
+  using System.Text;
+  using System.Globalization;
+
+  /// <summary>
+  /// 4x4 matrix of decimals, indexed m[row, col]; decimal avoids binary rounding of large
+  /// coordinates but throws OverflowException instead of producing infinity.
+  /// </summary>
+  public class GeoMatrix
+  {
+    public decimal[,] m;
+
+    /// <summary>
+    /// Leaves all sixteen entries at zero; only Multiply uses it, and Multiply fills every entry.
+    /// </summary>
+    private GeoMatrix()
+    {
+      m = new decimal[4,4];
+    }
+
+    /// <summary>
+    /// Multiplies two matrices.
+    /// </summary>
+    /// <param name="A">Left matrix</param>
+    /// <param name="B">Right matrix</param>
+    /// <returns>Resulting matrix A·B</returns>
+    public static GeoMatrix Multiply(GeoMatrix A, GeoMatrix B)
+    {
+      // Each entry is row i of A times column j of B, so the order of arguments matters:
+      // Multiply(A, B) is generally not Multiply(B, A).
+      GeoMatrix C = new GeoMatrix();
+
+      C.m[0, 0] = A.m[0, 0] * B.m[0, 0] + A.m[0, 1] * B.m[1, 0] + A.m[0, 2] * B.m[2, 0] + A.m[0, 3] * B.m[3, 0];
+      C.m[0, 1] = A.m[0, 0] * B.m[0, 1] + A.m[0, 1] * B.m[1, 1] + A.m[0, 2] * B.m[2, 1] + A.m[0, 3] * B.m[3, 1];
+      C.m[0, 2] = A.m[0, 0] * B.m[0, 2] + A.m[0, 1] * B.m[1, 2] + A.m[0, 2] * B.m[2, 2] + A.m[0, 3] * B.m[3, 2];
+      C.m[0, 3] = A.m[0, 0] * B.m[0, 3] + A.m[0, 1] * B.m[1, 3] + A.m[0, 2] * B.m[2, 3] + A.m[0, 3] * B.m[3, 3];
+
+      C.m[1, 0] = A.m[1, 0] * B.m[0, 0] + A.m[1, 1] * B.m[1, 0] + A.m[1, 2] * B.m[2, 0] + A.m[1, 3] * B.m[3, 0];
+      C.m[1, 1] = A.m[1, 0] * B.m[0, 1] + A.m[1, 1] * B.m[1, 1] + A.m[1, 2] * B.m[2, 1] + A.m[1, 3] * B.m[3, 1];
+      C.m[1, 2] = A.m[1, 0] * B.m[0, 2] + A.m[1, 1] * B.m[1, 2] + A.m[1, 2] * B.m[2, 2] + A.m[1, 3] * B.m[3, 2];
+      C.m[1, 3] = A.m[1, 0] * B.m[0, 3] + A.m[1, 1] * B.m[1, 3] + A.m[1, 2] * B.m[2, 3] + A.m[1, 3] * B.m[3, 3];
+
+      C.m[2, 0] = A.m[2, 0] * B.m[0, 0] + A.m[2, 1] * B.m[1, 0] + A.m[2, 2] * B.m[2, 0] + A.m[2, 3] * B.m[3, 0];
+      C.m[2, 1] = A.m[2, 0] * B.m[0, 1] + A.m[2, 1] * B.m[1, 1] + A.m[2, 2] * B.m[2, 1] + A.m[2, 3] * B.m[3, 1];
+      C.m[2, 2] = A.m[2, 0] * B.m[0, 2] + A.m[2, 1] * B.m[1, 2] + A.m[2, 2] * B.m[2, 2] + A.m[2, 3] * B.m[3, 2];
+      C.m[2, 3] = A.m[2, 0] * B.m[0, 3] + A.m[2, 1] * B.m[1, 3] + A.m[2, 2] * B.m[2, 3] + A.m[2, 3] * B.m[3, 3];
+
+      C.m[3, 0] = A.m[3, 0] * B.m[0, 0] + A.m[3, 1] * B.m[1, 0] + A.m[3, 2] * B.m[2, 0] + A.m[3, 3] * B.m[3, 0];
+      C.m[3, 1] = A.m[3, 0] * B.m[0, 1] + A.m[3, 1] * B.m[1, 1] + A.m[3, 2] * B.m[2, 1] + A.m[3, 3] * B.m[3, 1];
+      C.m[3, 2] = A.m[3, 0] * B.m[0, 2] + A.m[3, 1] * B.m[1, 2] + A.m[3, 2] * B.m[2, 2] + A.m[3, 3] * B.m[3, 2];
+      C.m[3, 3] = A.m[3, 0] * B.m[0, 3] + A.m[3, 1] * B.m[1, 3] + A.m[3, 2] * B.m[2, 3] + A.m[3, 3] * B.m[3, 3];
+
+      return C;
+    }
+
+    /// <summary>
+    /// Constructs a matrix from the given values in row-major order.
+    /// If valuesRowMajor is null, the Identity matrix is constructed.
+    /// </summary>
+    public GeoMatrix(decimal[] valuesRowMajor)
+    {
+      // A null array gives the identity; any non-null array must hold exactly 16 values, read row
+      // by row.
+      if (null != valuesRowMajor)
+      {
+        m = new decimal[4, 4];
+        if (valuesRowMajor.Length != 16) throw new Exception("Matrix fehlerhaft");
+        int i = 0;
+        for (int row = 0; row < 4; row++)
+        {
+          for (int col = 0; col < 4; col++)
+          {
+            m[row, col] = valuesRowMajor[i++];
+          }
+        }
+      }
+      else
+      {
+        m = new decimal[4, 4];
+        m[0, 0] = 1;
+        m[1, 1] = 1;
+        m[2, 2] = 1;
+        m[3, 3] = 1;
+      }
+    }
+
+    public GeoMatrix(string strMat)
+    {
+      this.m = new decimal[4, 4];
+      decimal[] dMatrix;
+      // The string is parsed into decimals and must yield exactly 16 values, filled row by row
+      // like the array constructor.
+      Tools.GetDecimals(strMat, out dMatrix);
+      if (dMatrix.Length != 16) throw new Exception("Matrix fehlerhaft");
+      int i = 0;
+      for (int row = 0; row < 4; row++)
+      {
+        for (int col = 0; col < 4; col++)
+        {
+          m[row, col] = dMatrix[i++];
+        }
+      }
+    }
+
+    public GeoMatrix(double[][] values)
+    {
+      m = new decimal[4, 4];
+      // Expects a jagged 4x4 array; every row is checked for length 4 before copying. The cast to
+      // decimal throws OverflowException for NaN, infinities or values outside the decimal range.
+      if (values.Length != 4) throw new Exception("Matrix fehlerhaft");
+
+      for (int i = 0; i < 4; i++)
+      {
+        if (values[i].Length != 4) throw new Exception("Matrix fehlerhaft");
+        for (int j = 0; j < 4; j++)
+        {
+          m[i, j] = (decimal)values[i][j];
+        }
+      }
+    }
+
+    /// <summary>
+    /// Prints rows in parentheses separated by spaces with invariant culture, e.g. the identity
+    /// becomes "(1 0 0 0) (0 1 0 0) (0 0 1 0) (0 0 0 1)".
+    /// </summary>
+    public override string ToString()
+    {
+      StringBuilder sb = new StringBuilder();
+      for (int row = 0; row < 4; row++)
+      {
+        sb.Append("(");
+        for (int col = 0; col < 4; col++)
+        {
+          sb.Append(m[row, col].ToString(CultureInfo.InvariantCulture));
+          if (col != 3) sb.Append(" ");
+        }
+        sb.Append(")");
+        if (row != 3) sb.Append(" ");
+      }
+      return sb.ToString();
+    }
+
+    /// <summary>
+    /// Invertiert die Matrix.
+    /// </summary>
+    public void Invert()
+    {
+      // Calls the routine with isupper = false and isunittriangular = false, so only the lower
+      // triangle and diagonal are read and rewritten in place; entries above the diagonal are left
+      // as they were. The exception is raised on a zero diagonal entry, after the entries handled
+      // before it have already been changed.
+      if (!rmatrixtrinverse(ref m, 4, false, false)) throw new Exception("Matrix is singular");
+    }
+
+    /// <summary>
+    /// Inverts a triangular n x n matrix in place. Returns false as soon as a diagonal entry is
+    /// zero, leaving a partly rewritten matrix. With isunittriangular the diagonal is taken as 1
+    /// and never read or written.
+    /// </summary>
+    private static bool rmatrixtrinverse(ref decimal[,] a, int n, bool isupper, bool isunittriangular)
+    {
+      bool result;
+      int j;
+      int i;
+      bool nounit;
+      decimal v;
+      decimal ajj;
+      decimal[] t = new decimal[0];
+
+      result = true;
+      // Scratch copy of the current column, because that column is overwritten while its old
+      // values are still needed.
+      t = new decimal[n - 1 + 1];
+      nounit = !isunittriangular;
+      if (isupper)
+      {
+        // Compute inverse of upper triangular matrix.
+        for (j = 0; j <= n - 1; j++)
+        {
+          if (nounit)
+          {
+            if (a[j, j] == 0)
+            {
+              result = false;
+              return result;
+            }
+            // The diagonal of the inverse is the reciprocal, e.g. 4 becomes 0.25; ajj holds its
+            // negative to scale the finished column.
+            a[j, j] = 1 / a[j, j];
+            ajj = -a[j, j];
+          }
+          else
+          {
+            ajj = -1;
+          }
+          if (j > 0)
+          {
+            for (i = 0; i <= j - 1; i++)
+            {
+              t[i] =  a[i, j];
+            }
+            for (i = 0; i <= j - 1; i++)
+            {
+              if (i < j - 1)
+              {
+                v = 0;
+                for (int k = i + 1; k <= j - 1; k++)
+                {
+                  v += a[i, k] * t[k];
+                }
+              }
+              else
+              {
+                v = 0;
+              }
+              if (nounit)
+              {
+                a[i, j] = v + a[i, i] * t[i];
+              }
+              else
+              {
+                a[i, j] = v + t[i];
+              }
+            }
+            for (i = 0; i <= j - 1; i++)
+            {
+              a[i, j] = ajj * a[i, j];
+            }
+          }
+        }
+      }
+      else
+      {
+        // Compute inverse of lower triangular matrix.
+        for (j = n - 1; j >= 0; j--)
+        {
+          if (nounit)
+          {
+            if (a[j, j] == 0)
+            {
+              result = false;
+              return result;
+            }
+            a[j, j] = 1 / a[j, j];
+            ajj = -a[j, j];
+          }
+          else
+          {
+            ajj = -1;
+          }
+          if (j < n - 1)
+          {
+            for (i = j + 1; i <= n - 1; i++)
+            {
+              t[i] = a[i, j];
+            }
+            for (i = j + 1; i <= n - 1; i++)
+            {
+              if (i > j + 1)
+              {
+                v = 0;
+                // Sums only over k between j and i, the part of row i of the inverted block that
+                // sits below the diagonal.
+                for (int k = j + 1; k <= i - 1; k++)
+                {
+                  v += a[i, k] * t[k];
+                }
+              }
+              else
+              {
+                v = 0;
+              }
+              if (nounit)
+              {
+                a[i, j] = v + a[i, i] * t[i];
+              }
+              else
+              {
+                a[i, j] = v + t[i];
+              }
+            }
+            // Scaling by the negated inverse diagonal completes the column, e.g. for the 2x2 lower
+            // matrix [[2,0],[1,4]] the entry below the diagonal becomes -(1/2)(1/4)=-0.125.
+            for (i = j + 1; i <= n - 1; i++)
+            {
+              a[i, j] = ajj * a[i, j];
+            }
+          }
+        }
+      }
+      return result;
+    }
+
+  }
+}

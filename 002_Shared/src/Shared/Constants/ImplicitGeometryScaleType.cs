@@ -1,0 +1,9 @@
+namespace Shared.Constants
+{
+    public enum ImplicitGeometryScaleType {
+        None,
+        AbsoluteSize,
+        RelativeFactor,
+        AbsoluteHeight
+    }
+}

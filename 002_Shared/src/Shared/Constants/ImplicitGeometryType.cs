@@ -1,0 +1,8 @@
+namespace Shared.Constants
+{
+    public enum ImplicitGeometryType {
+        MelnoNo,
+        MelnoNo_autoimplicit,
+        dynamic
+    }
+}

@@ -1,0 +1,7 @@
+namespace Shared.MatrixMath.usingDouble
+{
+    /// <summary>
+    /// Parameterless callback in the double-precision matrix namespace.
+    /// </summary>
+    public delegate void Evaluator();
+}

@@ -1,0 +1,7 @@
+namespace Shared.Semantic
+{
+    public interface ICompositeSurface : ISurface, IGeometry, IGml, IProperty
+    {
+        ISurface[] InnerSurfaces { get; }
+    }
+}

@@ -1,0 +1,10 @@
+using Shared.Geo.Common;
+
+namespace Shared.Semantic
+{
+    public interface IEnvelope : IProperty
+    {
+        Location Upper { get; }
+        Location Lower { get; }
+    }
+}

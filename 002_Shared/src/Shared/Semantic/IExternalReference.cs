@@ -1,0 +1,8 @@
+namespace Shared.Semantic
+{
+    public interface IExternalReference : IProperty
+    {
+        string Description { get; }
+        string System { get; }
+    }
+}

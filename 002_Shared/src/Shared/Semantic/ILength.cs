@@ -1,0 +1,8 @@
+namespace Shared.Semantic
+{
+    public interface ILength : IProperty
+    {
+        string Oem { get; }
+        double Size { get; }
+    }
+}

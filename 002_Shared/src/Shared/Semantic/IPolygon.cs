@@ -1,0 +1,10 @@
+using Shared.Geo.Common;
+
+namespace Shared.Semantic
+{
+    public interface IPolygon : ISurface, IGeometry, IGml, IProperty
+    {
+        Location[] Points { get; }
+        ISurface[] Holes { get; }
+    }
+}

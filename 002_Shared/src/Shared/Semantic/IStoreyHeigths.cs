@@ -1,0 +1,8 @@
+namespace Shared.Semantic
+{
+    public interface IStoreyHeigths : IProperty
+    {
+        double[] Heights { get; }
+        string Oem { get; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Shared.Semantic
+{
+    public interface ISurfaceProperty : IGml, IProperty
+    {
+        bool isFront { get; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Shared.Semantic
+{
+    public interface ITarget : IGml, IProperty
+    {
+        IGeometry Geometry { get; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Shared.Semantic
+{
+    public interface ITextureCoordinate
+    {
+        string TextureCoordinates { get; }
+    }
+}

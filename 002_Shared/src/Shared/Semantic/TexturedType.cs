@@ -1,0 +1,8 @@
+namespace Shared.Semantic
+{
+    public enum TexturedType
+    {
+        TEXTURE = 0,
+        MATERIAL = 1
+    }
+}

@@ -1,0 +1,10 @@
+namespace MELLAZO.LorvaTo.Domain.Data
+{
+    /// <summary>
+    /// Minimal identity shared by all prototypes.
+    /// </summary>
+    public interface IPrototype
+    {
+        string Id { get; }
+    }
+}

@@ -1,0 +1,13 @@
+namespace MELLAZO.LorvaTo.Domain.Import
+{
+    /// <summary>
+    /// Describes the order that coordinates of points will have as the program reads them
+    /// (EastingNorthing: first coordinate will be easting, then northing)
+    /// (NorthingEasting: first coordinate will be northing, then easting)
+    /// </summary>
+    public enum CoordinateOrder
+    {
+        EastingNorthing = 0,
+        NorthingEasting
+    }
+}

@@ -1,0 +1,8 @@
+namespace MELLAZO.LorvaTo.Interfaces.CCFConverter
+{
+    public enum BuildingIntersectionMode
+    {
+        BoundingBoxIntersects,
+        ReferencePointIntersects,
+    }
+}
