@@ -12,6 +12,7 @@ using MelnoNo.Shared.Common_Classes;
 using MelnoNo.Shared.Common_XML;
 using MelnoNo.Shared.Common_Forms;
 using MelnoNo.Shared;
+using SystemInformation = MelnoNo.Shared.XML.SystemInformation;
 
 namespace MelnoNo.FeedbackClient
 {

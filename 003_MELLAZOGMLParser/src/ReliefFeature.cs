@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using MelnoNo.Shared;
-using MelnoNo.Shared.MelnoNo;
 using MelnoNo.Shared.Common_Interfaces;
 using Org.System.Xml.Sax;
 
@@ -50,6 +49,25 @@ namespace MELLAZO.GMLParser
 		public int Lod
 		{
 			get { return m_Lod; }
+		}
+
+		/// <summary>
+		/// Writes the feature inside a cityObjectMember wrapper with its saved XML, as the other
+		/// city objects do; throws unless other tags were saved.
+		/// </summary>
+		public override void Serialize(System.IO.TextWriter write)
+		{
+			if (!HasSimpleObjects)
+				throw new GMLParserException("Object can not be serialized. There are no objects saved");
+			write.Write("<cityObjectMember>\n<" + QName);
+			if (Attributes != null)
+				write.Write(Attributes);
+			write.Write(">\n");
+			if (PreObjects != null)
+				write.Write(PreObjects);
+			if (PostObjects != null)
+				write.Write(PostObjects);
+			write.Write("</" + QName + ">\n</cityObjectMember>\n");
 		}
 	}
 }

@@ -2,6 +2,13 @@ namespace MELLAZO.GMLParser
 {
     public partial class SurfaceDataMember
     {
+        /// <summary>
+        /// What a material or texture applies to: a material itself or one texture target.
+        /// </summary>
+        public interface ITargetable
+        {
+        }
+
         internal X3DMaterial m_Material;
         internal ParameterizedTexture m_Texture;
         internal GeoreferencedTexture m_GeoReferencedTexture;

@@ -29,9 +29,9 @@ namespace MELLAZO.GMLReading
                 _cbRepairCPATextures.Checked = restore.RepairCPAGeoReferencedTexture;
                 _textChangeRes.Text = restore.ChangeTerrainTextureResolution.ToString(CultureInfo.InvariantCulture);
 
-                _cbMakeCityFurnitureImplicit.Checked = restore.IsMakeExplicitTypeSet(MelnoNoMakeExplicitImplicitModes.CityFurniture);
-                _cbMakeVegetationObjectImplicit.Checked = restore.IsMakeExplicitTypeSet(MelnoNoMakeExplicitImplicitModes.VegetationObject);
-                _cbMakeImplicitGeometryExplicit.Checked = restore.IsMakeExplicitTypeSet(MelnoNoMakeExplicitImplicitModes.ImplicitGeometry);
+                _cbMakeCityFurnitureImplicit.Checked = restore.IsMakeExplicitTypeSet(MelnoNoMakeExplicitImplicitModes.MakeCityFurnitureImplicit);
+                _cbMakeVegetationObjectImplicit.Checked = restore.IsMakeExplicitTypeSet(MelnoNoMakeExplicitImplicitModes.MakeVegetationObjectImplicit);
+                _cbMakeImplicitGeometryExplicit.Checked = restore.IsMakeExplicitTypeSet(MelnoNoMakeExplicitImplicitModes.MakeImplicitGeometryExplicit);
 
                 // this will enable/disable the other checkboxes to reflect the implicit nature that results from
                 // this setting
@@ -104,11 +104,11 @@ namespace MELLAZO.GMLReading
             // object.
             rval.ResetMakeExplicitTypeType();
             if (_cbMakeCityFurnitureImplicit.Checked)
-                rval.AddMakeExplicitType(MelnoNoMakeExplicitImplicitModes.CityFurniture);
+                rval.AddMakeExplicitType(MelnoNoMakeExplicitImplicitModes.MakeCityFurnitureImplicit);
             if (_cbMakeVegetationObjectImplicit.Checked)
-                rval.AddMakeExplicitType(MelnoNoMakeExplicitImplicitModes.VegetationObject);
+                rval.AddMakeExplicitType(MelnoNoMakeExplicitImplicitModes.MakeVegetationObjectImplicit);
             if (_cbMakeImplicitGeometryExplicit.Checked)
-                rval.AddMakeExplicitType(MelnoNoMakeExplicitImplicitModes.ImplicitGeometry);
+                rval.AddMakeExplicitType(MelnoNoMakeExplicitImplicitModes.MakeImplicitGeometryExplicit);
 
             return rval;
         }

@@ -14,7 +14,7 @@ using MELLAZO.LorvaTo.Exceptions;
 using MELLAZO.LorvaTo.Import.GeometryClasses;
 
 using MELLAZO.LorvaTo.Interfaces.Import;
-using MELLAZO.LorvaTo.Tools;
+using Matrix = MELLAZO.LorvaTo.Tools.Matrix;
 using log4net;
 
 
@@ -511,7 +511,7 @@ namespace MELLAZO.GMLReading
 
                         GeomImplicitInstance instance = new GeomImplicitInstance(m_Params.InventorySet, geom.Id, 
                             type, geom.Lod, ImplicitGeometryType.InteriorObjectsOnly);
-                        instance.SetReferencePoint(min.X, min.Y, min.Z);
+                        instance.SetReferencePoint((double)min.X, (double)min.Y, (double)min.Z);
                         instance.SetTransformation(null);
 
                         if (m_AllImplicit == null)
@@ -1355,7 +1355,7 @@ namespace MELLAZO.GMLReading
                         // the groups.
                         GeomImplicitInstance instance = new GeomImplicitInstance(m_Params.InventorySet, id, gmlType,
                             (short)(lod+1), ImplicitGeometryType.DefaultImplicitGeometry);
-                        instance.SetReferencePoint(implicitGeom.ReferencePoint.X, implicitGeom.ReferencePoint.Y, implicitGeom.ReferencePoint.Z);
+                        instance.SetReferencePoint((double)implicitGeom.ReferencePoint.X, (double)implicitGeom.ReferencePoint.Y, (double)implicitGeom.ReferencePoint.Z);
                         instance.SetTransformation(Matrix.Decimal16ToDouble4x4(implicitGeom.transformationMatrix));
                         list.Add(instance);
                     }

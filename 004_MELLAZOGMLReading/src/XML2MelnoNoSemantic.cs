@@ -9,6 +9,7 @@ using MelnoNo.Shared.Common_Classes;
 using MelnoNo.Shared.Common_Interfaces;
 
 using MELLAZO.GMLParser;
+using Shared.Classes;
 using ISemantic = MelnoNo.Shared.Common_Interfaces.ISemantic;
 
 namespace MELLAZO.GMLReading

@@ -6,6 +6,7 @@ using System.Diagnostics;
 using System.Linq;
 
 using System.Text;
+using Environment = System.Environment;
 using System.Windows.Forms;
 
 using Npgsql;
@@ -34,7 +35,7 @@ using log4net;
 
 using MELLAZO.LorvaTo.Domain;
 using MELLAZO.LorvaTo.Domain.Administration;
-using MELLAZO.LorvaTo.Domain.DomainObjects;
+using static MELLAZO.LorvaTo.Domain.DomainObjects;
 using MELLAZO.LorvaTo.Domain.Data;
 using MELLAZO.LorvaTo.Domain.Selection;
 using MELLAZO.LorvaTo.Domain.Import;
@@ -42,7 +43,7 @@ using MELLAZO.LorvaTo.Domain.Export;
 using MELLAZO.LorvaTo.Domain.SetOperation;
 using MELLAZO.LorvaTo.Exceptions;
 
-using MELLAZO.LorvaTo.Messaging.MessageSystem;
+using static MELLAZO.LorvaTo.Messaging.MessageSystem;
 
 using MELLAZO.LorvaTo.Cluster;
 
@@ -1490,7 +1491,7 @@ namespace MELLAZO.LorvaTo
             return sets;
         }
 
-        public static IList<Import> GetImports(ISession session, AbstractSet set)
+        public static IList<Domain.Import.Import> GetImports(ISession session, AbstractSet set)
         {
             AssertSessionType(session, MapSessionType.PlatformDB);
 
@@ -1498,7 +1499,7 @@ namespace MELLAZO.LorvaTo
             // "i.BuildingSet". Import needs a property for each set type queried here.
             IQuery q = session.CreateQuery("FROM Import AS i WHERE i." + set.Type + " = :set");
             q.SetParameter<AbstractSet>("set", set);
-            IList<Import> imports = q.List<Import>();
+            IList<Domain.Import.Import> imports = q.List<Domain.Import.Import>();
 
             return imports;
         }

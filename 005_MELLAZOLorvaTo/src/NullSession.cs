@@ -2,6 +2,11 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Data;
+using System.Data.Common;
+using System.Linq;
+using System.Linq.Expressions;
+using System.Threading;
+using System.Threading.Tasks;
 using NHibernate;
 using NHibernate.Engine;
 using NHibernate.Stat;
@@ -32,9 +37,9 @@ namespace MELLAZO.LorvaTo
 
         public NHibernate.ISessionFactory SessionFactory { get; private set; }
 
-        public IDbConnection Connection { get; private set; }
+        public DbConnection Connection { get; private set; }
 
-        public IDbConnection Disconnect()
+        public DbConnection Disconnect()
         {
             return null;
         }
@@ -43,11 +48,11 @@ namespace MELLAZO.LorvaTo
         {
         }
 
-        public void Reconnect(IDbConnection connection)
+        public void Reconnect(DbConnection connection)
         {
         }
 
-        public IDbConnection Close()
+        public DbConnection Close()
         {
             return null;
         }
@@ -421,6 +426,307 @@ namespace MELLAZO.LorvaTo
         }
 
         public EntityMode ActiveEntityMode { get; private set; }
+
+        #region Members added by NHibernate 5
+
+        public bool DefaultReadOnly { get; set; }
+
+        public Task FlushAsync(CancellationToken cancellationToken = default(CancellationToken))
+        {
+            return Task.CompletedTask;
+        }
+
+        public Task<bool> IsDirtyAsync(CancellationToken cancellationToken = default(CancellationToken))
+        {
+            return Task.FromResult(default(bool));
+        }
+
+        public Task EvictAsync(object obj, CancellationToken cancellationToken = default(CancellationToken))
+        {
+            return Task.CompletedTask;
+        }
+
+        public Task<object> LoadAsync(Type theType, object id, LockMode lockMode, CancellationToken cancellationToken = default(CancellationToken))
+        {
+            return Task.FromResult(default(object));
+        }
+
+        public Task<object> LoadAsync(string entityName, object id, LockMode lockMode, CancellationToken cancellationToken = default(CancellationToken))
+        {
+            return Task.FromResult(default(object));
+        }
+
+        public Task<object> LoadAsync(Type theType, object id, CancellationToken cancellationToken = default(CancellationToken))
+        {
+            return Task.FromResult(default(object));
+        }
+
+        public Task<T> LoadAsync<T>(object id, LockMode lockMode, CancellationToken cancellationToken = default(CancellationToken))
+        {
+            return Task.FromResult(default(T));
+        }
+
+        public Task<T> LoadAsync<T>(object id, CancellationToken cancellationToken = default(CancellationToken))
+        {
+            return Task.FromResult(default(T));
+        }
+
+        public Task<object> LoadAsync(string entityName, object id, CancellationToken cancellationToken = default(CancellationToken))
+        {
+            return Task.FromResult(default(object));
+        }
+
+        public Task LoadAsync(object obj, object id, CancellationToken cancellationToken = default(CancellationToken))
+        {
+            return Task.CompletedTask;
+        }
+
+        public Task ReplicateAsync(object obj, ReplicationMode replicationMode, CancellationToken cancellationToken = default(CancellationToken))
+        {
+            return Task.CompletedTask;
+        }
+
+        public Task ReplicateAsync(string entityName, object obj, ReplicationMode replicationMode, CancellationToken cancellationToken = default(CancellationToken))
+        {
+            return Task.CompletedTask;
+        }
+
+        public Task<object> SaveAsync(object obj, CancellationToken cancellationToken = default(CancellationToken))
+        {
+            return Task.FromResult(default(object));
+        }
+
+        public Task SaveAsync(object obj, object id, CancellationToken cancellationToken = default(CancellationToken))
+        {
+            return Task.CompletedTask;
+        }
+
+        public Task<object> SaveAsync(string entityName, object obj, CancellationToken cancellationToken = default(CancellationToken))
+        {
+            return Task.FromResult(default(object));
+        }
+
+        public Task SaveAsync(string entityName, object obj, object id, CancellationToken cancellationToken = default(CancellationToken))
+        {
+            return Task.CompletedTask;
+        }
+
+        public Task SaveOrUpdateAsync(object obj, CancellationToken cancellationToken = default(CancellationToken))
+        {
+            return Task.CompletedTask;
+        }
+
+        public Task SaveOrUpdateAsync(string entityName, object obj, CancellationToken cancellationToken = default(CancellationToken))
+        {
+            return Task.CompletedTask;
+        }
+
+        public Task SaveOrUpdateAsync(string entityName, object obj, object id, CancellationToken cancellationToken = default(CancellationToken))
+        {
+            return Task.CompletedTask;
+        }
+
+        public Task UpdateAsync(object obj, CancellationToken cancellationToken = default(CancellationToken))
+        {
+            return Task.CompletedTask;
+        }
+
+        public Task UpdateAsync(object obj, object id, CancellationToken cancellationToken = default(CancellationToken))
+        {
+            return Task.CompletedTask;
+        }
+
+        public Task UpdateAsync(string entityName, object obj, CancellationToken cancellationToken = default(CancellationToken))
+        {
+            return Task.CompletedTask;
+        }
+
+        public Task UpdateAsync(string entityName, object obj, object id, CancellationToken cancellationToken = default(CancellationToken))
+        {
+            return Task.CompletedTask;
+        }
+
+        public Task<object> MergeAsync(object obj, CancellationToken cancellationToken = default(CancellationToken))
+        {
+            return Task.FromResult(default(object));
+        }
+
+        public Task<object> MergeAsync(string entityName, object obj, CancellationToken cancellationToken = default(CancellationToken))
+        {
+            return Task.FromResult(default(object));
+        }
+
+        public Task<T> MergeAsync<T>(T entity, CancellationToken cancellationToken = default(CancellationToken)) where T : class
+        {
+            return Task.FromResult(default(T));
+        }
+
+        public Task<T> MergeAsync<T>(string entityName, T entity, CancellationToken cancellationToken = default(CancellationToken)) where T : class
+        {
+            return Task.FromResult(default(T));
+        }
+
+        public Task PersistAsync(object obj, CancellationToken cancellationToken = default(CancellationToken))
+        {
+            return Task.CompletedTask;
+        }
+
+        public Task PersistAsync(string entityName, object obj, CancellationToken cancellationToken = default(CancellationToken))
+        {
+            return Task.CompletedTask;
+        }
+
+        public Task DeleteAsync(object obj, CancellationToken cancellationToken = default(CancellationToken))
+        {
+            return Task.CompletedTask;
+        }
+
+        public Task DeleteAsync(string entityName, object obj, CancellationToken cancellationToken = default(CancellationToken))
+        {
+            return Task.CompletedTask;
+        }
+
+        public Task<int> DeleteAsync(string query, CancellationToken cancellationToken = default(CancellationToken))
+        {
+            return Task.FromResult(default(int));
+        }
+
+        public Task<int> DeleteAsync(string query, object value, IType type, CancellationToken cancellationToken = default(CancellationToken))
+        {
+            return Task.FromResult(default(int));
+        }
+
+        public Task<int> DeleteAsync(string query, object[] values, IType[] types, CancellationToken cancellationToken = default(CancellationToken))
+        {
+            return Task.FromResult(default(int));
+        }
+
+        public Task LockAsync(object obj, LockMode lockMode, CancellationToken cancellationToken = default(CancellationToken))
+        {
+            return Task.CompletedTask;
+        }
+
+        public Task LockAsync(string entityName, object obj, LockMode lockMode, CancellationToken cancellationToken = default(CancellationToken))
+        {
+            return Task.CompletedTask;
+        }
+
+        public Task RefreshAsync(object obj, CancellationToken cancellationToken = default(CancellationToken))
+        {
+            return Task.CompletedTask;
+        }
+
+        public Task RefreshAsync(object obj, LockMode lockMode, CancellationToken cancellationToken = default(CancellationToken))
+        {
+            return Task.CompletedTask;
+        }
+
+        public Task<IQuery> CreateFilterAsync(object collection, string queryString, CancellationToken cancellationToken = default(CancellationToken))
+        {
+            return Task.FromResult(default(IQuery));
+        }
+
+        public Task<object> GetAsync(Type clazz, object id, CancellationToken cancellationToken = default(CancellationToken))
+        {
+            return Task.FromResult(default(object));
+        }
+
+        public Task<object> GetAsync(Type clazz, object id, LockMode lockMode, CancellationToken cancellationToken = default(CancellationToken))
+        {
+            return Task.FromResult(default(object));
+        }
+
+        public Task<object> GetAsync(string entityName, object id, CancellationToken cancellationToken = default(CancellationToken))
+        {
+            return Task.FromResult(default(object));
+        }
+
+        public Task<T> GetAsync<T>(object id, CancellationToken cancellationToken = default(CancellationToken))
+        {
+            return Task.FromResult(default(T));
+        }
+
+        public Task<T> GetAsync<T>(object id, LockMode lockMode, CancellationToken cancellationToken = default(CancellationToken))
+        {
+            return Task.FromResult(default(T));
+        }
+
+        public Task<string> GetEntityNameAsync(object obj, CancellationToken cancellationToken = default(CancellationToken))
+        {
+            return Task.FromResult(default(string));
+        }
+
+        public ISharedSessionBuilder SessionWithOptions()
+        {
+            return default(ISharedSessionBuilder);
+        }
+
+        public bool IsReadOnly(object entityOrProxy)
+        {
+            return default(bool);
+        }
+
+        public void SetReadOnly(object entityOrProxy, bool readOnly)
+        {
+        }
+
+        public void Save(string entityName, object obj, object id)
+        {
+        }
+
+        public void SaveOrUpdate(string entityName, object obj, object id)
+        {
+        }
+
+        public void Update(string entityName, object obj, object id)
+        {
+        }
+
+        public T Merge<T>(T entity) where T : class
+        {
+            return default(T);
+        }
+
+        public T Merge<T>(string entityName, T entity) where T : class
+        {
+            return default(T);
+        }
+
+        public void JoinTransaction()
+        {
+        }
+
+        public IQueryOver<T, T> QueryOver<T>() where T : class
+        {
+            return default(IQueryOver<T, T>);
+        }
+
+        public IQueryOver<T, T> QueryOver<T>(Expression<Func<T>> alias) where T : class
+        {
+            return default(IQueryOver<T, T>);
+        }
+
+        public IQueryOver<T, T> QueryOver<T>(string entityName) where T : class
+        {
+            return default(IQueryOver<T, T>);
+        }
+
+        public IQueryOver<T, T> QueryOver<T>(string entityName, Expression<Func<T>> alias) where T : class
+        {
+            return default(IQueryOver<T, T>);
+        }
+
+        public IQueryable<T> Query<T>()
+        {
+            return default(IQueryable<T>);
+        }
+
+        public IQueryable<T> Query<T>(string entityName)
+        {
+            return default(IQueryable<T>);
+        }
+
+        #endregion
 
         #endregion
     }

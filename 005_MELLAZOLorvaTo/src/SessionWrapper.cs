@@ -1,10 +1,16 @@
 using System;
 using System.Collections;
 using System.Data;
+using System.Data.Common;
+using System.Linq;
+using System.Linq.Expressions;
+using System.Threading;
+using System.Threading.Tasks;
 using NHibernate;
 using NHibernate.Engine;
 using NHibernate.Stat;
 using NHibernate.Transform;
+using NHibernate.Type;
 
 namespace MELLAZO.LorvaTo
 {
@@ -59,7 +65,7 @@ namespace MELLAZO.LorvaTo
             get { return s.SessionFactory; }
         }
 
-        public IDbConnection Connection
+        public DbConnection Connection
         {
             get { return s.Connection; }
         }
@@ -68,7 +74,7 @@ namespace MELLAZO.LorvaTo
         /// The connection is released by and returned from the wrapped session. The wrapper itself
         /// holds none.
         /// </summary>
-        public IDbConnection Disconnect()
+        public DbConnection Disconnect()
         {
             return s.Disconnect();
         }
@@ -78,12 +84,12 @@ namespace MELLAZO.LorvaTo
             s.Reconnect();
         }
 
-        public void Reconnect(IDbConnection connection)
+        public void Reconnect(DbConnection connection)
         {
             s.Reconnect(connection);
         }
 
-        public IDbConnection Close()
+        public DbConnection Close()
         {
             return s.Close();
         }
@@ -233,12 +239,13 @@ namespace MELLAZO.LorvaTo
 
         public object SaveOrUpdateCopy(object obj)
         {
-            return s.SaveOrUpdateCopy(obj);
+            return s.Merge(obj);
         }
 
         public object SaveOrUpdateCopy(object obj, object id)
         {
-            return s.SaveOrUpdateCopy(obj, id);
+            s.SessionFactory.GetClassMetadata(obj.GetType()).SetIdentifier(obj, id);
+            return s.Merge(obj);
         }
 
         /// <summary>
@@ -262,55 +269,55 @@ namespace MELLAZO.LorvaTo
         [Obsolete("Use ISession.CreateQuery().List()")]
         public IList Find(string query)
         {
-            return s.Find(query);
+            return s.CreateQuery(query).List();
         }
 
         [Obsolete("Use ISession.CreateQuery().SetXYZ().List()")]
         public IList Find(string query, object value, NHibernate.Type.IType type)
         {
-            return s.Find(query, value, type);
+            return s.CreateQuery(query).SetParameter(0, value, type).List();
         }
 
         [Obsolete("Use ISession.CreateQuery().SetXYZ().List()")]
         public IList Find(string query, object[] values, NHibernate.Type.IType[] types)
         {
-            return s.Find(query, values, types);
+            return SetParameters(s.CreateQuery(query), values, types).List();
         }
 
         [Obsolete("Use ISession.CreateQuery().Enumerable()")]
         public IEnumerable Enumerable(string query)
         {
-            return s.Enumerable(query);
+            return s.CreateQuery(query).Enumerable();
         }
 
         [Obsolete("Use ISession.CreateQuery().SetXYZ().Enumerable()")]
         public IEnumerable Enumerable(string query, object value, NHibernate.Type.IType type)
         {
-            return s.Enumerable(query, value, type);
+            return s.CreateQuery(query).SetParameter(0, value, type).Enumerable();
         }
 
         [Obsolete("Use ISession.CreateQuery().SetXYZ().Enumerable()")]
         public IEnumerable Enumerable(string query, object[] values, NHibernate.Type.IType[] types)
         {
-            return s.Enumerable(query, values, types);
+            return SetParameters(s.CreateQuery(query), values, types).Enumerable();
         }
 
         [Obsolete("Use ISession.CreateFilter().List()")]
         public ICollection Filter(object collection, string filter)
         {
-            return s.Filter(collection, filter);
+            return s.CreateFilter(collection, filter).List();
         }
 
         [Obsolete("Use ISession.CreateFilter().SetXYZ().List()")]
         public ICollection Filter(object collection, string filter, object value, NHibernate.Type.IType type)
         {
-            return s.Filter(collection, filter, value, type);
+            return s.CreateFilter(collection, filter).SetParameter(0, value, type).List();
         }
 
         [Obsolete("Use ISession.CreateFilter().SetXYZ().List()")]
         public ICollection Filter(object collection, string filter, object[] values, NHibernate.Type.IType[] types)
         {
-            return s.Filter(collection, filter, values, types);
+            return SetParameters(s.CreateFilter(collection, filter), values, types).List();
         }
 
         /// <summary>
@@ -423,13 +430,16 @@ namespace MELLAZO.LorvaTo
         [Obsolete("Use CreateSQLQuery().AddEntity()")]
         public IQuery CreateSQLQuery(string sql, string returnAlias, System.Type returnClass)
         {
-            return s.CreateSQLQuery(sql, returnAlias, returnClass);
+            return s.CreateSQLQuery(sql).AddEntity(returnAlias, returnClass);
         }
 
         [Obsolete("Use CreateSQLQuery().AddEntity()")]
         public IQuery CreateSQLQuery(string sql, string[] returnAliases, System.Type[] returnClasses)
         {
-            return s.CreateSQLQuery(sql, returnAliases, returnClasses);
+            ISQLQuery q = s.CreateSQLQuery(sql);
+            for (int i = 0; i < returnAliases.Length; i++)
+                q.AddEntity(returnAliases[i], returnClasses[i]);
+            return q;
         }
 
         public ISQLQuery CreateSQLQuery(string queryString)
@@ -526,13 +536,333 @@ namespace MELLAZO.LorvaTo
         /// </summary>
         public ISession GetSession(EntityMode entityMode)
         {
-            return s.GetSession(entityMode);
+            return s.SessionWithOptions().Connection().OpenSession();
         }
 
         public EntityMode ActiveEntityMode
         {
-            get { return s.ActiveEntityMode; }
+            get { return EntityMode.Poco; }
         }
+
+        /// <summary>
+        /// Binds positional parameters, as the removed ISession query members did.
+        /// </summary>
+        private static IQuery SetParameters(IQuery query, object[] values, IType[] types)
+        {
+            for (int i = 0; i < values.Length; i++)
+                query.SetParameter(i, values[i], types[i]);
+            return query;
+        }
+
+        #region Members added by NHibernate 5
+
+        public bool DefaultReadOnly
+        {
+            get { return s.DefaultReadOnly; }
+            set { s.DefaultReadOnly = value; }
+        }
+
+        public Task FlushAsync(CancellationToken cancellationToken = default(CancellationToken))
+        {
+            return s.FlushAsync(cancellationToken);
+        }
+
+        public Task<bool> IsDirtyAsync(CancellationToken cancellationToken = default(CancellationToken))
+        {
+            return s.IsDirtyAsync(cancellationToken);
+        }
+
+        public Task EvictAsync(object obj, CancellationToken cancellationToken = default(CancellationToken))
+        {
+            return s.EvictAsync(obj, cancellationToken);
+        }
+
+        public Task<object> LoadAsync(Type theType, object id, LockMode lockMode, CancellationToken cancellationToken = default(CancellationToken))
+        {
+            return s.LoadAsync(theType, id, lockMode, cancellationToken);
+        }
+
+        public Task<object> LoadAsync(string entityName, object id, LockMode lockMode, CancellationToken cancellationToken = default(CancellationToken))
+        {
+            return s.LoadAsync(entityName, id, lockMode, cancellationToken);
+        }
+
+        public Task<object> LoadAsync(Type theType, object id, CancellationToken cancellationToken = default(CancellationToken))
+        {
+            return s.LoadAsync(theType, id, cancellationToken);
+        }
+
+        public Task<T> LoadAsync<T>(object id, LockMode lockMode, CancellationToken cancellationToken = default(CancellationToken))
+        {
+            return s.LoadAsync<T>(id, lockMode, cancellationToken);
+        }
+
+        public Task<T> LoadAsync<T>(object id, CancellationToken cancellationToken = default(CancellationToken))
+        {
+            return s.LoadAsync<T>(id, cancellationToken);
+        }
+
+        public Task<object> LoadAsync(string entityName, object id, CancellationToken cancellationToken = default(CancellationToken))
+        {
+            return s.LoadAsync(entityName, id, cancellationToken);
+        }
+
+        public Task LoadAsync(object obj, object id, CancellationToken cancellationToken = default(CancellationToken))
+        {
+            return s.LoadAsync(obj, id, cancellationToken);
+        }
+
+        public Task ReplicateAsync(object obj, ReplicationMode replicationMode, CancellationToken cancellationToken = default(CancellationToken))
+        {
+            return s.ReplicateAsync(obj, replicationMode, cancellationToken);
+        }
+
+        public Task ReplicateAsync(string entityName, object obj, ReplicationMode replicationMode, CancellationToken cancellationToken = default(CancellationToken))
+        {
+            return s.ReplicateAsync(entityName, obj, replicationMode, cancellationToken);
+        }
+
+        public Task<object> SaveAsync(object obj, CancellationToken cancellationToken = default(CancellationToken))
+        {
+            return s.SaveAsync(obj, cancellationToken);
+        }
+
+        public Task SaveAsync(object obj, object id, CancellationToken cancellationToken = default(CancellationToken))
+        {
+            return s.SaveAsync(obj, id, cancellationToken);
+        }
+
+        public Task<object> SaveAsync(string entityName, object obj, CancellationToken cancellationToken = default(CancellationToken))
+        {
+            return s.SaveAsync(entityName, obj, cancellationToken);
+        }
+
+        public Task SaveAsync(string entityName, object obj, object id, CancellationToken cancellationToken = default(CancellationToken))
+        {
+            return s.SaveAsync(entityName, obj, id, cancellationToken);
+        }
+
+        public Task SaveOrUpdateAsync(object obj, CancellationToken cancellationToken = default(CancellationToken))
+        {
+            return s.SaveOrUpdateAsync(obj, cancellationToken);
+        }
+
+        public Task SaveOrUpdateAsync(string entityName, object obj, CancellationToken cancellationToken = default(CancellationToken))
+        {
+            return s.SaveOrUpdateAsync(entityName, obj, cancellationToken);
+        }
+
+        public Task SaveOrUpdateAsync(string entityName, object obj, object id, CancellationToken cancellationToken = default(CancellationToken))
+        {
+            return s.SaveOrUpdateAsync(entityName, obj, id, cancellationToken);
+        }
+
+        public Task UpdateAsync(object obj, CancellationToken cancellationToken = default(CancellationToken))
+        {
+            return s.UpdateAsync(obj, cancellationToken);
+        }
+
+        public Task UpdateAsync(object obj, object id, CancellationToken cancellationToken = default(CancellationToken))
+        {
+            return s.UpdateAsync(obj, id, cancellationToken);
+        }
+
+        public Task UpdateAsync(string entityName, object obj, CancellationToken cancellationToken = default(CancellationToken))
+        {
+            return s.UpdateAsync(entityName, obj, cancellationToken);
+        }
+
+        public Task UpdateAsync(string entityName, object obj, object id, CancellationToken cancellationToken = default(CancellationToken))
+        {
+            return s.UpdateAsync(entityName, obj, id, cancellationToken);
+        }
+
+        public Task<object> MergeAsync(object obj, CancellationToken cancellationToken = default(CancellationToken))
+        {
+            return s.MergeAsync(obj, cancellationToken);
+        }
+
+        public Task<object> MergeAsync(string entityName, object obj, CancellationToken cancellationToken = default(CancellationToken))
+        {
+            return s.MergeAsync(entityName, obj, cancellationToken);
+        }
+
+        public Task<T> MergeAsync<T>(T entity, CancellationToken cancellationToken = default(CancellationToken)) where T : class
+        {
+            return s.MergeAsync<T>(entity, cancellationToken);
+        }
+
+        public Task<T> MergeAsync<T>(string entityName, T entity, CancellationToken cancellationToken = default(CancellationToken)) where T : class
+        {
+            return s.MergeAsync<T>(entityName, entity, cancellationToken);
+        }
+
+        public Task PersistAsync(object obj, CancellationToken cancellationToken = default(CancellationToken))
+        {
+            return s.PersistAsync(obj, cancellationToken);
+        }
+
+        public Task PersistAsync(string entityName, object obj, CancellationToken cancellationToken = default(CancellationToken))
+        {
+            return s.PersistAsync(entityName, obj, cancellationToken);
+        }
+
+        public Task DeleteAsync(object obj, CancellationToken cancellationToken = default(CancellationToken))
+        {
+            return s.DeleteAsync(obj, cancellationToken);
+        }
+
+        public Task DeleteAsync(string entityName, object obj, CancellationToken cancellationToken = default(CancellationToken))
+        {
+            return s.DeleteAsync(entityName, obj, cancellationToken);
+        }
+
+        public Task<int> DeleteAsync(string query, CancellationToken cancellationToken = default(CancellationToken))
+        {
+            return s.DeleteAsync(query, cancellationToken);
+        }
+
+        public Task<int> DeleteAsync(string query, object value, IType type, CancellationToken cancellationToken = default(CancellationToken))
+        {
+            return s.DeleteAsync(query, value, type, cancellationToken);
+        }
+
+        public Task<int> DeleteAsync(string query, object[] values, IType[] types, CancellationToken cancellationToken = default(CancellationToken))
+        {
+            return s.DeleteAsync(query, values, types, cancellationToken);
+        }
+
+        public Task LockAsync(object obj, LockMode lockMode, CancellationToken cancellationToken = default(CancellationToken))
+        {
+            return s.LockAsync(obj, lockMode, cancellationToken);
+        }
+
+        public Task LockAsync(string entityName, object obj, LockMode lockMode, CancellationToken cancellationToken = default(CancellationToken))
+        {
+            return s.LockAsync(entityName, obj, lockMode, cancellationToken);
+        }
+
+        public Task RefreshAsync(object obj, CancellationToken cancellationToken = default(CancellationToken))
+        {
+            return s.RefreshAsync(obj, cancellationToken);
+        }
+
+        public Task RefreshAsync(object obj, LockMode lockMode, CancellationToken cancellationToken = default(CancellationToken))
+        {
+            return s.RefreshAsync(obj, lockMode, cancellationToken);
+        }
+
+        public Task<IQuery> CreateFilterAsync(object collection, string queryString, CancellationToken cancellationToken = default(CancellationToken))
+        {
+            return s.CreateFilterAsync(collection, queryString, cancellationToken);
+        }
+
+        public Task<object> GetAsync(Type clazz, object id, CancellationToken cancellationToken = default(CancellationToken))
+        {
+            return s.GetAsync(clazz, id, cancellationToken);
+        }
+
+        public Task<object> GetAsync(Type clazz, object id, LockMode lockMode, CancellationToken cancellationToken = default(CancellationToken))
+        {
+            return s.GetAsync(clazz, id, lockMode, cancellationToken);
+        }
+
+        public Task<object> GetAsync(string entityName, object id, CancellationToken cancellationToken = default(CancellationToken))
+        {
+            return s.GetAsync(entityName, id, cancellationToken);
+        }
+
+        public Task<T> GetAsync<T>(object id, CancellationToken cancellationToken = default(CancellationToken))
+        {
+            return s.GetAsync<T>(id, cancellationToken);
+        }
+
+        public Task<T> GetAsync<T>(object id, LockMode lockMode, CancellationToken cancellationToken = default(CancellationToken))
+        {
+            return s.GetAsync<T>(id, lockMode, cancellationToken);
+        }
+
+        public Task<string> GetEntityNameAsync(object obj, CancellationToken cancellationToken = default(CancellationToken))
+        {
+            return s.GetEntityNameAsync(obj, cancellationToken);
+        }
+
+        public ISharedSessionBuilder SessionWithOptions()
+        {
+            return s.SessionWithOptions();
+        }
+
+        public bool IsReadOnly(object entityOrProxy)
+        {
+            return s.IsReadOnly(entityOrProxy);
+        }
+
+        public void SetReadOnly(object entityOrProxy, bool readOnly)
+        {
+            s.SetReadOnly(entityOrProxy, readOnly);
+        }
+
+        public void Save(string entityName, object obj, object id)
+        {
+            s.Save(entityName, obj, id);
+        }
+
+        public void SaveOrUpdate(string entityName, object obj, object id)
+        {
+            s.SaveOrUpdate(entityName, obj, id);
+        }
+
+        public void Update(string entityName, object obj, object id)
+        {
+            s.Update(entityName, obj, id);
+        }
+
+        public T Merge<T>(T entity) where T : class
+        {
+            return s.Merge<T>(entity);
+        }
+
+        public T Merge<T>(string entityName, T entity) where T : class
+        {
+            return s.Merge<T>(entityName, entity);
+        }
+
+        public void JoinTransaction()
+        {
+            s.JoinTransaction();
+        }
+
+        public IQueryOver<T, T> QueryOver<T>() where T : class
+        {
+            return s.QueryOver<T>();
+        }
+
+        public IQueryOver<T, T> QueryOver<T>(Expression<Func<T>> alias) where T : class
+        {
+            return s.QueryOver<T>(alias);
+        }
+
+        public IQueryOver<T, T> QueryOver<T>(string entityName) where T : class
+        {
+            return s.QueryOver<T>(entityName);
+        }
+
+        public IQueryOver<T, T> QueryOver<T>(string entityName, Expression<Func<T>> alias) where T : class
+        {
+            return s.QueryOver<T>(entityName, alias);
+        }
+
+        public IQueryable<T> Query<T>()
+        {
+            return s.Query<T>();
+        }
+
+        public IQueryable<T> Query<T>(string entityName)
+        {
+            return s.Query<T>(entityName);
+        }
+
+        #endregion
     }
 
     /// <summary>

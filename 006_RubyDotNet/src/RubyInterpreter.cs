@@ -24,7 +24,14 @@ namespace RubyDotNet
                 {
                     if (_instance == null)
                     {
+                        // Ruby takes the process's signals (SIGSEGV, which Mono needs for null references,
+                        // SIGINT, SIGTERM, ...): give them back, all but its own SIGVTALRM (26).
+                        // 152 bytes: glibc's struct sigaction.
+                        byte[][] actions = new byte[32][];
+                        for (int sig = 1; sig < 32; sig++) sigaction(sig, null, actions[sig] = new byte[152]);
                         ruby_init();
+                        ruby_options(3, new String[] { "ruby", "-e", "" });
+                        for (int sig = 1; sig < 32; sig++) if (sig != 26) sigaction(sig, actions[sig], null);
                         // The helper script is expected to assign instance through the setter
                         // while it runs; the getter returns whatever it set, and the assert flags
                         // a script that didn't.
@@ -40,6 +47,10 @@ namespace RubyDotNet
 
         [DllImport("c:/ruby180/bin/msvcrt-ruby18.dll")]
         private static extern void ruby_init();
+        [DllImport("c:/ruby180/bin/msvcrt-ruby18.dll")]
+        private static extern IntPtr ruby_options(int argc, String[] argv);
+        [DllImport("libc")]
+        private static extern int sigaction(int sig, byte[] act, byte[] oldact);
         [DllImport("c:/ruby180/bin/msvcrt-ruby18.dll")]
         private static extern void ruby_finalize();
                 

@@ -4,6 +4,7 @@ using SkpWriterGUI.Properties;
 using System;
 using System.Collections.Generic;
 using System.IO;
+using File = System.IO.File;
 using System.Text;
 using System.Threading;
 using MELLAZO.GMLParser;
@@ -13,7 +14,6 @@ using MELLAZO.LorvaTo.Domain.Administration;
 using MELLAZO.LorvaTo.Domain.Data;
 using MELLAZO.LorvaTo.Domain.Import;
 using MELLAZO.LorvaTo.Interfaces.Import;
-using MELLAZO.LorvaTo.Utilities;
 using NHibernate;
 
 namespace SkpWriterGUI

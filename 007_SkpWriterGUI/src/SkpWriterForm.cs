@@ -925,6 +925,8 @@ namespace SkpWriterGUI
         /// <param name="e">EventArgs.</param>
         private void OnExitItemClick(object sender, EventArgs e)
         {
+            // Mono's Application.Exit raises no FormClosed, so the window is closed first to save the state.
+            Close();
             Application.Exit();
         }
 

@@ -27,6 +27,16 @@ namespace MelnoNo.UpdateClient {
             SetFormTexts(msgUpdate);
         }
 
+        /// <summary>
+        /// Opens the dialog of the named product; with bSearchNow the search starts at once.
+        /// </summary>
+        public UpdateForm(bool bStandalone, string strProduct, bool bSearchNow)
+            : this(bStandalone) {
+            Text = strProduct + " - " + Text;
+            if (bSearchNow)
+                OnSearchBtnClick(this, EventArgs.Empty);
+        }
+
         private delegate void SetTextDelegate(CompactUpdateResponse msgResponse);
 
         /// <summary>

@@ -4,7 +4,8 @@ using NHibernate;
 
 using MELLAZO.LorvaTo.Domain.Data;
 
-using Tools;
+using static MELLAZO.LorvaTo.Tools;
+
 
 namespace MELLAZO.LorvaTo.Domain
 {

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using MELLAZO.LorvaTo.Import.MelnoNo.ExportMelnoNo_CCF.Constants;
 
 namespace MELLAZO.LorvaTo.Domain
 {

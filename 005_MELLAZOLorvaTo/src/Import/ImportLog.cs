@@ -14,7 +14,7 @@ namespace MELLAZO.LorvaTo.Import
         /// Returns an empty string for a type with no case, so a missing entry shows up as a blank
         /// message rather than an exception.
         /// </summary>
-        public static string Text(MAPWarningType type)
+        public static string Text(this MAPWarningType type)
         {
             switch (type)
             {

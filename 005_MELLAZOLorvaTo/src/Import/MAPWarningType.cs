@@ -37,6 +37,7 @@ namespace MELLAZO.LorvaTo.Import
         tingeometry_coordinate_wrong = 114,
         implicit_dropped_kept_original = 115,
         implicit_dropped_took_new = 116,
+        geometrie_srid_dont_match = 117,
         #endregion
 
         #region Triangulierung
@@ -83,6 +84,7 @@ namespace MELLAZO.LorvaTo.Import
         texturefile_not_found = 301,
         texturedirectory_not_found = 302,
         texture_loading_failed = 303,
+        texturefile_format_unknown = 316,
         #endregion
 
         #region AppearanceTheme
@@ -126,6 +128,7 @@ namespace MELLAZO.LorvaTo.Import
         CorruptData_TEXTURECOORDS_NOTEXTURE = 406,
         CorruptData_TEXTURECOORD_MISMATCH1 = 407,
         CorruptData_TEXTURECOORD_I_MISMATCH1 = 408,
+        VertexbufferCrap = 409,
         #endregion
 
         #region Development
@@ -144,6 +147,14 @@ namespace MELLAZO.LorvaTo.Import
         dev_EXCEPTION_IN_TEXTUREPROVIDER = 512,
         dev_Zip_semantic = 513,
         dev_EXCEPTION_IN_WORLDFILE = 514,
+        #endregion
+
+        #region MelnoNo import
+        MELNONO_SRSDIMENSION_GUESSED = 601,
+        MELNONO_SRSNAME_MORETHANONE = 602,
+        MELNONO_APPEARANCETHEMES_MORETHANONE = 603,
+        MELNONO_APPEARANCETHEMES_WRONGTHEMEGIVEN = 604,
+        MELNONO_APPEARANCETHEMES_NOMATCH = 605,
         #endregion
     }
 }

@@ -41,6 +41,8 @@ namespace MELLAZO.LorvaTo.Import
         MellaZoException,
         DataError,
         FatalError,
+        PROBLEM_GENERAL_INFORMATION,
+        PROBLEM_GENERAL_WARNING,
     }
 }
 #pragma warning restore 1591

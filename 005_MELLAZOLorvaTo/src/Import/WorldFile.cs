@@ -5,7 +5,6 @@ using System.Text.RegularExpressions;
 using MelnoNo.Shared;
 using MelnoNo.Shared.Common_Interfaces;
 using MelnoNo.Shared.MatrixMath.usingDouble;
-using MELLAZO.LorvaTo.Import.Geometry;
 
 namespace MELLAZO.LorvaTo.Import
 {

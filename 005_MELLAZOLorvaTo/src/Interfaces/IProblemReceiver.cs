@@ -10,7 +10,7 @@ namespace MELLAZO.LorvaTo.Interfaces
     /// </summary>
     public interface IProblemReceiver
     {
-        void OnStartProblemContext(string strContextTypeDescrption, List<KeyValuePair<string, string>> sourceDescriptions);
+        void OnStartProblemContext(string strContextTypeDescrption, List<KeyValuePair<string, string>> sourceDescriptions = null);
         void OnStartProblemContext(string strContextTypeDescrption, KeyValuePair<string, string> sourceDescription);
         void OnEndProblemContext();
 

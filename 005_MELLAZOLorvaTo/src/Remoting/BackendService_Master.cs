@@ -2,7 +2,7 @@ using System;
 using MELLAZO.LorvaTo.Interfaces.Cluster;
 using MELLAZO.LorvaTo.Domain.Administration;
 using MELLAZO.LorvaTo.Domain.Data;
-using MELLAZO.LorvaTo.Messaging.MessageSystem;
+using static MELLAZO.LorvaTo.Messaging.MessageSystem;
 using MELLAZO.LorvaTo.Domain.Import;
 using MELLAZO.LorvaTo.Domain.Export;
 using System.Threading;

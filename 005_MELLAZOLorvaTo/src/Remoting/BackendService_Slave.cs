@@ -15,7 +15,7 @@ using MELLAZO.LorvaTo.Domain.Import;
 using MELLAZO.LorvaTo.Domain.Export;
 
 using MELLAZO.LorvaTo.Domain.Data;
-using MELLAZO.LorvaTo.Messaging.MessageSystem;
+using static MELLAZO.LorvaTo.Messaging.MessageSystem;
 
 using MELLAZO.LorvaTo.Domain.Administration;
 

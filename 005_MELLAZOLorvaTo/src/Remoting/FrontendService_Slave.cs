@@ -9,7 +9,6 @@ using MelnoNo.Shared.Common_Classes;
 using MELLAZO.LorvaTo.Domain.Data;
 using MelnoNo.Shared.Semantic;
 using System.Runtime.Serialization.Formatters;
-using MELLAZO.LorvaTo.Administration;
 
 namespace MELLAZO.LorvaTo.Remoting
 {

@@ -4,7 +4,7 @@ using MELLAZO.LorvaTo.Domain.Export;
 using MELLAZO.LorvaTo.Domain.Import;
 using MELLAZO.LorvaTo.Interfaces.Cluster;
 using MELLAZO.LorvaTo.Domain.Administration;
-using MELLAZO.LorvaTo.Messaging.MessageSystem;
+using static MELLAZO.LorvaTo.Messaging.MessageSystem;
 
 namespace MELLAZO.LorvaTo.Remoting
 {
@@ -41,10 +41,10 @@ namespace MELLAZO.LorvaTo.Remoting
             ev_Unregister(MyworkerName);
         }
 
-        public delegate void del_UpdateImport(Import export, string errorMessage);
+        public delegate void del_UpdateImport(Domain.Import.Import export, string errorMessage);
 
         public event del_UpdateImport ev_UpdateImport;
-        public void UpdateImport(Import import, string errorMessage)
+        public void UpdateImport(Domain.Import.Import import, string errorMessage)
         {
             // Exceptions thrown by any handler propagate back across the remoting boundary to the
             // calling worker.

@@ -53,7 +53,7 @@ namespace MELLAZO.LorvaTo.Remoting
 
 
 		#region StartImport
-		public delegate void	del_StartImport( Import import );
+		public delegate void	del_StartImport( Domain.Import.Import import );
 		private del_StartImport		_StartImport;
 		public event del_StartImport		ev_StartImport
 		{
@@ -63,7 +63,7 @@ namespace MELLAZO.LorvaTo.Remoting
 			remove	{	this._StartImport	-= value;	}
 		}
 
-		public void StartImport( Import import )
+		public void StartImport( Domain.Import.Import import )
 		{
 			this._StartImport( import );
 		}

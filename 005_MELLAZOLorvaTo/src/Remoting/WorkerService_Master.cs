@@ -62,7 +62,7 @@ namespace MELLAZO.LorvaTo.Remoting
             m_SlaveProxy.StartDecompression(owner, relPath);
         }
 
-        public void StartImport(Import import)
+        public void StartImport(Domain.Import.Import import)
         {
             DoCheckInit();
             m_SlaveProxy.StartImport(import);

@@ -53,7 +53,7 @@ namespace MELLAZO.LorvaTo.Remoting
 
         //Import/decompression
         public abstract void StartDecompression(ModelOwner owner, string relPath);
-        public abstract void StartImport(Import import);
+        public abstract void StartImport(Domain.Import.Import import);
         public abstract void CancelImport(long lImportId);
         public abstract void GetImportStatus(long lImportId, out string status, out string details, out float progress);
         

@@ -1,6 +1,6 @@
 using MELLAZO.GMLParser;
 using MELLAZO.GMLReading;
-using MELLAZO.GMLReading.MelnoNo2DBGeom;
+using static MELLAZO.GMLReading.MelnoNo2DBGeom;
 using MELLAZO.LorvaTo.Domain.Import;
 using System;
 using System.Collections.Generic;

@@ -1,12 +1,13 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using File = System.IO.File;
 using System.Web;
 using log4net;
 using MELLAZO.LorvaTo;
 using MELLAZO.LorvaTo.Domain.Administration;
 using MELLAZO.LorvaTo.Domain.Data;
-using MELLAZO.LorvaTo.Domain.Data.OverlayPrototype;
+using static MELLAZO.LorvaTo.Domain.Data.OverlayPrototype;
 using MELLAZO.LorvaTo.Import;
 using MELLAZO.LorvaTo.Import.GeometryClasses;
 using MELLAZO.LorvaTo.Interfaces;
@@ -18,7 +19,6 @@ using MelnoNo.Shared.Common_Interfaces;
 using MelnoNo.Shared.MatrixMath.GeneralMatrix;
 using MelnoNo.Shared.Semantic;
 using SkpWriterGUI.Properties;
-using EventArgs = MelnoNo.Shared.Common_Classes.EventArgs;
 
 namespace SkpWriterGUI.Converter
 {
@@ -1206,6 +1206,15 @@ namespace SkpWriterGUI.Converter
                                                                             transformationMatrix, referencePoint,
                                                                             newId, lod, set);
 			return geomGroup;
+        }
+
+        /// <summary>
+        /// The explicit copy keeps the set and LOD of the registered prototype group.
+        /// </summary>
+        public GeomGroup TransformFromPrototype(IPrototype prototype, decimal[] transformationMatrix, IVertex referencePoint, String newId)
+        {
+            GeomGroup group = (GeomGroup)m_dicImplicitGeometries[prototype.Id];
+            return TransformFromPrototype(prototype, transformationMatrix, referencePoint, newId, group.Lod, group.Set);
         }
 
         public GeomGroup TransformFromPrototype(IPrototype prototype, GeneralMatrix transformationMatrix, IVertex referencePoint,

@@ -5,6 +5,9 @@ namespace MelnoNo.Shared
     /// </summary>
     public enum CoordinateSystemAxis
     {
-        X, Y, Z
+        X, Y, Z,
+        // other names of the axes on which the easting lies: X keeps the database order
+        LeftHanded = X, RightHanded = Y,
+        EastNorthUp_LatLonElev = X, LatLonElev_EastNorthUp = Y
     }
 }

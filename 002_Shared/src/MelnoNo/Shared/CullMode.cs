@@ -5,6 +5,9 @@ namespace MelnoNo.Shared
     /// </summary>
     public enum CullMode
     {
-        ClockWise, CounterClockWise
+        ClockWise, CounterClockWise,
+        // other names: culling of back faces, and the winding of exported data
+        Back = ClockWise, Backface = Back, CullBack = Back,
+        EXPORT = CounterClockWise
     }
 }

@@ -44,6 +44,10 @@ namespace MelnoNo.Shared
         /// <summary>
         /// S3 Texture Compression
         /// </summary>
-        DXT5 = 894720068
+        DXT5 = 894720068,
+        /// <summary>
+        /// DDS file compressed with DXT1
+        /// </summary>
+        COMPRESSED_DDS_DXT1 = DXT1
     }
 }

@@ -39,7 +39,19 @@ namespace MelnoNo.Shared
             /// <summary>
             /// Warnung, die sich auf das Terrain (geographisches Gebiet) bezieht
             /// </summary>
-            Terrain
+            Terrain,
+            /// <summary>
+            /// Ein nicht unterstützter Typ wurde übersprungen
+            /// </summary>
+            UnsupportedTypeIgnored,
+            /// <summary>
+            /// Ein Fehler beim Verarbeiten
+            /// </summary>
+            Error,
+            /// <summary>
+            /// Das Objekt wurde bereits verarbeitet
+            /// </summary>
+            AlreadyProcessed
         }
 
         /// <summary>

@@ -1,6 +1,7 @@
 using Ionic.Zip;
-using Shared.Core;
-using Shared.Interfaces;
+using CoreTools = MelnoNo.Shared.Tools;
+using MelnoNo.Shared;
+using MelnoNo.Shared.Common_Interfaces;
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -2,8 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using Ionic.Zip;
-using Shared.Core;
-using Shared.Interfaces;
+using MelnoNo.Shared;
+using MelnoNo.Shared.Common_Interfaces;
 using System.Reflection;
 using System.Runtime.CompilerServices;
 

@@ -1,6 +1,7 @@
 using System.IO;
 using Ionic.Zip;
-using Shared.Interfaces;
+using MelnoNo.Shared;
+using MelnoNo.Shared.Common_Interfaces;
 using System.Runtime.CompilerServices;
 
 namespace Shared.Classes

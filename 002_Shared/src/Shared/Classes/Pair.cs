@@ -1,7 +1,7 @@
 using System;
 using System.Diagnostics;
 
-namespace Shared.Classes
+namespace MelnoNo.Shared.Common_Classes
 {
 	[Serializable]
 	public class Pair<T1, T2>

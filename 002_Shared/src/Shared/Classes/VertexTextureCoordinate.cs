@@ -1,6 +1,6 @@
-namespace Shared.Classes
+namespace MelnoNo.Shared
 {
-    using Shared.Interfaces;
+    using MelnoNo.Shared.Common_Interfaces;
     using System;
     using System.Collections.Generic;
     using System.Globalization;

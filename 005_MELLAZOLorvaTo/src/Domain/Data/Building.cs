@@ -1,10 +1,8 @@
 using System;
 using GeoAPI.Geometries;
-using Common;
 using MelnoNo.Shared.Common_Interfaces;
 using MelnoNo.Shared;
 using MELLAZO.LorvaTo.Import;
-using MELLAZO.LorvaTo.Mapping;
 
 namespace MELLAZO.LorvaTo.Domain.Data
 {

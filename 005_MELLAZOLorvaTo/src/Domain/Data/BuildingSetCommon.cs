@@ -3,7 +3,6 @@ using System.Text;
 using MelnoNo.Shared;
 using MelnoNo.Shared.Common_Interfaces;
 using GeoAPI.Geometries;
-using Tools;
 
 namespace MELLAZO.LorvaTo.Domain.Data
 {

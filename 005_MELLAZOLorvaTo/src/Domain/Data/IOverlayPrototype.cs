@@ -1,7 +1,6 @@
 using MelnoNo.Shared;
 using MelnoNo.Shared.Common_Interfaces;
 using GeoAPI.Geometries;
-using NetTopologySuite.Geometries;
 using MELLAZO.LorvaTo.Domain.Administration;
 
 namespace MELLAZO.LorvaTo.Domain.Data

@@ -7,6 +7,8 @@ namespace MELLAZO.LorvaTo.Domain.Data
     {
         MelnoNo,
         MelnoNo_autoimplicit,
-        dynamic
+        dynamic,
+        DefaultImplicitGeometry,
+        InteriorObjectsOnly
     }
 }

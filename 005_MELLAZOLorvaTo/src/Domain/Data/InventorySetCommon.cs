@@ -6,7 +6,6 @@ using MelnoNo.Shared;
 using MelnoNo.Shared.Common_Classes;
 using MelnoNo.Shared.Common_Interfaces;
 using GeoAPI.Geometries;
-using Tools;
 
 namespace MELLAZO.LorvaTo.Domain.Data
 {

@@ -5,9 +5,7 @@ using System.Linq;
 using MelnoNo.Shared;
 using MelnoNo.Shared.Common_Interfaces;
 
-using Shared.Common;
 using MELLAZO.LorvaTo.Import.GeometryClasses;
-using Shared.Image;
 
 namespace MELLAZO.LorvaTo.Domain.Data
 {

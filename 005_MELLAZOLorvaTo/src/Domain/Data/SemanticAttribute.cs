@@ -110,7 +110,7 @@ namespace MELLAZO.LorvaTo.Domain.Data
         {
             Metadata = meta;
             Id = null;
-            ReferencePoint = new Point(referencePoint.X, referencePoint.Y, referencePoint.Z);
+            ReferencePoint = new Point((double)referencePoint.X, (double)referencePoint.Y, (double)referencePoint.Z);
             // SRID -1 marks the point as having no spatial reference system.
             ReferencePoint.SRID = -1;
         }

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using MELLAZO.LorvaTo.Import;
 using MELLAZO.LorvaTo.Domain.Administration;
-using MelnoNo.Shared.Common_Enums;
 using MelnoNo.Shared.Common_Interfaces;
 
 namespace MELLAZO.LorvaTo.Domain.Data {

@@ -6,7 +6,6 @@ using MelnoNo.Shared;
 using MelnoNo.Shared.Common_Interfaces;
 using GeoAPI.Geometries;
 using MELLAZO.LorvaTo.Interfaces;
-using NetTopologySuite.Geometries;
 using NHibernate;
 
 namespace MELLAZO.LorvaTo.Domain.Data
@@ -628,9 +627,9 @@ namespace MELLAZO.LorvaTo.Domain.Data
                 IVertex min = GeoVector3.CreateMax();
                 IVertex max = GeoVector3.CreateMin();
 
-                Tools.UpdateBoundinBoxSize(min, max, this[0]);
-                Tools.UpdateBoundinBoxSize(min, max, this[1]);
-                Tools.UpdateBoundinBoxSize(min, max, this[2]);
+                MelnoNo.Shared.Tools.UpdateBoundinBoxSize(min, max, this[0]);
+                MelnoNo.Shared.Tools.UpdateBoundinBoxSize(min, max, this[1]);
+                MelnoNo.Shared.Tools.UpdateBoundinBoxSize(min, max, this[2]);
 
                 return GeometryHelper.GetCenter(min, max);
             }

@@ -47,9 +47,9 @@ namespace MELLAZO.LorvaTo.Domain.Data
 			IVertex max = GeoVector3.CreateMax();
 			IVertex min = GeoVector3.CreateMin();
 
-			Tools.UpdateBoundinBoxSize(max, min, this[0]);
-			Tools.UpdateBoundinBoxSize(max, min, this[1]);
-			Tools.UpdateBoundinBoxSize(max, min, this[2]);
+			MelnoNo.Shared.Tools.UpdateBoundinBoxSize(max, min, this[0]);
+			MelnoNo.Shared.Tools.UpdateBoundinBoxSize(max, min, this[1]);
+			MelnoNo.Shared.Tools.UpdateBoundinBoxSize(max, min, this[2]);
 			return GeometryHelper.GetCenter(max, min);
 		}
 

@@ -2,6 +2,7 @@ using System;
 
 using MelnoNo.Shared;
 using MelnoNo.Shared.XML;
+using Shared.XML;
 
 using MELLAZO.LorvaTo.Import;
 

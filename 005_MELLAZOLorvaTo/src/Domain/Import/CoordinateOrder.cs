@@ -8,6 +8,8 @@ namespace MELLAZO.LorvaTo.Domain.Import
     public enum CoordinateOrder
     {
         EastingNorthing = 0,
-        NorthingEasting
+        NorthingEasting,
+        /// <summary>latitude (northing) first</summary>
+        LAT_LON_ELEV_EAST_NORTH_UP = NorthingEasting
     }
 }

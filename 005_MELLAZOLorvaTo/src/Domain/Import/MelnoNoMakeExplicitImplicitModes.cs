@@ -11,6 +11,7 @@ namespace MELLAZO.LorvaTo.Domain.Import
         None = 0,
         MakeVegetationObjectImplicit = 1 << 1,
         MakeCityFurnitureImplicit = 1 << 2,
-        MakeImplicitGeometryExplicit = 1 << 3
+        MakeImplicitGeometryExplicit = 1 << 3,
+        StrictlyPolygonSet = 1 << 4
     }
 }

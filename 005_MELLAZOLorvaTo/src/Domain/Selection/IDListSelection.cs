@@ -32,7 +32,7 @@ namespace MELLAZO.LorvaTo.Domain.Selection
             )
 
         {
-            if (set.Type != SetType.BUILDING) {
+            if (set.Type != AbstractSet.SetType.BuildingSet) {
                 throw new Exception("Set must be a BuildingSet");
             }
         }
@@ -146,7 +146,7 @@ namespace MELLAZO.LorvaTo.Domain.Selection
             {
                 // Building sets are cloned with false as the first argument, which the comment
                 // above ties to leaving out the extra buildings a set stores.
-                if (Clone.Set.Type == LorvaTo.Domain.Data.SetType.BUILDING)
+                if (Clone.Set.Type == LorvaTo.Domain.Data.AbstractSet.SetType.BuildingSet)
                 {
                     if (Clone.Set is LorvaTo.Domain.Data.BuildingSet)
                     {

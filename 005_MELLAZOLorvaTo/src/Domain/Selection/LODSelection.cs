@@ -18,7 +18,7 @@ namespace MELLAZO.LorvaTo.Domain.Selection
         /// </summary>
         public LODSelection(ModelOwner owner, BuildingSetCommon set) : base(owner, set) 
         { 
-            if (set.Type != SelectionType.Building)
+            if (set.Type != AbstractSet.SetType.BuildingSet)
                 throw new Exception("Set must be a BuildingSet");
 
             this.UseHighestLod = true;

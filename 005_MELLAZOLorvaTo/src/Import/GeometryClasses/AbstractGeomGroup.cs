@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using MelnoNo.Shared;
 using MelnoNo.Shared.Common_Interfaces;
 using GeoAPI.Geometries;
-using MELLAZO.LorvaTo.Model;
 using MELLAZO.LorvaTo.Domain.Data;
 using MELLAZO.LorvaTo.Exceptions;
 using MELLAZO.LorvaTo.Interfaces;

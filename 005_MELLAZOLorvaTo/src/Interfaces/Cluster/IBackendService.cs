@@ -4,7 +4,7 @@ namespace MELLAZO.LorvaTo.Interfaces.Cluster
     using MELLAZO.LorvaTo.Domain.Data;
     using MELLAZO.LorvaTo.Domain.Export;
     using MELLAZO.LorvaTo.Domain.Import;
-    using MELLAZO.LorvaTo.Messaging.MessageSystem;
+    using static MELLAZO.LorvaTo.Messaging.MessageSystem;
 
     /// <summary>
     /// Explicit values start at 1, so a zero value matches no member and means no status was set.
@@ -33,7 +33,7 @@ namespace MELLAZO.LorvaTo.Interfaces.Cluster
 
         // updating of objects status
 
-        void UpdateImport(Import import, string errorMessage);
+        void UpdateImport(Domain.Import.Import import, string errorMessage);
 
         void UpdateExport(Export export, string errorMessage);
 

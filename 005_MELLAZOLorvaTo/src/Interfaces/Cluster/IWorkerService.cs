@@ -3,14 +3,12 @@ namespace MELLAZO.LorvaTo.Interfaces.Cluster
     using MelnoNo.Shared.Common_Classes;
     using MelnoNo.Shared.Semantic;
     using NHibernate;
-    using MELLAZO.LorvaTo.Db.Persistence;
     using MELLAZO.LorvaTo.Domain.Administration;
     using MELLAZO.LorvaTo.Domain.Data;
     using MELLAZO.LorvaTo.Domain.Export;
     using MELLAZO.LorvaTo.Domain.Import;
     using MELLAZO.LorvaTo.Domain.Selection;
     using MELLAZO.LorvaTo.Interfaces.Remoting;
-    using MELLAZO.LorvaTo.Storage;
     using System.Collections.Generic;
     using MelnoNo.Shared;
 
@@ -24,7 +22,7 @@ namespace MELLAZO.LorvaTo.Interfaces.Cluster
 
         void StartDecompression(ModelOwner owner, string relPath);
 
-        void StartImport(Import import);
+        void StartImport(Domain.Import.Import import);
 
         void CancelImport(long lImportId);
 

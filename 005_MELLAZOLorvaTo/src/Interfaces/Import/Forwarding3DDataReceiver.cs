@@ -3,7 +3,6 @@ using MELLAZO.LorvaTo.Import;
 using MELLAZO.LorvaTo.Import.GeometryClasses;
 using System;
 using System.Collections.Generic;
-using MELLAZO.Tools;
 using MelnoNo.Shared.Common_Classes;
 using MelnoNo.Shared.Common_Interfaces;
 

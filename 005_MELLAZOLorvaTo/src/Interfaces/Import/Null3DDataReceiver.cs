@@ -3,7 +3,6 @@ using MELLAZO.LorvaTo.Import;
 using System.Collections.Generic;
 using MELLAZO.LorvaTo.Import.GeometryClasses;
 using System;
-using MELLAZO.Tools;
 using MelnoNo.Shared.Common_Classes;
 using MelnoNo.Shared.Common_Interfaces;
 

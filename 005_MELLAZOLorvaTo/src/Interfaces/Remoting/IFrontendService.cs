@@ -8,7 +8,6 @@ namespace MELLAZO.LorvaTo.Interfaces.Remoting
     using MELLAZO.LorvaTo.Domain.Export;
     using MELLAZO.LorvaTo.Domain.Import;
     using MELLAZO.LorvaTo.Domain.Selection;
-    using MELLAZO.LorvaTo.Storage;
     using System;
     using System.Collections.Generic;
 

@@ -210,7 +210,7 @@ namespace MELLAZO.MellaZoImageLib
             Tiff image = null;
             try
             {
-                image = Tiff.Open(stream, path, "r");
+                image = Tiff.ClientOpen(path, "r", stream, new TiffStream());
                 if (image != null)
                 {
                     width = image.GetField(TiffTag.IMAGEWIDTH)[0].ToInt();

@@ -1,16 +1,3 @@
-namespace MelnoNo.Shared.Common_Interfaces
-{
-  /// <summary>
-  /// Double-precision 3D vector accessed through X, Y and Z.
-  /// </summary>
-  public interface IVector3double
-  {
-    double X { get; set; }
-    double Y { get; set; }
-    double Z { get; set; }
-  }
-}
-
 namespace MelnoNo.Shared
 {
   using System;

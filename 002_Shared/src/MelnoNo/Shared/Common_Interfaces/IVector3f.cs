@@ -1,16 +1,3 @@
-namespace MelnoNo.Shared.Common_Interfaces
-{
-  /// <summary>
-  /// Single-precision 3D vector accessed through X, Y and Z.
-  /// </summary>
-  public interface IVector3
-  {
-    float X { get; set; }
-    float Y { get; set; }
-    float Z { get; set; }
-  }
-}
-
 namespace MelnoNo.Shared
 {
   using System;

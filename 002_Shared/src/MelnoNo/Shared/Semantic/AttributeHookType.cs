@@ -6,6 +6,7 @@ namespace MelnoNo.Shared.Semantic
         /// Unknown is -1, so the real hook kinds start at 0.
         /// </summary>
         Unknown = -1,
+        None = Unknown,
         HookOnBuildingId,
         HookOnReferencePoint,
         HookOnBoth,

@@ -33,6 +33,10 @@ namespace MelnoNo.Shared.Semantic
         /// <summary>
         /// The summary above calls this member POIHtmlCode, but the identifier is POIHtmlcode.
         /// </summary>
-        POIHtmlcode
+        POIHtmlcode,
+        // other names used by the callers
+        None = NoFunction,
+        BasicLink = Link,
+        POIHTMLCode = POIHtmlcode
     }
 }

@@ -1,9 +1,8 @@
 using System;
 using System.Runtime.Serialization;
 using System.Text;
-using Shared.Geo.Common;
 
-namespace Shared.Semantic.Data
+namespace MelnoNo.Shared.Semantic.Data
 {
     /// <summary>
     /// Serialisable address with its own key names. Each key written in GetObjectData must be read

@@ -1,7 +1,7 @@
 using System;
 using System.Runtime.Serialization;
 
-namespace Shared.Semantic.Data
+namespace MelnoNo.Shared.Semantic.Data
 {
     /// <summary>
     /// This has no fields of its own. Serialisation uses only the members stored by DGml.

@@ -1,8 +1,7 @@
 using System.Runtime.Serialization;
 
-namespace Shared.Semantic.Data
+namespace MelnoNo.Shared.Semantic.Data
 {
-    using Intf;
     using System;
 
     /// <summary>

@@ -1,9 +1,4 @@
 using System.Reflection.Emit;
-using MelnoNo.Shared.Arrays;
-using MelnoNo.Shared.MatrixMath.LexerParser;
-using MelnoNo.Shared.MatrixMath.mathInterface;
-
-using Symbol = MelnoNo.Shared.MatrixMath.LexerParser.Symbol;
 namespace MelnoNo.Shared.MatrixMath.usingDouble {
     class MatrixMulOp : BinaryOpExpr {
         int myIndex;

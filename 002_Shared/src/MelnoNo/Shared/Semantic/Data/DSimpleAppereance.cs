@@ -1,6 +1,5 @@
 using System.Xml.Serialization;
 
-using MelnoNo.NetExt;
 using System.Security.Permissions;
 using System.Runtime.Serialization;
 

@@ -1,0 +1,12 @@
+namespace MelnoNo.Shared.Common_Classes
+{
+	/// <summary>
+	/// Event arguments carrying one value.
+	/// </summary>
+	public class EventArgs<T> : System.EventArgs
+	{
+		public EventArgs(T value) { Value = value; }
+
+		public T Value { get; private set; }
+	}
+}

@@ -1,0 +1,61 @@
+using System;
+
+namespace MelnoNo.Shared.Common_Interfaces
+{
+    /// <summary>
+    /// A triangle given by three 32-bit indices into a vertex list.
+    /// </summary>
+    [Serializable]
+    public struct Face : IFace
+    {
+        public Face(int i1, int i2, int i3) : this() { this.i1 = i1; this.i2 = i2; this.i3 = i3; }
+
+        public int i1 { get; set; }
+        public int i2 { get; set; }
+        public int i3 { get; set; }
+
+        public int this[int index]
+        {
+            get
+            {
+                switch (index)
+                {
+                    case 0: return i1;
+                    case 1: return i2;
+                    case 2: return i3;
+                }
+                throw new IndexOutOfRangeException();
+            }
+            set
+            {
+                switch (index)
+                {
+                    case 0: i1 = value; break;
+                    case 1: i2 = value; break;
+                    case 2: i3 = value; break;
+                    default: throw new IndexOutOfRangeException();
+                }
+            }
+        }
+
+        public bool Equals(IFace other)
+        {
+            return other != null && i1 == other.i1 && i2 == other.i2 && i3 == other.i3;
+        }
+
+        public override bool Equals(object obj)
+        {
+            return Equals(obj as IFace);
+        }
+
+        public override int GetHashCode()
+        {
+            return (i1 * 31 + i2) * 31 + i3;
+        }
+
+        public override string ToString()
+        {
+            return i1 + " " + i2 + " " + i3;
+        }
+    }
+}

@@ -1,0 +1,17 @@
+// Stand-in for Microsoft.Xna.Framework.Vector3 (XNA is not served for net48): the members the callers use.
+namespace Microsoft.Xna.Framework
+{
+    [System.Serializable]
+    public struct Vector3
+    {
+        public float X, Y, Z;
+
+        public Vector3(float x, float y, float z) { X = x; Y = y; Z = z; }
+
+        public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.X + b.X, a.Y + b.Y, a.Z + b.Z); }
+        public static Vector3 operator -(Vector3 a, Vector3 b) { return new Vector3(a.X - b.X, a.Y - b.Y, a.Z - b.Z); }
+        public static Vector3 operator -(Vector3 a) { return new Vector3(-a.X, -a.Y, -a.Z); }
+
+        public override string ToString() { return "{X:" + X + " Y:" + Y + " Z:" + Z + "}"; }
+    }
+}
