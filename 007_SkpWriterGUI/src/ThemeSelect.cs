@@ -27,7 +27,6 @@ namespace SkpWriterGUI
             Description = "The file has several appearance themes. Choose the one to convert.";
             AcceptButton = btnOk;
             StartPosition = FormStartPosition.CenterScreen;
-            ClientSize = new System.Drawing.Size(360, 300);
         }
 
         public string SelectedTheme

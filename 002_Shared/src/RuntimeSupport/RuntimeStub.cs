@@ -1,5 +1,4 @@
 using Shared;
-using Shared.Formats.Common;
 using System.Security.Cryptography;
 
 namespace RuntimeSupport{

@@ -9,5 +9,10 @@ namespace MelnoNo.Shared
     [Serializable]
     public abstract class Authenticable
     {
+        /// <summary>
+        /// Hash of the document, read and written with it (as the Shared.* tree's
+        /// CompactCityFeature serializer does).
+        /// </summary>
+        public string AuthHash { get; set; }
     }
 }

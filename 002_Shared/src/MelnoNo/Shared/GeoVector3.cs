@@ -9,12 +9,14 @@ namespace MelnoNo.Shared
     /// copies are independent; the static helpers change the IVertex they are given.
     /// </summary>
     [Serializable]
-    public struct GeoVector3 : IVertex
+    public struct GeoVector3 : IVertex, global::Shared.Interfaces.IVertex
     {
         public GeoVector3(decimal x, decimal y, decimal z) : this() { X = x; Y = y; Z = z; }
         public GeoVector3(double x, double y, double z) : this((decimal)x, (decimal)y, (decimal)z) { }
         public GeoVector3(int x, int y, int z) : this((decimal)x, (decimal)y, (decimal)z) { }
         public GeoVector3(IVertex copy) : this(copy.X, copy.Y, copy.Z) { }
+        public GeoVector3(GeoVector3 copy) : this(copy.X, copy.Y, copy.Z) { }
+        public GeoVector3(global::Shared.Interfaces.IVertex copy) : this(copy.X, copy.Y, copy.Z) { }
 
         /// <summary>
         /// Reads "x y z" (or "x y", then Z is 0) as Tools.GetDecimals does.
@@ -37,6 +39,29 @@ namespace MelnoNo.Shared
         public static GeoVector3 operator -(GeoVector3 a, GeoVector3 b) { return new GeoVector3(a.X - b.X, a.Y - b.Y, a.Z - b.Z); }
         public static GeoVector3 operator -(GeoVector3 a) { return new GeoVector3(-a.X, -a.Y, -a.Z); }
         public static GeoVector3 operator *(GeoVector3 a, decimal f) { return new GeoVector3(a.X * f, a.Y * f, a.Z * f); }
+        // the Shared.* tree's vertices (Shared.Interfaces.IVertex), as its Location combines them
+        public static GeoVector3 operator +(GeoVector3 a, global::Shared.Interfaces.IVertex b) { return new GeoVector3(a.X + b.X, a.Y + b.Y, a.Z + b.Z); }
+        public static GeoVector3 operator -(GeoVector3 a, global::Shared.Interfaces.IVertex b) { return new GeoVector3(a.X - b.X, a.Y - b.Y, a.Z - b.Z); }
+
+        public bool Equals(GeoVector3 other)
+        {
+            return X == other.X && Y == other.Y && Z == other.Z;
+        }
+
+        public double Length()
+        {
+            return Length(this);
+        }
+
+        public bool Equals(global::Shared.Interfaces.IVertex other)
+        {
+            return other != null && X == other.X && Y == other.Y && Z == other.Z;
+        }
+
+        public string ToString(string format)
+        {
+            return X.ToString(format, CultureInfo.InvariantCulture) + " " + Y.ToString(format, CultureInfo.InvariantCulture) + " " + Z.ToString(format, CultureInfo.InvariantCulture);
+        }
 
         public bool Equals(IVertex other)
         {

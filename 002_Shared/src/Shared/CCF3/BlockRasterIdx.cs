@@ -51,7 +51,7 @@ namespace Shared.CCF3
 
         public override string ToString()
         {
-            return a.X + "_" + a.Y + "_" + m_local.X + "_" + m_local.Y;
+            return block.X + "_" + block.Y + "_" + m_local.X + "_" + m_local.Y;
         }
 
         /// <summary>
@@ -61,7 +61,7 @@ namespace Shared.CCF3
         {
             if (other.GetType() != GetType())
                 return false;
-            return this.a.Equals(other.a) && this.m_local.Equals(other.m_local);
+            return this.block.Equals(other.block) && this.m_local.Equals(other.m_local);
         }
 
         public override bool Equals(object obj)
@@ -82,7 +82,7 @@ namespace Shared.CCF3
         {
             unchecked // Overflow is fine, just wrap
             {
-                int hash = (a != null ? a.GetHashCode() : 0) * 397;
+                int hash = (block != null ? block.GetHashCode() : 0) * 397;
                 hash = hash ^ (m_local != null ? m_local.GetHashCode() : 0);
 
                 return GetType().GetHashCode() + hash;

@@ -1,5 +1,4 @@
 using System.IO;
-using Shared.Geo;
 using SlimMath;
 using System.Runtime.CompilerServices;
 

@@ -5,7 +5,6 @@ using System.IO;
 using System.Text;
 using System.Xml.Serialization;
 using Shared.Classes.Tools;
-using Shared.Formats.Common;
 
 namespace Shared.CCF3
 {

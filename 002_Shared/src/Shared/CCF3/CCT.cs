@@ -3,8 +3,8 @@ using System.Collections.Generic;
 using System.IO;
 using System.Runtime.CompilerServices;
 using System.Threading;
-using Shared.Core;
-using Shared.Core.Common;
+using MelnoNo.Shared.Common_Classes;
+using CoreTools = MelnoNo.Shared.Tools;
 
 namespace Shared.CCF3
 {

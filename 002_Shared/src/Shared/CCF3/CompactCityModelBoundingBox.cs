@@ -2,7 +2,7 @@ using System;
 using System.ComponentModel;
 using System.Xml.Serialization;
 using System.Globalization;
-using Shared.Geo.Interfaces;
+using Shared.Interfaces;
 
 namespace Shared.CCF3
 {
@@ -29,7 +29,7 @@ namespace Shared.CCF3
             var d = max.Z - min.Z;
             // Center is the midpoint on each axis, e.g. min.X 10 and max.X 30 give width 20 and
             // center X 20.
-            IVertex center = new Geo.Common.GeoVector3((min.X + w / 2), (min.Y + h / 2), (min.Z + d / 2));
+            IVertex center = new MelnoNo.Shared.GeoVector3((min.X + w / 2), (min.Y + h / 2), (min.Z + d / 2));
 
             // Invariant culture keeps the decimal point a dot, so the space-separated string reads
             // back the same on any locale.

@@ -130,5 +130,14 @@ namespace Shared.CCF3
             : base(iPrimitiveType)
         {
         }
+
+        /// <summary>
+        /// With bSetEverySignificantBit every type flag is set (EVERYTHING), else none.
+        /// </summary>
+        public ObjectType(bool bSetEverySignificantBit)
+        {
+            if (bSetEverySignificantBit)
+                Add(ObjectTypeBits.EVERYTHING);
+        }
     }
 }

@@ -1,6 +1,5 @@
 using System;
 using Shared.Semantic;
-using Shared.Formats.Common;
 
 namespace Shared.CCF3
 {

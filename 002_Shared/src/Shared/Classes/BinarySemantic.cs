@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
-using Shared.Core;
+using Warning = MelnoNo.Shared.Warning;
 using Shared.Interfaces;
 using System;
 using System.Reflection;

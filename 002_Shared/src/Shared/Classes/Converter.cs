@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Text.RegularExpressions;
-using Shared.Geo.Common;
+using GeoVector3 = MelnoNo.Shared.GeoVector3;
 using SlimMath;
 // ReSharper disable InconsistentNaming
 
@@ -40,9 +40,9 @@ namespace Shared.Classes
             return (decimal[]) list.ToArray();
         }
 
-        public static IList<Core.Common.Pair<string>> NamedLinksToList(string strNamedLinks)
+        public static IList<MelnoNo.Shared.Common_Classes.Pair<string>> NamedLinksToList(string strNamedLinks)
         {
-            IList<Core.Common.Pair<string>> listLink = new List<Core.Common.Pair<string>>();
+            IList<MelnoNo.Shared.Common_Classes.Pair<string>> listLink = new List<MelnoNo.Shared.Common_Classes.Pair<string>>();
 
             if (string.IsNullOrEmpty(strNamedLinks))
             {
@@ -58,7 +58,7 @@ namespace Shared.Classes
             {
                 if (string.IsNullOrEmpty(m.Value)) continue;
                 string[] pair = m.Value.Split('<', '>');
-                listLink.Add(new Core.Common.Pair<string>(pair[1], pair[3]));
+                listLink.Add(new MelnoNo.Shared.Common_Classes.Pair<string>(pair[1], pair[3]));
             }
 
             return listLink;

@@ -1,6 +1,7 @@
 namespace Shared.Classes
 {
     using Shared.Interfaces;
+    using GeoVector3 = MelnoNo.Shared.GeoVector3;
     using System;
 
     /// <summary>

@@ -1,7 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using Shared.Core;
+using Warning = MelnoNo.Shared.Warning;
+using CoreTools = MelnoNo.Shared.Tools;
 using Shared.Interfaces;
 using System.Reflection;
 using System.Runtime.CompilerServices;

@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using SlimMath;
 using Shared.Interfaces;
+using GeoVector3 = MelnoNo.Shared.GeoVector3;
 
 namespace Shared.Classes
 {

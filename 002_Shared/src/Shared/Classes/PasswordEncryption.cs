@@ -1,4 +1,4 @@
-using Shared.Auth.Exceptions;
+using MelnoNo.Shared;
 using System;
 using System.Runtime.CompilerServices;
 using System.Security.Cryptography;

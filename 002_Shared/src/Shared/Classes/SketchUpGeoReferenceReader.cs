@@ -4,7 +4,7 @@ using System.Runtime.InteropServices;
 using System.Text;
 using System.Windows.Forms;
 
-using Shared.Geo.Common;
+using GeoVector3 = MelnoNo.Shared.GeoVector3;
 
 namespace Shared.Classes
 {

@@ -1,11 +1,8 @@
 using System;
 using System.Collections.Generic;
-using Shared.Geo.Interfaces;
 using Shared.Classes;
 using Shared.Interfaces;
-using Shared.Geo;
-using Shared.Geo.Common;
-using Shared.Auth;
+using Warning = MelnoNo.Shared.Warning;
 
 namespace Shared.Interfaces
 {

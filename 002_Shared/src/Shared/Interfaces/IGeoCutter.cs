@@ -1,4 +1,4 @@
-using Shared.Classes;
+using MelnoNo.Shared.Common_Classes;
 using System;
 using System.Collections.Generic;
 

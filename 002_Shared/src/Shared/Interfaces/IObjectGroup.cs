@@ -1,6 +1,4 @@
 using System.Collections.Generic;
-using Shared.Geo;
-using Shared.Geo.Interfaces;
 
 namespace Shared.Interfaces
 {

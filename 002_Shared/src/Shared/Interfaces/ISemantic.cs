@@ -10,7 +10,7 @@ namespace Shared.Interfaces
     {
         string GetID();
         SemanticType GetSemanticType();
-        void SerializeToStream(System.IO.Stream stream, out List<Shared.Classes.Warning> occuredWarnings);
+        void SerializeToStream(System.IO.Stream stream, out List<MelnoNo.Shared.Warning> occuredWarnings);
         void SerializeFromStream(Stream input, string id, SemanticType type);
     }
 }

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using SemanticProcessArgs = MelnoNo.Shared.Common_Interfaces.SemanticProcessArgs;
 
 namespace Shared.Interfaces
 {

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Shared.Geo.Interfaces;
 
 namespace Shared.Interfaces
 {

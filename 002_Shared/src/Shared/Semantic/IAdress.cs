@@ -1,5 +1,5 @@
 using System;
-using Shared.Geo.Common;
+using Shared.Classes;
 
 namespace Shared.Semantic
 {

@@ -1,4 +1,4 @@
-using Shared.Geo.Common;
+using Shared.Classes;
 
 namespace Shared.Semantic
 {

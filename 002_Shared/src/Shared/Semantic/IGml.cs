@@ -1,6 +1,5 @@
 using System;
 using SlimMath;
-using Shared.Geo.Interfaces;
 
 namespace Shared.Semantic
 {

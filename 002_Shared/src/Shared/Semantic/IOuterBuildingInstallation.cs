@@ -1,5 +1,4 @@
 using System;
-using Shared.Geo.Common;
 
 namespace Shared.Semantic
 {

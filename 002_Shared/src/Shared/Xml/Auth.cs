@@ -1,4 +1,4 @@
-using Shared.Auth.XML;
+using Authenticable = MelnoNo.Shared.Authenticable;
 using System;
 using System.Collections.Generic;
 using System.Xml.Serialization;
@@ -20,7 +20,8 @@ namespace Shared.XML
         /// </summary>
         public enum ApplicationId : int
         {
-            CityViewer = 0
+            CityViewer = 0,
+            MAP
         };
 
         /// <summary>
@@ -45,7 +46,8 @@ namespace Shared.XML
             DisplayFilter,
             Pointcloud,
             Panorama,
-            VectorData
+            VectorData,
+            CAN_READ_AND_WRITE
         }
 
         private static XmlSerializer _serializer;

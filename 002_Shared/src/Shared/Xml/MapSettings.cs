@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
-using Shared.Core.Common;
+using MelnoNo.Shared.Common_Classes;
 
 namespace Shared.XML;
 

@@ -13,6 +13,10 @@ namespace MelnoNo.Shared.Common_Classes
 		public Pair() { }
 		[DebuggerStepThrough]
 		public Pair(T val1, T val2) : base(val1, val2) { }
+
+		// the Shared.* tree's names of the two values
+		public T V1 { get { return value1; } set { value1 = value; } }
+		public T V2 { get { return value2; } set { value2 = value; } }
 	}
 
 	/// <summary>

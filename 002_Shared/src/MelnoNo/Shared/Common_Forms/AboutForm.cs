@@ -30,7 +30,6 @@ namespace MelnoNo.Shared.Common_Forms
             Text = "About " + strProduct;
             AcceptButton = CancelButton = btnOk;
             StartPosition = FormStartPosition.CenterParent;
-            ClientSize = new Size(420, 300);
         }
     }
 }

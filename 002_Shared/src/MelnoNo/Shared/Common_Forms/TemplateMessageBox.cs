@@ -33,8 +33,8 @@ namespace MelnoNo.Shared.Common_Forms
             Controls.Add(lblText);
             lblText.BringToFront();
 
-            Size sizeText = TextRenderer.MeasureText(strText ?? "", Font, new Size(390, 0), TextFormatFlags.WordBreak);
-            ClientSize = new Size(420, iHeader + sizeText.Height + 24 + pnlButtons.Height);
+            Size sizeText = TextRenderer.MeasureText(strText ?? "", Font, new Size(ClientSize.Width - 30, 0), TextFormatFlags.WordBreak);
+            ClientSize = new Size(ClientSize.Width, iHeader + sizeText.Height + 24 + pnlButtons.Height);
             Text = strTitle;
             Icon = icon;
             StartPosition = FormStartPosition.CenterParent;

@@ -6,7 +6,7 @@ namespace MelnoNo.Shared
   /// <summary>
   /// Value type: copies are independent, unlike Vector3double.
   /// </summary>
-  public struct Vector3f : IVector3, IEquatable<IVector3>
+  public struct Vector3f : IVector3, IEquatable<IVector3>, global::Shared.Interfaces.IVector3
   {
     /// <summary>
     /// Passing true sets all components to NaN; false leaves them at zero.
@@ -32,6 +32,15 @@ namespace MelnoNo.Shared
       Y = y;
       Z = z;
     }
+
+    public Vector3f(decimal x, decimal y, decimal z)
+      : this((float)x, (float)y, (float)z)
+    {
+    }
+
+    // the Shared.* tree's vector interface
+    SlimMath.Vector3 global::Shared.Interfaces.IVector3.XNAVector { get { return new SlimMath.Vector3(X, Y, Z); } }
+    public bool Equals(global::Shared.Interfaces.IVector3 other) { return X == other.X && Y == other.Y && Z == other.Z; }
 
     public float X { get; set; }
     public float Y { get; set; }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 
 namespace MelnoNo.Shared.Common_Interfaces
 {
@@ -7,5 +8,9 @@ namespace MelnoNo.Shared.Common_Interfaces
     /// </summary>
     public class SemanticProcessArgs : EventArgs
     {
+        /// <summary>
+        /// The warnings of that conversion.
+        /// </summary>
+        public List<Warning> Warnings { get; set; }
     }
 }

@@ -1,5 +1,7 @@
 using Shared.Classes;
 using Shared.Interfaces;
+using GeoVector3 = MelnoNo.Shared.GeoVector3;
+using Vector3f = MelnoNo.Shared.Vector3f;
 using SlimMath;
 namespace Shared.CCF3.Rastering
 {

@@ -1,5 +1,6 @@
 using Shared.Classes;
 using Shared.Interfaces;
+using GeoVector3 = MelnoNo.Shared.GeoVector3;
 using System;
 
 namespace Shared.CCF3.Rastering
@@ -58,7 +59,7 @@ namespace Shared.CCF3.Rastering
             // within the block, e.g. with 4 subdivisions column 0 becomes 3.
             if (bRightHandCoordinateSystem)
             {
-                blockX = -blockX;
+                blockX = (short)-blockX;
                 x = blockSubdivisions - x - 1;
             }
             // Example: origin.X 500, blockDimension 100, block 2, raster 25, x 1 gives 500 + 100 +

@@ -1,5 +1,6 @@
 using Shared.Classes;
 using Shared.Interfaces;
+using GeoVector3 = MelnoNo.Shared.GeoVector3;
 using System;
 
 namespace Shared.CCF3.Rastering
@@ -58,7 +59,7 @@ namespace Shared.CCF3.Rastering
             // block 1 maps to the last column of block -1.
             if (bRightHandCoordinateSystem)
             {
-                blockX = -blockX;
+                blockX = (short)-blockX;
                 x = blockSubdivisions - x - 1;
             }
             // Example: origin.Y 0, blockDimension 200, block -1, tile size 50, y 2 gives -200 +

@@ -1,6 +1,6 @@
 using System.Reflection.Emit;
 using System;
-namespace Shared.MatrixMath.usingDouble
+namespace MelnoNo.Shared.MatrixMath.usingDouble
 {
   /// <summary>
   /// Element-wise power; the exponent must be 1x1, so the result has the first operand's size.

@@ -9,7 +9,7 @@ namespace MelnoNo.Shared.Semantic.Data
     /// back under the same name by the deserialisation constructor, or loading older data fails.
     /// </summary>
     [Serializable()]
-    public class DAdress : DProperty, IAdress
+    public class DAdress : DProperty, IAdress, global::Shared.Semantic.IAdress
     {
 
         private Location[] multiPoints;
@@ -61,6 +61,12 @@ namespace MelnoNo.Shared.Semantic.Data
         {
             get { return multiPoints; }
             set { multiPoints = value; }
+        }
+
+        // the Shared.* tree's address (its DBuilding) has the points as its own Location
+        global::Shared.Classes.Location[] global::Shared.Semantic.IAdress.MultiPoints
+        {
+            get { return multiPoints == null ? null : Array.ConvertAll(multiPoints, p => new global::Shared.Classes.Location(p.Geo)); }
         }
 
         public String LocalityType

@@ -4,7 +4,10 @@ using System.Linq;
 using System.Runtime.Serialization;
 using System.Text;
 using System.Web;
-using Shared.Geo.Common;
+using Shared.Classes;
+using GeoVector3 = MelnoNo.Shared.GeoVector3;
+using DLength = MelnoNo.Shared.Semantic.Data.DLength;
+using DAdress = MelnoNo.Shared.Semantic.Data.DAdress;
 
 namespace Shared.Semantic.Data
 {
@@ -14,7 +17,7 @@ namespace Shared.Semantic.Data
     [Serializable]
     public class DBuilding : DGml, IBuilding
     {
-        internal Shared.Geo.Common.GeoVector3 highestPoint;
+        internal GeoVector3 highestPoint;
         private SemanticBinaryVersion version;
         /// <summary>
         /// The version of the default serialization flags.

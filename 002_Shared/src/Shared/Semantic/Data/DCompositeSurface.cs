@@ -1,5 +1,4 @@
 using System;
-using Shared.Geo.Common;
 using System.Diagnostics.CodeAnalysis;
 using System.Runtime.Serialization;
 using System.Runtime.CompilerServices;

@@ -1,5 +1,6 @@
 using System;
-using Shared.Geo.Common;
+using Shared.Classes;
+using GeoVector3 = MelnoNo.Shared.GeoVector3;
 using System.Diagnostics.CodeAnalysis;
 using System.Runtime.Serialization;
 using System.Runtime.CompilerServices;

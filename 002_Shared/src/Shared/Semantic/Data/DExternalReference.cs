@@ -2,7 +2,6 @@ using System;
 using System.Text;
 using System.Diagnostics.CodeAnalysis;
 using System.Runtime.Serialization;
-using Shared.Geo.Common;
 using System.Runtime.CompilerServices;
 
 namespace Shared.Semantic.Data

@@ -1,6 +1,5 @@
 using System;
 using System.Text;
-using Shared.Geo.Common;
 using System.Diagnostics.CodeAnalysis;
 using System.Runtime.Serialization;
 using System.Runtime.CompilerServices;

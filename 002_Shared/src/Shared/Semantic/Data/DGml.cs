@@ -3,6 +3,7 @@ using System.Runtime.Serialization;
 namespace Shared.Semantic.Data
 {
     using Shared.Semantic;
+    using Intf = Shared.Semantic;
     using System;
 
     /// <summary>

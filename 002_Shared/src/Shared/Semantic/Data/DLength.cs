@@ -8,7 +8,7 @@ namespace MelnoNo.Shared.Semantic.Data
     /// Length value made of a unit string and a numeric size.
     /// </summary>
     [Serializable]
-    public class DLength : DProperty, ILength, IProperty
+    public class DLength : DProperty, ILength, IProperty, global::Shared.Semantic.ILength
     {
         #region Fields private
 

@@ -1,7 +1,8 @@
 namespace Shared.Semantic.Data
 {
-    using Intf;
-    using Shared.Geo.Common;
+    using Intf = Shared.Semantic;
+    using Shared.Classes;
+    using GeoVector3 = MelnoNo.Shared.GeoVector3;
     using System;
     using System.Runtime.Serialization;
 

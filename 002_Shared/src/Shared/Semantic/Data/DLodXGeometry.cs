@@ -1,6 +1,6 @@
 namespace Shared.Semantic.Data
 {
-    using Intf;
+    using Intf = Shared.Semantic;
     using System;
     using System.Runtime.Serialization;
 

@@ -3,7 +3,7 @@ using System.Runtime.Serialization;
 namespace Shared.Semantic.Data
 {
     using System;
-    using Intf;
+    using Intf = Shared.Semantic;
 
     /// <summary>
     /// A group of surfaces with a level of detail. Its part type is derived from the surfaces it

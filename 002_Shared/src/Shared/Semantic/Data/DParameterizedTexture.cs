@@ -4,8 +4,6 @@ using System.Runtime.Serialization;
 using System.Security.Permissions;
 using System.Text;
 using System.Drawing;
-using Shared.Geo.Common;
-using Shared.Core.Library;
 
 namespace Shared.Semantic.Data
 {

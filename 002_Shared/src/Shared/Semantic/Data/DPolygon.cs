@@ -3,8 +3,8 @@ using System.Runtime.CompilerServices;
 using System.Runtime.Serialization;
 using System.Security.Permissions;
 using System.Text;
-using Shared.Geo.Common;
-using Shared.Core.Library;
+using Shared.Classes;
+using GeoVector3 = MelnoNo.Shared.GeoVector3;
 
 namespace Shared.Semantic.Data
 {

@@ -3,8 +3,8 @@ using System.Runtime.CompilerServices;
 using System.Runtime.Serialization;
 using SlimMath;
 using System.Security.Permissions;
-using Shared.Core.Library;
-using Shared.Geo.Common;
+using Shared.Classes;
+using GeoVector3 = MelnoNo.Shared.GeoVector3;
 
 namespace Shared.Semantic.Data
 {

@@ -1,6 +1,4 @@
 using System;
-using Shared.Geo.Common;
-using Shared.Core.Library;
 using System.Runtime.CompilerServices;
 using System.Security.Permissions;
 

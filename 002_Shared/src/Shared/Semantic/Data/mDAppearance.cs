@@ -2,7 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Runtime.Serialization;
 using System.Text;
-using Shared.Geo.Common;
+using Shared.Classes;
+using GeoVector3 = MelnoNo.Shared.GeoVector3;
 
 namespace Shared.Semantic.Data
 {
@@ -115,7 +116,7 @@ namespace Shared.Semantic.Data
             set { theme = value; }
         }
 
-        public Semantic.Data.IAppearanceMember[] Member
+        public Shared.Semantic.IAppearanceMember[] Member
         {
             get { return member; }
             set { member = value; }

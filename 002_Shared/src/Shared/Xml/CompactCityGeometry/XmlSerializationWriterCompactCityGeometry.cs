@@ -17,7 +17,7 @@ namespace Shared.Xml.CompactCityGeometry {
     [System.ComponentModel.DesignerCategoryAttribute("code")]
     public class XmlSerializationWriterCompactCityGeometry : System.Xml.Serialization.XmlSerializationWriter {
         
-        [System.Runtime.CompilerServices.MethodImplAttribute((System.Runtime.CompilerServices.MethodImplOptions)(0x2050))]
+        [System.Runtime.CompilerServices.MethodImplAttribute((System.Runtime.CompilerServices.MethodImplOptions)(0x0050))]
         public void Write12_CompactCityGeometry(object o) {
             this.WriteStartDocument();
             if ((o == null)) {
@@ -28,7 +28,7 @@ namespace Shared.Xml.CompactCityGeometry {
             this.Write11_CompactCityGeometry(@"CompactCityGeometry", "", ((global::Shared.XML.CompactCityGeometry)(o)), false, false);
         }
         
-        [System.Runtime.CompilerServices.MethodImplAttribute((System.Runtime.CompilerServices.MethodImplOptions)(0x2050))]
+        [System.Runtime.CompilerServices.MethodImplAttribute((System.Runtime.CompilerServices.MethodImplOptions)(0x0050))]
         private void Write11_CompactCityGeometry(string n, string ns, global::Shared.XML.CompactCityGeometry o, bool isNullable, bool needType) {
             if ((o == null)) {
                 if (isNullable) {
@@ -51,7 +51,7 @@ namespace Shared.Xml.CompactCityGeometry {
             this.WriteEndElement(o);
         }
         
-        [System.Runtime.CompilerServices.MethodImplAttribute((System.Runtime.CompilerServices.MethodImplOptions)(0x2050))]
+        [System.Runtime.CompilerServices.MethodImplAttribute((System.Runtime.CompilerServices.MethodImplOptions)(0x0050))]
         private void Write10_TileList(string n, string ns, global::Shared.XML.TileList o, bool isNullable, bool needType) {
             if ((o == null)) {
                 if (isNullable) {
@@ -81,7 +81,7 @@ namespace Shared.Xml.CompactCityGeometry {
             this.WriteEndElement(o);
         }
         
-        [System.Runtime.CompilerServices.MethodImplAttribute((System.Runtime.CompilerServices.MethodImplOptions)(0x2050))]
+        [System.Runtime.CompilerServices.MethodImplAttribute((System.Runtime.CompilerServices.MethodImplOptions)(0x0050))]
         private void Write9_CCGTile(string n, string ns, global::Shared.XML.CCGTile o, bool isNullable, bool needType) {
             if ((o == null)) {
                 if (isNullable) {
@@ -116,7 +116,7 @@ namespace Shared.Xml.CompactCityGeometry {
             this.WriteEndElement(o);
         }
         
-        [System.Runtime.CompilerServices.MethodImplAttribute((System.Runtime.CompilerServices.MethodImplOptions)(0x2050))]
+        [System.Runtime.CompilerServices.MethodImplAttribute((System.Runtime.CompilerServices.MethodImplOptions)(0x0050))]
         private void Write8_IDBinding(string n, string ns, global::Shared.XML.IDBinding o, bool isNullable, bool needType) {
             if ((o == null)) {
                 if (isNullable) {
@@ -140,7 +140,7 @@ namespace Shared.Xml.CompactCityGeometry {
             this.WriteEndElement(o);
         }
         
-        [System.Runtime.CompilerServices.MethodImplAttribute((System.Runtime.CompilerServices.MethodImplOptions)(0x2050))]
+        [System.Runtime.CompilerServices.MethodImplAttribute((System.Runtime.CompilerServices.MethodImplOptions)(0x0050))]
         private void Write7_GeometryPartList(string n, string ns, global::Shared.XML.GeometryPartList o, bool isNullable, bool needType) {
             if ((o == null)) {
                 if (isNullable) {
@@ -168,7 +168,7 @@ namespace Shared.Xml.CompactCityGeometry {
             this.WriteEndElement(o);
         }
         
-        [System.Runtime.CompilerServices.MethodImplAttribute((System.Runtime.CompilerServices.MethodImplOptions)(0x2050))]
+        [System.Runtime.CompilerServices.MethodImplAttribute((System.Runtime.CompilerServices.MethodImplOptions)(0x0050))]
         private void Write6_CCGGeometryPart(string n, string ns, global::Shared.XML.CCGGeometryPart o, bool isNullable, bool needType) {
             if ((o == null)) {
                 if (isNullable) {
@@ -200,7 +200,7 @@ namespace Shared.Xml.CompactCityGeometry {
             this.WriteEndElement(o);
         }
         
-        [System.Runtime.CompilerServices.MethodImplAttribute((System.Runtime.CompilerServices.MethodImplOptions)(0x2050))]
+        [System.Runtime.CompilerServices.MethodImplAttribute((System.Runtime.CompilerServices.MethodImplOptions)(0x0050))]
         private void Write5_OverlappingGeometryBoxes(string n, string ns, global::Shared.XML.OverlappingGeometryBoxes o, bool isNullable, bool needType) {
             if ((o == null)) {
                 if (isNullable) {
@@ -233,7 +233,7 @@ namespace Shared.Xml.CompactCityGeometry {
             this.WriteEndElement(o);
         }
         
-        [System.Runtime.CompilerServices.MethodImplAttribute((System.Runtime.CompilerServices.MethodImplOptions)(0x2050))]
+        [System.Runtime.CompilerServices.MethodImplAttribute((System.Runtime.CompilerServices.MethodImplOptions)(0x0050))]
         private void Write3_TileReference(string n, string ns, global::Shared.XML.TileReference o, bool isNullable, bool needType) {
             if ((o == null)) {
                 if (isNullable) {
@@ -256,7 +256,7 @@ namespace Shared.Xml.CompactCityGeometry {
             this.WriteEndElement(o);
         }
         
-        [System.Runtime.CompilerServices.MethodImplAttribute((System.Runtime.CompilerServices.MethodImplOptions)(0x2050))]
+        [System.Runtime.CompilerServices.MethodImplAttribute((System.Runtime.CompilerServices.MethodImplOptions)(0x0050))]
         private void Write4_BlockReference(string n, string ns, global::Shared.XML.BlockReference o, bool isNullable, bool needType) {
             if ((o == null)) {
                 if (isNullable) {
@@ -280,7 +280,7 @@ namespace Shared.Xml.CompactCityGeometry {
             this.WriteEndElement(o);
         }
         
-        [System.Runtime.CompilerServices.MethodImplAttribute((System.Runtime.CompilerServices.MethodImplOptions)(0x2050))]
+        [System.Runtime.CompilerServices.MethodImplAttribute((System.Runtime.CompilerServices.MethodImplOptions)(0x0050))]
         private void Write2_GeometryBox(string n, string ns, global::Shared.XML.GeometryBox o, bool isNullable, bool needType) {
             if ((o == null)) {
                 if (isNullable) {
@@ -305,7 +305,7 @@ namespace Shared.Xml.CompactCityGeometry {
             this.WriteEndElement(o);
         }
         
-        [System.Runtime.CompilerServices.MethodImplAttribute((System.Runtime.CompilerServices.MethodImplOptions)(0x2050))]
+        [System.Runtime.CompilerServices.MethodImplAttribute((System.Runtime.CompilerServices.MethodImplOptions)(0x0050))]
         protected override void InitCallbacks() {
         }
 
