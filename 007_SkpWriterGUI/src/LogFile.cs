@@ -165,7 +165,7 @@ namespace SkpWriterGUI
                     // Example: 5 succeeded and 2 failed give "5 ... 7" triangles.
                     WriteLine(Properties.Resources.strBuilding + ": " + _curBuilding + ", " + Properties.Resources.strSurface + ": "
                         + _curSurface + " " + Properties.Resources.strPartiallyTriangulatedInto + " " + _tmpSucceededTriaSurfaces + " "
-                        + Properties.Resources.strFrom + " " + (_tmpSucceededTriaSurfaces + _tmpFailedTriaSurfaces) + Properties.Resources.strTriangles);
+                        + Properties.Resources.strFrom + " " + (_tmpSucceededTriaSurfaces + _tmpFailedTriaSurfaces) + " " + Properties.Resources.strTriangles);
                 }
             }
 

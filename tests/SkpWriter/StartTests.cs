@@ -1,9 +1,12 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
+using MelnoNo.Shared.Common_Forms;
 using SkpWriterGUI;
+using SkpWriterGUI.Properties;
 using Xunit;
 
 namespace Tests.SkpWriter
@@ -52,6 +55,59 @@ namespace Tests.SkpWriter
                 form.Close();
                 return strText;
             }));
+        }
+
+        static IEnumerable<string> Texts(Control control)
+        {
+            return new[] { control.Text }.Concat(control.Controls.Cast<Control>().SelectMany(Texts));
+        }
+
+        [Fact]
+        public void Convert_ChecksInputAndOutputBeforeStarting()
+        {
+            string dir = ConversionTests.NewDir(), skp = Path.Combine(dir, "city.skp"), city = Path.Combine(ConversionTests.Data, "city.gml");
+            File.WriteAllText(skp, "kept");
+            var messages = new List<string>();
+            string defaultName = RunWindow(form =>
+            {
+                Func<string, Control> find = name => form.Controls.Find(name, true)[0];
+                Control input = find("_textInput"), output = find("_textOutput");
+                Button convert = (Button)find("_btnConvert");
+                ((CheckBox)find("_checkUseDefaultFilename")).Checked = true;
+                // each message box is answered with No (or closed) and its texts noted
+                var timer = new System.Windows.Forms.Timer { Interval = 50 };
+                timer.Tick += (s, e) =>
+                {
+                    foreach (TemplateMessageBox box in Application.OpenForms.OfType<TemplateMessageBox>().ToArray())
+                    {
+                        messages.Add(string.Join("|", Texts(box)));
+                        box.DialogResult = DialogResult.No;
+                    }
+                };
+                timer.Start();
+                input.Text = "";
+                convert.PerformClick();
+                input.Text = Path.Combine(dir, "missing.gml");
+                convert.PerformClick();
+                input.Text = ConversionTests.Data + "/";
+                output.Text = skp;
+                convert.PerformClick();
+                input.Text = city;
+                string name = output.Text;
+                output.Text = skp;
+                convert.PerformClick();
+                timer.Stop();
+                bool idle = find("_grpInput").Enabled && !find("_btnCancel").Enabled;
+                form.Close();
+                return idle ? name : "started";
+            });
+            Assert.Equal(Path.Combine(ConversionTests.Data, "city.skp"), defaultName);
+            Assert.Equal(4, messages.Count);
+            Assert.Contains(Resources.strInputOutputMissing, messages[0]);
+            Assert.Contains(Resources.strInputNotFound, messages[1]);
+            Assert.Contains(Resources.strOutputIsNotDirectory, messages[2]);
+            Assert.Contains(Resources.strOutputExists, messages[3]);
+            Assert.Equal("kept", File.ReadAllText(skp));
         }
     }
 }

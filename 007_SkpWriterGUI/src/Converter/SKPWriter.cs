@@ -665,7 +665,6 @@ namespace SkpWriterGUI.Converter
 
         private void addTexture(GeomSurface geomSurface)
         {
-            System.IO.File.AppendAllText("/tmp/h7/dbg.txt", "DBG " + geomSurface.Id + " tex=" + geomSurface.TexturePath + " tc=" + (geomSurface.Exterior.TextureCoords == null ? -1 : geomSurface.Exterior.TextureCoords.Count) + " v=" + geomSurface.Exterior.Vertices.Count + " wd=" + _workingDirectoryPath + "\n");
             // The texture is applied only when there is one coordinate per exterior vertex and the
             // file exists under the working directory.
             if (!geomSurface.HasTextureWithCoords() || !_load_texture)
@@ -855,7 +854,6 @@ namespace SkpWriterGUI.Converter
                     // same order as they were handed to createNewBuilding; a negative result means
                     // the face was not found.
                     int faceIndex = FacesExists(lastFaceIndex, vertices, pos);
-                    System.IO.File.AppendAllText("/tmp/h7/dbg.txt", "B " + kvp.Value.Id + " fi=" + faceIndex + " tex=" + kvp.Value.TexturePath + " tc=" + (kvp.Value.Exterior.TextureCoords == null ? -1 : kvp.Value.Exterior.TextureCoords.Count) + "\n");
                     
                     if (faceIndex >= 0)
                     {
@@ -1005,7 +1003,6 @@ namespace SkpWriterGUI.Converter
             List<GeomGroup> preparationErrorsGeomGroups = null;
             foreach (GeomGroup group in groups)
             {
-                foreach (var kv in group.Surfaces) System.IO.File.AppendAllText("/tmp/h7/dbg.txt", System.Diagnostics.Process.GetCurrentProcess().Id + " " + AppDomain.CurrentDomain.FriendlyName + " PRE " + kv.Value.Id + " tex=" + kv.Value.TexturePath + " tc=" + (kv.Value.Exterior.TextureCoords == null ? -1 : kv.Value.Exterior.TextureCoords.Count) + "\n");
                 bool b = group.PrepareForSKPInsert(m_ProblemReceiver, this);
                 if (!b)
                 {
