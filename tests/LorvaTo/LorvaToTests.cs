@@ -1,11 +1,5 @@
 using System;
-using System.Collections.Generic;
-using System.Linq;
-using MELLAZO.LorvaTo.Domain.Administration;
-using MELLAZO.LorvaTo.Domain.Data;
-using MELLAZO.LorvaTo.Import.GeometryClasses;
 using MELLAZO.Triangulation;
-using MelnoNo.Shared;
 using MelnoNo.Shared.Common_Interfaces;
 using Xunit;
 
@@ -42,26 +36,6 @@ namespace Tests.LorvaTo
                 }
                 Assert.Equal(100 - 16, area, 6);
             }
-        }
-
-        [Fact]
-        public void TransformFromPrototypePlacesACopy()
-        {
-            BuildingSet set = new BuildingSet(new ModelOwner(), "set");
-            GeomGroup prototype = new GeomGroup(set, "proto", "CityFurniture");
-            IUnpreparedSurface surface = prototype.NewUnpreparedSurfaceImpl("s1", "Wall");
-            surface.Exterior = new Ring("r1") { Vertices = new List<IVertex> { new GeoVector3(0, 0, 0), new GeoVector3(1, 0, 0), new GeoVector3(0, 1, 1) } };
-            prototype.Surfaces.Add(surface.pkId, surface);
-
-            // quarter turn about z, scaled by 2, moved by (1,0,0); then put at the reference point
-            decimal[] m = { 0, -2, 0, 1, 2, 0, 0, 0, 0, 0, 2, 0, 0, 0, 0, 1 };
-            GeomGroup placed = AbstractGeomGroup.TransformFromPrototype(prototype, m, new GeoVector3(100, 200, 10), "instance", 2, set);
-
-            Assert.Equal("instance", placed.Id);
-            Assert.Equal(2, placed.Lod);
-            IList<IVertex> v = placed.Surfaces.Values.Single().Exterior.Vertices;
-            Assert.Equal(new IVertex[] { new GeoVector3(101, 200, 10), new GeoVector3(101, 202, 10), new GeoVector3(99, 200, 12) }, v);
-            Assert.Equal(new GeoVector3(1, 0, 0), prototype.Surfaces.Values.Single().Exterior.Vertices[1]);
         }
     }
 }

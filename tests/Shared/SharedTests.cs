@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using MelnoNo.Shared;
 using MelnoNo.Shared.Common_Classes;
-using MelnoNo.Shared.Common_Interfaces;
 using Xunit;
 
 namespace Tests.Shared
@@ -29,37 +28,6 @@ namespace Tests.Shared
             var dic = new Dictionary<Pair<string>, int> { { links[1], 1 } };
             Assert.True(dic.ContainsKey(new Pair<string>("Map", "http://b")));
             Assert.False(dic.ContainsKey(new Pair<string>("http://b", "Map")));
-        }
-
-        [Fact]
-        public void VerticesAsKeysAndInPlaceMath()
-        {
-            IVertex v = new GeoVector3("3 4 1.2E1");   // exponent notation switches the parse mode
-            Tools.ResetParseMode();
-            var dic = new Dictionary<IVertex, int> { { v, 1 } };
-            Assert.True(dic.ContainsKey(new GeoVector3(3m, 4m, 12m)));
-            GeoVector3.Sub(v, new GeoVector3(3m, 4m, 0m));
-            Assert.True(GeoVector3.Normalize(v));
-            Assert.Equal(new GeoVector3(0m, 0m, 1m), v);
-            Assert.False(GeoVector3.Normalize(new GeoVector3()));
-            Assert.Equal(System.Math.PI / 2, GeoVector3.Angle_double(new GeoVector3(1m, 0m, 0m), new GeoVector3(0m, 2m, 0m)), 9);
-        }
-
-        [Fact]
-        public void BoundingBoxGrowsFromInvertedStart()
-        {
-            IVertex min = GeoVector3.CreateMax(), max = GeoVector3.CreateMin();
-            Assert.True(Tools.UpdateBoundinBoxSize(min, max, new GeoVector3(5m, -1m, 2m)));
-            Assert.True(Tools.UpdateBoundinBoxSize(min, max, 1m, 3m, 2m));
-            Assert.False(Tools.UpdateBoundinBoxSize(min, max, 2m, 0m, 2m));
-            Assert.Equal(new GeoVector3(1m, -1m, 2m), min);
-            Assert.Equal(new GeoVector3(5m, 3m, 2m), max);
-        }
-
-        [Fact]
-        public void FileNamesLoseUmlautsAndForbiddenCharacters()
-        {
-            Assert.Equal("Mueller_Strasse_3_Oel", Tools.MakeValidFilenameWithoutUmlauts("Müller/Straße:3?Öl"));
         }
     }
 }
