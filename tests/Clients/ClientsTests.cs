@@ -143,4 +143,35 @@ namespace Tests.Clients
             Assert.Equal(iBefore, m_server.Received.Length);
         }
     }
+
+    public class CrashTests
+    {
+        [Fact]
+        public void UnhandledError_LeadsFromExceptionDialogToErrorReport()
+        {
+            string strReport = null;
+            Thread thread = new Thread(() =>
+            {
+                System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 200 };
+                timer.Tick += (s, e) =>
+                {
+                    foreach (Form form in Application.OpenForms.Cast<Form>().ToList())
+                        if (form is ExceptionForm)
+                            ((Button)form.Controls.Find("m_btnSend", true)[0]).PerformClick();
+                        else if (form is FeedbackForm && form.Visible)
+                        {
+                            strReport = form.Controls.Find("m_txtDescription", true)[0].Text;
+                            form.Close();
+                        }
+                };
+                timer.Start();
+                LastChanceExceptionHandler.ProcessException(new InvalidOperationException("export broke"));
+                timer.Dispose();
+            });
+            thread.SetApartmentState(ApartmentState.STA);
+            thread.Start();
+            Assert.True(thread.Join(60000));
+            Assert.Contains("export broke", strReport);
+        }
+    }
 }
