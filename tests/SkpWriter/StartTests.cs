@@ -57,6 +57,32 @@ namespace Tests.SkpWriter
             }));
         }
 
+        [Fact]
+        public void HelpMenu_OpensUpdateFeedbackAndInfoDialogs()
+        {
+            var opened = new List<string>();
+            RunWindow(form =>
+            {
+                var timer = new System.Windows.Forms.Timer { Interval = 100 };
+                timer.Tick += (s, e) =>
+                {
+                    foreach (Form dialog in Application.OpenForms.Cast<Form>().Where(f => f != form && f.Visible).ToArray())
+                    {
+                        opened.Add(dialog.GetType().Name);
+                        dialog.Close();
+                    }
+                };
+                timer.Start();
+                MenuStrip strip = (MenuStrip)form.Controls.Find("_stripMainMenu", true)[0];
+                foreach (string item in new[] { "_itemUpdates", "_itemFeedback", "_itemInfo" })
+                    strip.Items.Cast<ToolStripMenuItem>().SelectMany(m => m.DropDownItems.Cast<ToolStripItem>()).Single(i => i.Name == item).PerformClick();
+                timer.Stop();
+                form.Close();
+                return 0;
+            });
+            Assert.Equal(new[] { "UpdateForm", "FeedbackForm", "AboutForm" }, opened);
+        }
+
         static IEnumerable<string> Texts(Control control)
         {
             return new[] { control.Text }.Concat(control.Controls.Cast<Control>().SelectMany(Texts));
