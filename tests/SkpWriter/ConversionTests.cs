@@ -1,15 +1,18 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text;
 using System.Threading;
+using System.Windows.Forms;
+using MelnoNo.Shared.Common_Forms;
 using SkpWriterGUI;
 using SkpWriterGUI.Properties;
 using Xunit;
 
 namespace Tests.SkpWriter
 {
-    /// <summary>Drives ConversionWorker as the window does and reads the stand-in's .skp text and the log.</summary>
+    /// <summary>Drives ConversionWorker, the batch through the window, and reads the stand-in's .skp text and the log.</summary>
     public class ConversionTests
     {
         internal static readonly string Data = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "SkpWriter", "data"));
@@ -78,14 +81,52 @@ namespace Tests.SkpWriter
         [Fact]
         public void Batch_WritesOneSkpAndLogPerFileWithoutOverwriting()
         {
-            string dir = NewDir();
+            string input = NewDir(), dir = NewDir();
+            File.Copy(Path.Combine(Data, "city.gml"), Path.Combine(input, "city.gml"));
+            File.Copy(Tests.GMLParser.GMLParserTests.Sample, Path.Combine(input, "building.gml"));
             File.WriteAllText(Path.Combine(dir, "city.skp"), "kept");
-            var worker = new ConversionWorker("1.8", 5554);
-            string[] inputs = { Path.Combine(Data, "city.gml"), Tests.GMLParser.GMLParserTests.Sample };
-            string[] summaries = Run(worker, () => worker.StartBatch(inputs, dir, false, false, false, true, true));
+            var messages = new List<string>();
+            var closed = new List<bool>();
+            StartTests.RunWindow(form =>
+            {
+                Func<string, Control> find = name => form.Controls.Find(name, true)[0];
+                foreach (string option in new[] { "_checkProcessTextures", "_checkProcessDiffuseColor", "_checkProcessRelief" })
+                    ((CheckBox)find(option)).Checked = false;
+                ((CheckBox)find("_checkCreateLog")).Checked = true;
+                ((ComboBox)find("_cmbLengthUnit")).SelectedItem = Resources.strLengthUnitMeters;
+                find("_textInput").Text = input + "/";
+                find("_textOutput").Text = dir + "/";
+                Button convert = (Button)find("_btnConvert");
+                // the batch question is answered Yes; OK is pressed on each summary box
+                var timer = new System.Windows.Forms.Timer { Interval = 100 };
+                timer.Tick += (s, e) =>
+                {
+                    foreach (TemplateMessageBox box in Application.OpenForms.OfType<TemplateMessageBox>().Where(b => b.Visible).ToArray())
+                    {
+                        messages.Add(string.Join("|", StartTests.Texts(box)));
+                        if (box.Modal)
+                            box.DialogResult = DialogResult.Yes;
+                        else
+                        {
+                            ((Button)box.AcceptButton).PerformClick();
+                            closed.Add(box.IsDisposed || !box.Visible);
+                        }
+                    }
+                    if (messages.Count >= 3 && convert.Enabled)
+                    {
+                        timer.Stop();
+                        form.Close();
+                    }
+                };
+                timer.Start();
+                convert.PerformClick();
+                return 0;
+            });
 
-            Assert.Equal(2, summaries.Length);
-            Assert.Contains(Resources.strOutputFile + ": " + Path.Combine(dir, "city_1.skp"), summaries[0]);
+            Assert.Equal(new[] { true, true }, closed);
+            Assert.Equal(3, messages.Count);
+            Assert.Contains("2" + Resources.strBatchQuestion, messages[0]);
+            Assert.Contains(messages, m => m.Contains(Resources.strOutputFile + ": " + Path.Combine(dir, "city_1.skp")));
             Assert.Equal("kept", File.ReadAllText(Path.Combine(dir, "city.skp")));
             Assert.Single(Directory.GetFiles(dir, "city_1_log_*.txt"));
             Assert.Single(Directory.GetFiles(dir, "building_log_*.txt"));

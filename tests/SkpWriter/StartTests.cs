@@ -14,7 +14,7 @@ namespace Tests.SkpWriter
     public class StartTests
     {
         /// <summary>Opens the main window on an STA thread and returns what act reads once it is shown; act closes it.</summary>
-        private static T RunWindow<T>(Func<SkpWriterForm, T> act)
+        internal static T RunWindow<T>(Func<SkpWriterForm, T> act)
         {
             T result = default(T);
             Exception error = null;
@@ -83,7 +83,7 @@ namespace Tests.SkpWriter
             Assert.Equal(new[] { "UpdateForm", "FeedbackForm", "AboutForm" }, opened);
         }
 
-        static IEnumerable<string> Texts(Control control)
+        internal static IEnumerable<string> Texts(Control control)
         {
             return new[] { control.Text }.Concat(control.Controls.Cast<Control>().SelectMany(Texts));
         }

@@ -21,6 +21,8 @@ namespace MelnoNo.Shared.Common_Forms
             for (int i = results.Length - 1; i >= 0; i--)
             {
                 Button btn = new Button { Text = results[i].ToString(), DialogResult = results[i] };
+                // A DialogResult closes a modal box only: shown modeless, the answer closes it.
+                btn.Click += (s, e) => { if (!Modal) Close(); };
                 pnlButtons.Controls.Add(btn);
                 if (i == 0)
                     AcceptButton = btn;
