@@ -66,7 +66,7 @@ namespace MelnoNo.FeedbackClient
         private readonly NetworkCredential m_crdRequest;
         private readonly Exception m_exError;
 
-        private const string MailRegExPattern = "^[\\w\\.-]{1,}@[\\w\\.-]{2,}\\.\\w{2,3}$";
+        private const string MailRegExPattern = "^[\\w\\.-]{1,}@[\\w\\.-]{2,}\\.\\w{2,}$";
 
         protected override void Dispose(bool disposing)
         {
