@@ -130,9 +130,9 @@ namespace AssemblyLoading{
                                                 var tmpPath = Path.Combine(Path.GetTempPath(), encodedAssemblyName);
                                                 var destPath = Path.Combine(tmpPath, targetAssemblyName + RuntimeSupport.StringTable.GetString(30032));
 
-                                                // An existing file is reused as-is and not rewritten
-                                                // on later runs.
-                                                if (!File.Exists(destPath))
+                                                // An existing file is reused only when its contents
+                                                // match the embedded bytes; otherwise it is rewritten.
+                                                if (!File.Exists(destPath) || !SameBytes(destPath, buffer))
                                                 {
 
                                                     Directory.CreateDirectory(Path.GetDirectoryName(destPath));
@@ -180,6 +180,17 @@ namespace AssemblyLoading{
 
             }
 
+        }
+
+        static private bool SameBytes(String path, byte[] expected)
+        {
+            byte[] existing = File.ReadAllBytes(path);
+            if (existing.Length != expected.Length)
+                return false;
+            for (int i = 0; i < existing.Length; i++)
+                if (existing[i] != expected[i])
+                    return false;
+            return true;
         }
 
         static private String GetSimpleName(String a)
