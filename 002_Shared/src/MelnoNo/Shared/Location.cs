@@ -216,6 +216,9 @@ namespace MelnoNo.Shared
 
             set
             {
+                if (m_bModelValid != true)
+                    TransformModel();
+
                 m_vecModel.X = value;
                 m_bModelValid = true;
 
@@ -235,6 +238,9 @@ namespace MelnoNo.Shared
 
             set
             {
+                if (m_bModelValid != true)
+                    TransformModel();
+
                 m_vecModel.Y = value;
                 m_bModelValid = true;
 
@@ -254,6 +260,9 @@ namespace MelnoNo.Shared
 
             set
             {
+                if (m_bModelValid != true)
+                    TransformModel();
+
                 m_vecModel.Z = value;
                 m_bModelValid = true;
 
