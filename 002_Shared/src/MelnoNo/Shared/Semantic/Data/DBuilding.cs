@@ -91,9 +91,9 @@ namespace MelnoNo.Shared.Semantic.Data
         {
             if (geo.ID != null)
             {
-                // ids is filled only after loading, so on a building created in code this lookup
-                // throws.
-                if (ids.ContainsKey("appereance_" + geo.ID))
+                // ids is filled only after loading; a building created in code has none and gets
+                // null.
+                if (ids != null && ids.ContainsKey("appereance_" + geo.ID))
                 { 
                         return (IAppearance)ids["appereance_" + geo.ID]; 
                 }
@@ -210,13 +210,14 @@ namespace MelnoNo.Shared.Semantic.Data
         }
         #region deserialize
         /// <summary>
-        /// Returns a new array of a1 followed by a2; neither input may be null.
+        /// Returns a new array of a1 followed by the entries of a2 not already in a1; neither input may be null.
         /// </summary>
         private IProperty[] mergeArrays(IProperty[] a1, IProperty[] a2)
         {
-            IProperty[] erg = new IProperty[a1.Length + a2.Length];
+            IProperty[] rest = a2.Where(p => !a1.Contains(p)).ToArray();
+            IProperty[] erg = new IProperty[a1.Length + rest.Length];
             Array.Copy(a1, erg, a1.Length);
-            Array.Copy(a2, 0, erg, a1.Length, erg.Length - a1.Length);
+            Array.Copy(rest, 0, erg, a1.Length, erg.Length - a1.Length);
             return erg;
         }
 
@@ -366,7 +367,7 @@ namespace MelnoNo.Shared.Semantic.Data
                     addPolygons(polys, ceilings);
                     addPolygons(polys, closures);
                     addPolygons(polys, grounds);
-                    addPolygons(polys, buildingParts);
+                    addPolygons(polys, buildingParts.OfType<IMultiSurface>().Cast<IProperty>().ToArray());
                     addPolygons(polys, roofs);
                     addPolygons(polys, int_walls);
                     addPolygons(polys, floors);
