@@ -43,7 +43,17 @@ namespace Shared.CCF
                 // The order of tries matters. The binary packer declines XML files, and the 2.x
                 // packer declines any index whose Version does not start with "2.". Only then is
                 // the file treated as 3.0.
-                if (this.ZipModel_BinaryCCF(strCcfFile, strOutPath))
+                bool bBinaryCCF;
+                try
+                {
+                    bBinaryCCF = this.ZipModel_BinaryCCF(strCcfFile, strOutPath);
+                }
+                catch (Exception ex)
+                {
+                    this.OperationFailed?.Invoke(this, new EventArgs<Exception>(ex));
+                    return;
+                }
+                if (bBinaryCCF)
                 {
                     // ignore
                 }
@@ -354,9 +364,8 @@ namespace Shared.CCF
                 var strCzf = strOutPath + "\\" + Path.GetFileName(strCcfFile).Replace(".ccf", ".zcf");
                 CompressionHelper.Compress(false, ss2, Path.GetFileName(strCzf).Replace(".zcf", ".ccf"), strCzf);
 
-                // ZipSemantic copies the Semantic tree already. The block below copies the same
-                // top-level Semantic files a second time, and File.Copy without overwrite throws
-                // if a target already exists.
+                // ZipSemantic copies the semantics folder (CCFPathes.SemanticPath). The block below
+                // copies the top-level files of the separate Semantic folder, so the targets differ.
                 ZipSemantic(model_name, strOutPath);
 
                 var semanticPath = model_name + "\\Semantic";
@@ -632,9 +641,8 @@ namespace Shared.CCF
                     ZipFile_Ver3(this._bUse7ZipForCCF3, ss2, Path.GetFileName(strCzf).Replace(".zcf", ".ccf"), strCzf);
                 }
 
-                // As in 2.x, the top-level Semantic files are copied by ZipSemantic and then again
-                // below. A second copy to an existing file name throws and turns the run into
-                // OperationFailed.
+                // As in 2.x, ZipSemantic copies the semantics folder and the block below the
+                // top-level files of the separate Semantic folder.
                 ZipSemantic(strSrcModelPath, strOutPath);
 
                 var semanticPath = strSrcModelPath + "\\Semantic";
@@ -1314,7 +1322,7 @@ namespace Shared.CCF
                     else if (Path.GetFileName(file) == "NAVVIS_panorama")
                     {
                         var outfile = Path.Combine(outPanoramaPath, "NAVVIS_Panorama");
-                        CompressionHelper.Extract(fs, outfile, OurSecretKeyProvider.getSecretKeyString("xml"));
+                        CompressionHelper.Extract(fs, outPanoramaPath, OurSecretKeyProvider.getSecretKeyString("xml"));
                     }
                     else
                     {
