@@ -267,12 +267,24 @@ namespace Shared.CCF3
             }
             // These calls go straight to the stream, bypassing m_Reader. That works only because
             // BinaryReader does not read ahead past the header.
-            m_Stream.Read(biggestVB, 0, VBSize);
-            m_Stream.Read(biggestIB, 0, IBSize);
+            ReadFully(biggestVB, VBSize);
+            ReadFully(biggestIB, IBSize);
             VB = biggestVB;
             VBLength = VBSize;
             IB = biggestIB;
             IBLenght = IBSize;
+        }
+
+        private void ReadFully(byte[] buffer, int count)
+        {
+            int offset = 0;
+            while (offset < count)
+            {
+                int read = m_Stream.Read(buffer, offset, count - offset);
+                if (read <= 0)
+                    break;
+                offset += read;
+            }
         }
 
         /// <summary>
