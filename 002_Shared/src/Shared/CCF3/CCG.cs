@@ -122,6 +122,7 @@ namespace Shared.CCF3
 			w.Write(TileInformationExtensionLength);
 			w.Write(SegmentInformationExtensionLength);
 			w.Write(PrimitiveDefinitionExtensionLength);
+			w.Write(new byte[HeaderExtensionLength]);
 
 			// write tiles
 			if (TileCount > 0) foreach (TileListElement i in TileList) i.Write(w);
@@ -347,6 +348,7 @@ namespace Shared.CCF3
 				// id markers
 				w.Write(IDMarkerCount);
 				if (IDMarkerCount > 0) foreach (IDMarkerListElement i in IDMarkerList) i.Write(w);
+				w.Write(new byte[SegmentInformationExtensionLength]);
 			}
 
 			public void Read(BinaryReader r)
@@ -658,7 +660,8 @@ namespace Shared.CCF3
 						throw new
 							CCF3ConsistencyException("A leaf primitive must not have both local and global material bits set");
 
-					bool hasMaterial = PrimitiveBitMask.IsTypeSet(CCF3.PrimitiveBitMask.HasGlobalMaterial);
+					bool hasMaterial = PrimitiveBitMask.IsTypeSet(CCF3.PrimitiveBitMask.HasGlobalMaterial) ||
+						PrimitiveBitMask.IsTypeSet(CCF3.PrimitiveBitMask.HasLocalMaterial);
 					if (hasMaterial && numMaterialBits == 0 || numMaterialBits != 0 && !hasMaterial)
 						throw new
 							CCF3ConsistencyException("Inconsistent material bit and (de-) referene index data for a primitive leave");
@@ -775,6 +778,7 @@ namespace Shared.CCF3
 					int childPrimCount = ChildPrimitives == null ? 0 : ChildPrimitives.Count;
 					w.Write(ChildPrimitivesCount);
 					if (childPrimCount > 0) foreach (PrimitiveListElement i in ChildPrimitives) i.Write(w);
+					w.Write(new byte[PrimitiveDefinitionExtensionLength]);
 				}
 
 				public void Read(BinaryReader r)
@@ -992,6 +996,7 @@ namespace Shared.CCF3
 				w.Write(NumVertices);
 				w.Write(MinHeight);
 				w.Write(MaxHeight);
+				w.Write(new byte[TileInformationExtensionLength]);
 			}
 
 			/// <summary>
