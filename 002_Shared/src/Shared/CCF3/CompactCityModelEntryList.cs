@@ -18,7 +18,8 @@ namespace Shared.CCF3
     public class CompactCityModelEntryList
     {
         /// <summary>
-        /// Name lookups built lazily from the lists on first GetEntry and never rebuilt afterwards.
+        /// Name lookups built lazily from the lists on first GetEntry and rebuilt after entries are
+        /// added or removed.
         /// </summary>
         private Dictionary<string, CompactCityModelEntry> dicZCP;
         private Dictionary<string, CompactCityModelEntry> dicZCT;
@@ -48,7 +49,7 @@ namespace Shared.CCF3
         {
             if (dicZCP == null)
             {
-                // Entries added or removed after this point are not reflected in the lookup.
+                // AddEntry and RemoveEntry clear the lookups so they are rebuilt here.
                 dicZCP = new Dictionary<string, CompactCityModelEntry>(ZCPList != null ? ZCPList.Count : 0);
                 if (ZCPList != null)
                 {
@@ -89,7 +90,7 @@ namespace Shared.CCF3
         public bool RemoveEntry(string entryName)
         {
             // Only the first entry with a matching name is removed; the lookup dictionaries are
-            // left unchanged.
+            // rebuilt on the next GetEntry.
             List<CompactCityModelEntry> list;
             if (entryName.EndsWith(".zct"))
             {
@@ -112,7 +113,11 @@ namespace Shared.CCF3
             // index 3 and nothing is removed.
             bool removed = index < list.Count;
             if (removed)
+            {
                 list.RemoveAt(index);
+                dicZCP = null;
+                dicZCT = null;
+            }
 
             return removed;
         }
@@ -128,6 +133,8 @@ namespace Shared.CCF3
             entry.name = entryName;
             entry.cchash = md5Hash;
             entry.size = size;
+            dicZCP = null;
+            dicZCT = null;
 
             if (entryName.EndsWith(".zct"))
             {
