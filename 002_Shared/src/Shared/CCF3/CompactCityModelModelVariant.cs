@@ -16,16 +16,14 @@ namespace Shared.CCF3
     {
         public CompactCityModelModelVariant Clone()
         {
-            // MemberwiseClone copies the list's internal array reference, so ret and this share
-            // storage; the following lines refill that shared storage with cloned variants.
-            var ret = (CompactCityModelModelVariant)this.MemberwiseClone();
-            var newlist = new List<CompactCityModelModelVariant.Variant>(ret.Count);
-            foreach (var variant in ret)
+            // ret is a new list with its own storage; the following lines fill it with cloned variants.
+            var ret = new CompactCityModelModelVariant();
+            var newlist = new List<CompactCityModelModelVariant.Variant>(this.Count);
+            foreach (var variant in this)
             {
                 newlist.Add(variant.Clone());
             }
-            this.Clear();
-            this.AddRange(newlist);
+            ret.AddRange(newlist);
 
             return ret;
         }
