@@ -70,6 +70,7 @@ namespace Shared.CCF3
             var tx = Convert.ToInt32(X);
             var ox = Convert.ToInt32(other.X);
             if (tx < ox) return -1;
+            if (tx > ox) return 1;
 
             var ty = Convert.ToInt32(Y);
             var oy = Convert.ToInt32(other.Y);
