@@ -58,6 +58,7 @@ namespace Shared.CCF3
         [MethodImpl(MethodImplOptions.NoInlining)]
         public MaterialManager(string materialPath)
         {
+            m_Materials = new List<object[]>();
             m_Path = materialPath;
             Init();
             m_bInitiated = true;
