@@ -6,15 +6,16 @@ namespace Shared.CCF3
     public partial class ObjectType : Enum<ObjectTypeBits>
     {
         /// <summary>
-        /// Holds every sub-level flag of every category with the category flags cleared, so this
-        /// mask never contains Building, Terrain, Vegetation, Water, Transportation or
-        /// CityFurniture.
+        /// Holds every sub-level flag of every category, without any bit that belongs only to
+        /// Building, Terrain, Vegetation, Water, Transportation or CityFurniture and to none of
+        /// their sub-flags.
         /// </summary>
         static readonly int SubLevelBits;
 
         /// <summary>
-        /// Each category adds its sub-flags first and then clears its category flag. The clear must
-        /// come after the additions in case a sub-flag shares bits with its category flag.
+        /// Each category adds its sub-flags first and then clears those bits of its category flag
+        /// that no sub-flag holds. The clear must come after the additions, since a sub-flag shares
+        /// bits with its category flag.
         /// </summary>
         static ObjectType()
         {
@@ -25,34 +26,34 @@ namespace Shared.CCF3
             SubLevelBits |= System.Convert.ToInt32(ObjectTypeBits.Building_Lod_2);
             SubLevelBits |= System.Convert.ToInt32(ObjectTypeBits.Building_Lod_3);
             SubLevelBits |= System.Convert.ToInt32(ObjectTypeBits.Building_Lod_4);
-            SubLevelBits &= ~(System.Convert.ToInt32(ObjectTypeBits.Building));
+            SubLevelBits &= ~(System.Convert.ToInt32(ObjectTypeBits.Building) & ~SubLevelBits);
 
             SubLevelBits |= System.Convert.ToInt32(ObjectTypeBits.Terrain_Regular);
             SubLevelBits |= System.Convert.ToInt32(ObjectTypeBits.Terrain_Irregular);
-            SubLevelBits &= ~(System.Convert.ToInt32(ObjectTypeBits.Terrain));
+            SubLevelBits &= ~(System.Convert.ToInt32(ObjectTypeBits.Terrain) & ~SubLevelBits);
 
             SubLevelBits |= System.Convert.ToInt32(ObjectTypeBits.Vegetation_DeciduousTree);
             SubLevelBits |= System.Convert.ToInt32(ObjectTypeBits.Vegetation_ConiferTree);
             SubLevelBits |= System.Convert.ToInt32(ObjectTypeBits.Vegetation_Bush);
             SubLevelBits |= System.Convert.ToInt32(ObjectTypeBits.Vegetation_Area);
-            SubLevelBits &= ~(System.Convert.ToInt32(ObjectTypeBits.Vegetation));
+            SubLevelBits &= ~(System.Convert.ToInt32(ObjectTypeBits.Vegetation) & ~SubLevelBits);
 
             SubLevelBits |= System.Convert.ToInt32(ObjectTypeBits.Water_River);
             SubLevelBits |= System.Convert.ToInt32(ObjectTypeBits.Vegetation_Area);
             SubLevelBits |= System.Convert.ToInt32(ObjectTypeBits.Water_Lake);
             SubLevelBits |= System.Convert.ToInt32(ObjectTypeBits.Water_Sea);
-            SubLevelBits &= ~(System.Convert.ToInt32(ObjectTypeBits.Water));
+            SubLevelBits &= ~(System.Convert.ToInt32(ObjectTypeBits.Water) & ~SubLevelBits);
 
             SubLevelBits |= System.Convert.ToInt32(ObjectTypeBits.Transportation_Road);
             SubLevelBits |= System.Convert.ToInt32(ObjectTypeBits.Transportation_Pedestrian);
             SubLevelBits |= System.Convert.ToInt32(ObjectTypeBits.Transportation_Tunnel);
             SubLevelBits |= System.Convert.ToInt32(ObjectTypeBits.Transportation_Bridge);
             SubLevelBits |= System.Convert.ToInt32(ObjectTypeBits.Transportation_Railroad);
-            SubLevelBits &= ~(System.Convert.ToInt32(ObjectTypeBits.Transportation));
+            SubLevelBits &= ~(System.Convert.ToInt32(ObjectTypeBits.Transportation) & ~SubLevelBits);
 
             SubLevelBits |= System.Convert.ToInt32(ObjectTypeBits.CityFurniture_StreetLight);
             SubLevelBits |= System.Convert.ToInt32(ObjectTypeBits.CityFurniture_Bench);
-            SubLevelBits &= ~(System.Convert.ToInt32(ObjectTypeBits.CityFurniture));
+            SubLevelBits &= ~(System.Convert.ToInt32(ObjectTypeBits.CityFurniture) & ~SubLevelBits);
         }
 
         /// <summary>
