@@ -58,10 +58,6 @@ namespace Shared.CCF3.Rastering
         public void GetRasterRegionInModelCoordinatesystem(int indexX, int indexY, bool bWithDelta, out Vector3 min,
             out Vector3 max)
         {
-            if (bRightHandCoordinateSystem)
-            {
-                indexX = -indexX;
-            }
             var num = (float) blockDimension;
             float num2 = (indexX - (indexX > 0 ? 1 : 0))*num;
             float num3 = (indexY - (indexY > 0 ? 1 : 0))*num;
