@@ -24,12 +24,12 @@ namespace Shared.Classes
         public string IDListPath
         {
             get { return Path.Combine(SemanticPath, "idlist.nsen"); }
-            set { ModelPath = ModelPath = Path.GetDirectoryName(value); }
+            set { SemanticPath = Path.GetDirectoryName(value); }
         }
         public string SemanticWarningPath
         {
             get { return Path.Combine(SemanticPath, "warnings.txt"); }
-            set { ModelPath = ModelPath = Path.GetDirectoryName(value); }
+            set { SemanticPath = Path.GetDirectoryName(value); }
         }
 
         public string GlobalSemanticPath
