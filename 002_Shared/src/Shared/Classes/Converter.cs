@@ -173,12 +173,12 @@ namespace Shared.Classes
 
         public static string VectorToString(Vector3 vec)
         {
-            return (vec.X + "," + vec.Z + "," + vec.Y).Replace(',', '.');
+            return vec.X.ToString(CultureInfo.InvariantCulture) + "," + vec.Z.ToString(CultureInfo.InvariantCulture) + "," + vec.Y.ToString(CultureInfo.InvariantCulture);
         }
 
         public static string VectorToStringEx(Vector3 vec)
         {
-            return (vec.X + "," + vec.Y + "," + vec.Z).Replace(',', '.');
+            return vec.X.ToString(CultureInfo.InvariantCulture) + "," + vec.Y.ToString(CultureInfo.InvariantCulture) + "," + vec.Z.ToString(CultureInfo.InvariantCulture);
         }
 
         public static string ColorToString(System.Drawing.Color color)
