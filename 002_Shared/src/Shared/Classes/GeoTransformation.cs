@@ -171,8 +171,8 @@ namespace Shared.Classes
             {
                 if (outputSrid >= 31466 && outputSrid <= 31469)
                 {
-                    // Output is UTM zone 32 band U regardless of the exact input SRID.
-                    var output = GeoTransformation.UtmToGk(x, y);
+                    // Input is read in the UTM zone given by the input SRID, band U.
+                    var output = GeoTransformation.UtmToGk(28 + inputSrid - 25828, "U", x, y);
 
                     x = output.X;
                     y = output.Y;
@@ -181,7 +181,7 @@ namespace Shared.Classes
                 }
                 else if (outputSrid == 4326)
                 {
-                    var output = GeoTransformation.UtmToLbwGs84(x, y);
+                    var output = GeoTransformation.UtmToLbwGs84(28 + inputSrid - 25828, "U", x, y);
 
                     // For 4326, x holds longitude and y latitude, so lat/lon are swapped on the
                     // way out and on the way in.
