@@ -65,8 +65,8 @@ namespace Shared.Classes
 				{
 					graphics.Clear(Color.White);
 					// SourceCopy writes source pixels as they are instead of blending them over
-					// the white fill.
-					graphics.CompositingMode = CompositingMode.SourceCopy;
+					// the white fill; indexed sources are blended so transparent areas stay white.
+					graphics.CompositingMode = (image.PixelFormat & PixelFormat.Indexed) != 0 ? CompositingMode.SourceOver : CompositingMode.SourceCopy;
 					graphics.InterpolationMode = mode;
 					// Low and NearestNeighbor get the fast offset and smoothing modes; every other
 					// interpolation mode gets the high-quality ones.
