@@ -130,9 +130,9 @@ namespace Shared.Classes
 				file = pathPhysical.Replace(_strVirtualPath, "");
 			else
 				file = pathPhysical;
-			// This is the inverse mapping: strip the virtual root, trim "\AC\" prefixes one
+			// This is the inverse mapping: strip the virtual root, trim leading backslashes one
 			// character at a time, and put the colon back after the drive letter.
-			while (file.StartsWith("\\AC\\"))
+			while (file.StartsWith("\\"))
 				file = file.Remove(0, 1);
 			if (file.Length > 1 && file[1] == '\\')
 				file = file.Insert(1, ":");
@@ -268,7 +268,7 @@ namespace Shared.Classes
 						strIEVirtualizedTestFileName = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData);
 						if (!Directory.Exists(strIEVirtualizedTestFileName))
 							Directory.CreateDirectory(strIEVirtualizedTestFileName);
-						strIEVirtualizedTestFileName = Path.Combine(strIEVirtualizedTestFileName, Guid.NewGuid().ToString() + "\\IEVirtualizedTest.tmp");
+						strIEVirtualizedTestFileName = Path.Combine(strIEVirtualizedTestFileName, Guid.NewGuid().ToString() + "_IEVirtualizedTest.tmp");
 						using (File.Create(strIEVirtualizedTestFileName))
 						{
 						}
