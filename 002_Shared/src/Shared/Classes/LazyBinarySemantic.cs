@@ -77,9 +77,9 @@ namespace Shared.Classes
         [MethodImpl(MethodImplOptions.NoInlining)]
         public byte[] GetBytes()
         {
-            // Returns the internal buffer, which can be longer than the data: with length 100 and
-            // pos 40, 60 bytes are copied into a 100-byte buffer.
-            return m_MemStream.GetBuffer();
+            // Returns a copy of the cached data only: with length 100 and
+            // pos 40, the 60 copied bytes are returned.
+            return m_MemStream.ToArray();
         }
     }
 }
