@@ -186,6 +186,8 @@ namespace Shared.Classes
             }
             set
             {
+                if (!m_bModelValid)
+                    TransformModel();
                 m_vecModel.X = value;
                 m_bModelValid = true;
                 m_bGeoValid = false;
@@ -203,6 +205,8 @@ namespace Shared.Classes
             }
             set
             {
+                if (!m_bModelValid)
+                    TransformModel();
                 m_vecModel.Y = value;
                 m_bModelValid = true;
                 m_bGeoValid = false;
@@ -220,6 +224,8 @@ namespace Shared.Classes
             }
             set
             {
+                if (!m_bModelValid)
+                    TransformModel();
                 m_vecModel.Z = value;
                 m_bModelValid = true;
                 m_bGeoValid = false;
@@ -487,7 +493,7 @@ namespace Shared.Classes
 
         public override int GetHashCode()
         {
-            var hashvalue = this.m_vecGeo.GetHashCode();
+            var hashvalue = this.Geo.GetHashCode();
             return hashvalue;
         }
         #endregion
