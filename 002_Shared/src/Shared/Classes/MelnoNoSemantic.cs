@@ -97,11 +97,14 @@ namespace Shared.Classes
             else if (m_XmlStream is MemoryStream)
             {
                 // The cast routes MemoryStream sources to the CopyStream overload that takes a
-                // MemoryStream.
+                // MemoryStream; the stream is rewound so it is written whole.
+                m_XmlStream.Position = 0;
                 CoreTools.CopyStream((MemoryStream)m_XmlStream, stream);
             }
             else
             {
+                if (m_XmlStream.CanSeek)
+                    m_XmlStream.Position = 0;
                 CoreTools.CopyStream(m_XmlStream, stream);
             }
 

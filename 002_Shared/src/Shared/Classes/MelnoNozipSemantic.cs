@@ -80,8 +80,10 @@ namespace Shared.Classes
             }
             else
             {
-                // A caller-supplied stream is used from its current position, without rewinding.
+                // A caller-supplied stream is rewound when it can seek, so the zip entry reads it whole.
                 inStream = m_XmlStream;
+                if (inStream.CanSeek)
+                    inStream.Position = 0;
                 occuredWarnings = null;
             }
 
