@@ -118,6 +118,8 @@ namespace Shared.Classes
                 {
                     if (bWaitForExit && p != null)
                         p.Kill();
+                    else if (!bWaitForExit)
+                        throw;
                 }
                 finally
                 {
