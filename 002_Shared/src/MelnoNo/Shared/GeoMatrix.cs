@@ -147,11 +147,32 @@ namespace MelnoNo.Shared
     /// </summary>
     public void Invert()
     {
-      // Calls the routine with isupper = false and isunittriangular = false, so only the lower
-      // triangle and diagonal are read and rewritten in place; entries above the diagonal are left
-      // as they were. The exception is raised on a zero diagonal entry, after the entries handled
-      // before it have already been changed.
-      if (!rmatrixtrinverse(ref m, 4, false, false)) throw new Exception("Matrix is singular");
+      decimal[,] a = (decimal[,])m.Clone();
+      decimal[,] inv = new decimal[4, 4];
+      for (int i = 0; i < 4; i++) inv[i, i] = decimal.One;
+      for (int c = 0; c < 4; c++)
+      {
+        int p = c;
+        for (int r = c + 1; r < 4; r++)
+        {
+          if (Math.Abs(a[r, c]) > Math.Abs(a[p, c])) p = r;
+        }
+        if (a[p, c] == decimal.Zero) throw new Exception("Matrix is singular");
+        for (int k = 0; k < 4; k++)
+        {
+          decimal tmp = a[c, k]; a[c, k] = a[p, k]; a[p, k] = tmp;
+          tmp = inv[c, k]; inv[c, k] = inv[p, k]; inv[p, k] = tmp;
+        }
+        decimal d = a[c, c];
+        for (int k = 0; k < 4; k++) { a[c, k] /= d; inv[c, k] /= d; }
+        for (int r = 0; r < 4; r++)
+        {
+          if (r == c) continue;
+          decimal f = a[r, c];
+          for (int k = 0; k < 4; k++) { a[r, k] -= f * a[c, k]; inv[r, k] -= f * inv[c, k]; }
+        }
+      }
+      m = inv;
     }
 
     /// <summary>

@@ -309,7 +309,7 @@ namespace Shared.Classes
                 String line = sr.ReadLine().Replace(',', '.');
                 // A and D are parsed twice. The decimal copy keeps the exact written digits for
                 // ToString and SaveWorldFile, and the double feeds transform.
-                localIGeoA = Convert.ToDecimal(line, CultureInfo.InvariantCulture);
+                localIGeoA = decimal.Parse(line, NumberStyles.Number | NumberStyles.AllowExponent, CultureInfo.InvariantCulture);
                 A = Convert.ToDouble(line, CultureInfo.InvariantCulture);
 
                 line = sr.ReadLine().Replace(',', '.');
@@ -319,7 +319,7 @@ namespace Shared.Classes
                 C = Convert.ToDouble(line, CultureInfo.InvariantCulture);
 
                 line = sr.ReadLine().Replace(',', '.');
-                localIGeoD = Convert.ToDecimal(line, CultureInfo.InvariantCulture);
+                localIGeoD = decimal.Parse(line, NumberStyles.Number | NumberStyles.AllowExponent, CultureInfo.InvariantCulture);
                 D = Convert.ToDouble(line, CultureInfo.InvariantCulture);
 
                 line = sr.ReadLine().Replace(',', '.');
@@ -350,12 +350,12 @@ namespace Shared.Classes
                     throw new ArgumentException("worldFile does not contain 6 valid values: " + worldFileValues);
                 }
 
-                localIGeoA = Convert.ToDecimal(mc[0].ToString(), CultureInfo.InvariantCulture);
+                localIGeoA = decimal.Parse(mc[0].ToString(), NumberStyles.Number | NumberStyles.AllowExponent, CultureInfo.InvariantCulture);
                 A = Convert.ToDouble(mc[0].ToString(), CultureInfo.InvariantCulture);
                 B = Convert.ToDouble(mc[1].ToString(), CultureInfo.InvariantCulture);
                 C = Convert.ToDouble(mc[2].ToString(), CultureInfo.InvariantCulture);
 
-                localIGeoD = Convert.ToDecimal(mc[3].ToString(), CultureInfo.InvariantCulture);
+                localIGeoD = decimal.Parse(mc[3].ToString(), NumberStyles.Number | NumberStyles.AllowExponent, CultureInfo.InvariantCulture);
                 D = Convert.ToDouble(mc[3].ToString(), CultureInfo.InvariantCulture);
 
                 try { E = Convert.ToDecimal(mc[4].ToString(), CultureInfo.InvariantCulture); }
@@ -393,13 +393,13 @@ namespace Shared.Classes
                 {
                     throw new ArgumentException("gmlOrientation does not contain 4 valid values: " + gmlOrientation);
                 }
-                localIGeoA = Convert.ToDecimal(mc[0].ToString(), CultureInfo.InvariantCulture);
+                localIGeoA = decimal.Parse(mc[0].ToString(), NumberStyles.Number | NumberStyles.AllowExponent, CultureInfo.InvariantCulture);
                 A = Convert.ToDouble(mc[0].ToString(), CultureInfo.InvariantCulture);
                 // The orientation string is read in the order A, C, B, D. Its second value goes to
                 // C and its third to B, which is the reverse of the world file order.
                 C = Convert.ToDouble(mc[1].ToString(), CultureInfo.InvariantCulture);
                 B = Convert.ToDouble(mc[2].ToString(), CultureInfo.InvariantCulture);
-                localIGeoD = Convert.ToDecimal(mc[3].ToString(), CultureInfo.InvariantCulture);
+                localIGeoD = decimal.Parse(mc[3].ToString(), NumberStyles.Number | NumberStyles.AllowExponent, CultureInfo.InvariantCulture);
                 D = Convert.ToDouble(mc[3].ToString(), CultureInfo.InvariantCulture);
             }
             catch (Exception err)
@@ -732,10 +732,35 @@ namespace Shared.Classes
         /// </summary>
         public void Invert()
         {
-            if (!rmatrixtrinverse(ref m, 4, false, false))
+            decimal[,] a = (decimal[,])m.Clone();
+            decimal[,] inv = new decimal[4, 4];
+            for (int i = 0; i < 4; i++) inv[i, i] = decimal.One;
+            for (int c = 0; c < 4; c++)
             {
-                throw new Exception("Matrix is singular");
+                int p = c;
+                for (int r = c + 1; r < 4; r++)
+                {
+                    if (Math.Abs(a[r, c]) > Math.Abs(a[p, c])) p = r;
+                }
+                if (a[p, c] == decimal.Zero)
+                {
+                    throw new Exception("Matrix is singular");
+                }
+                for (int k = 0; k < 4; k++)
+                {
+                    decimal tmp = a[c, k]; a[c, k] = a[p, k]; a[p, k] = tmp;
+                    tmp = inv[c, k]; inv[c, k] = inv[p, k]; inv[p, k] = tmp;
+                }
+                decimal d = a[c, c];
+                for (int k = 0; k < 4; k++) { a[c, k] /= d; inv[c, k] /= d; }
+                for (int r = 0; r < 4; r++)
+                {
+                    if (r == c) continue;
+                    decimal f = a[r, c];
+                    for (int k = 0; k < 4; k++) { a[r, k] -= f * a[c, k]; inv[r, k] -= f * inv[c, k]; }
+                }
             }
+            m = inv;
         }
 
         /// <summary>
