@@ -22,7 +22,7 @@ namespace MELLAZO.LorvaTo.Log
 			{
 				// create directories if needed
 				string dir = Path.GetDirectoryName(outPath);
-				if (!Directory.Exists(dir))
+				if (dir != "" && !Directory.Exists(dir))
 				{
 					Directory.CreateDirectory(dir);
 				}

@@ -106,7 +106,7 @@ namespace Shared.Log
                 _bUseConsole = bUseConsole;
 
                 // ensure there is an output directory for this file
-                if (!Directory.Exists(OutDir))
+                if (OutDir.Length != 0 && !Directory.Exists(OutDir))
                     Directory.CreateDirectory(OutDir);
 
                 XmlDocument xmldoc;
@@ -231,7 +231,9 @@ namespace Shared.Log
                     // The first pattern also catches rolled names with text after the extension,
                     // for example "App.1.log.bak". The second pattern matches names that end
                     // exactly in the extension.
-                    LookingFor.AddRange(Directory.GetFiles(Path.GetDirectoryName(_outPath), Path.GetFileNameWithoutExtension(_outPath) + ".*" + Path.GetExtension(_outPath)));
+                    foreach (string Extra in Directory.GetFiles(Path.GetDirectoryName(_outPath), Path.GetFileNameWithoutExtension(_outPath) + ".*" + Path.GetExtension(_outPath)))
+                        if (!LookingFor.Contains(Extra))
+                            LookingFor.Add(Extra);
 
                     // The count starts at the number of matched files and drops by one for each
                     // empty file that is deleted. Files that are non-empty or could not be deleted
@@ -298,8 +300,8 @@ namespace Shared.Log
                     foreach (XmlNode item in Node.ChildNodes)
                         switch (item.LocalName)
                         {
-                            case "datePattern":
-                                // Each rolling file appender's datePattern value becomes the
+                            case "file":
+                                // Each rolling file appender's file value becomes the
                                 // output path without its extension. For example,
                                 // "C:\Logs\App.log" is written as "C:\Logs\App".
                                 item.Attributes["value"].Value = outPath;
@@ -318,16 +320,16 @@ namespace Shared.Log
         }
 
         /// <summary>
-        ///     Find 'log4net.appender' node in the configuration.
+        ///     Find 'appender' node in the configuration.
         /// </summary>
         /// <param name="node"></param>
         /// <returns></returns>
         [MethodImpl(MethodImplOptions.NoInlining)]
         static XmlNodeList FindAppender(XmlDocument node)
         {
-            // Elements are matched by their literal tag name "log4net.appender" anywhere in the
+            // Elements are matched by their literal tag name "appender" anywhere in the
             // document.
-            return node.GetElementsByTagName("log4net.appender");
+            return node.GetElementsByTagName("appender");
         }
 
         /// <summary>
