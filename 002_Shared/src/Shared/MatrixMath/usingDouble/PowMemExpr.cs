@@ -24,7 +24,7 @@ namespace MelnoNo.Shared.MatrixMath.usingDouble
         expr2.Compile(g,cc);
         g.Emit(OpCodes.Conv_R8);
         g.EmitCall(OpCodes.Call,typeof(System.Math ).GetMethod("Pow"),null);
-        g.Emit(OpCodes.Conv_R4);
+        g.Emit(OpCodes.Conv_R8);
       }
     }
     public override double  Eval(int i,int j) {
