@@ -80,13 +80,13 @@ namespace Shared.Semantic.Data
             if (geo.ID == null) return null;
             // Appearances are keyed by the geometry ID with a leading "#", so an ID "a1" is looked
             // up as "#a1". A matching key whose value is not an IAppearance fails on the cast.
-            if (ids.ContainsKey("#" + geo.ID)) return (IAppearance)ids["#" + geo.ID];
+            if (ids != null && ids.ContainsKey("#" + geo.ID)) return (IAppearance)ids["#" + geo.ID];
             return null;
         }
 
         /// <summary>
         /// This is filled only on the root building after deserialisation. On a building built in
-        /// code it stays null, and getAppereance then throws for any geometry that has an ID.
+        /// code it stays null, and getAppereance then returns null.
         /// </summary>
         private Dictionary<string, IProperty> ids;
 
@@ -147,11 +147,12 @@ namespace Shared.Semantic.Data
             }
         }
         /// <summary>
-        /// Both arrays must be non-null. The result holds a1 followed by a2, so lengths 2 and 3
-        /// give 5.
+        /// Both arrays must be non-null. The result holds a1 followed by the entries of a2 not
+        /// already in a1, so lengths 2 and 3 with none shared give 5.
         /// </summary>
         private IProperty[] mergeArrays(IProperty[] a1, IProperty[] a2)
         {
+            a2 = a2.Where(p => !a1.Contains(p)).ToArray();
             IProperty[] result = new IProperty[a1.Length + a2.Length];
             Array.Copy(a1, result, a1.Length);
             Array.Copy(a2, 0, result, a1.Length, result.Length - a1.Length);
@@ -289,9 +290,9 @@ namespace Shared.Semantic.Data
                 addPolygons(list, ceilings);
                 addPolygons(list, closures);
                 addPolygons(list, grounds);
-                // The parts are passed as IProperty[] here, so each part must also be an
-                // IMultiSurface, or the loop's cast throws.
-                addPolygons(list, buildingParts);
+                // Only parts that are also an IMultiSurface are passed here, so the loop's cast
+                // holds.
+                addPolygons(list, buildingParts.Where(p => p is IMultiSurface).ToArray());
                 addPolygons(list, roofs);
                 addPolygons(list, int_walls);
                 addPolygons(list, floors);
