@@ -124,8 +124,8 @@ namespace Shared.Semantic.Data
             {
                 // The type is looked up by its full name only, without the assembly, so
                 // Type.GetType finds only types in the calling assembly or mscorlib; otherwise it
-                // returns null.
-                this.value = (T)info.GetValue("value", Type.GetType(typeFullName));
+                // returns null and T is used instead.
+                this.value = (T)info.GetValue("value", Type.GetType(typeFullName) ?? typeof(T));
             }
         }
 
