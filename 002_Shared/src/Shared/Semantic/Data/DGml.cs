@@ -62,7 +62,7 @@ namespace Shared.Semantic.Data
         }
 
         /// <summary>
-        /// Starts with an empty generics array, because GetObjectData reads its Length.
+        /// Starts with an empty generics array, which GetObjectData skips like null.
         /// </summary>
         public DGml()
         {
@@ -105,8 +105,8 @@ namespace Shared.Semantic.Data
                 mask |= 0x8;
                 info.AddValue("terminationDate", terminationDate);
             }
-            // Generics must be non-null here, or Length throws.
-            if (generics.Length != 0)
+            // Generics are written only when the array is non-null and non-empty.
+            if (generics != null && generics.Length != 0)
             {
                 mask |= 0x10;
                 info.AddValue("generics", generics);
