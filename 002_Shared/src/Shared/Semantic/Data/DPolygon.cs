@@ -155,7 +155,7 @@ namespace Shared.Semantic.Data
             // needFloat returns true when floats are precise enough, so nf is true when doubles
             // are required.
             bool nf = !needFloat(offset, Points,this.getContext(context).minimumDelta);
-            GeoVector3 geo0 = _points[0].Geo;
+            GeoVector3 geo0 = _points.Length > 0 ? _points[0].Geo : new GeoVector3();
             info.AddValue("MembersSize", _points.Length);
             // The orientation must fit in seven bits, because bit 0x80 is used for the precision
             // flag.
