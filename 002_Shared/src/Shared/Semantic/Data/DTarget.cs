@@ -34,12 +34,19 @@ namespace Shared.Semantic.Data
         public override void GetObjectData(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context)
         {
             // Moves the ID into _ref and clears it before the base call, so the base writes a null
-            // ID; the object keeps ID null after saving.
+            // ID; the ID is put back after the base call.
             _ref = this.ID;
 
             this.ID = null;
 
-            base.GetObjectData(info, context);
+            try
+            {
+                base.GetObjectData(info, context);
+            }
+            finally
+            {
+                this.ID = _ref;
+            }
 
 
             info.AddValue("Ref", _ref);
