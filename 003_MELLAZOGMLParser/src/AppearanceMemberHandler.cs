@@ -468,7 +468,7 @@ namespace MELLAZO.GMLParser
                     }
                     else if (IsIn(GEOREFERENCEDTEXTURE))
                     {
-                        this.m_curSurfaceData.GeoReferencedTexture.m_ImageURI = this.m_CharBuffer.ToString();
+                        this.m_curSurfaceData.GeoReferencedTexture.m_MimeType = this.m_CharBuffer.ToString();
                     }
                     else
                     {
