@@ -94,9 +94,9 @@ namespace MELLAZO.GMLParser
                 if (CityObjects.Count > 0)
                 {
                     bool bFlush = false;
-                    // The check is for equality, so with a chunk size of 100 the flush happens
+                    // The check is for reaching the chunk size, so with a chunk size of 100 the flush happens
                     // when the 101st object arrives.
-                    if (CityObjects.Count == m_ParserChunkReceiver.CityObjectMemberChunkSize)
+                    if (CityObjects.Count >= m_ParserChunkReceiver.CityObjectMemberChunkSize)
                     {
                         bFlush = true;
                     }
