@@ -71,8 +71,8 @@ namespace MELLAZO.GMLParser
         }
 
         /// <summary>
-        /// Writes the member tag around its wrapped object. The object must be set before this is
-        /// called.
+        /// Writes the member tag around its wrapped object. The object is written only when it is
+        /// set.
         /// </summary>
         public override void Serialize(System.IO.TextWriter write)
         {
@@ -93,7 +93,10 @@ namespace MELLAZO.GMLParser
                 write.Write(PreObjects);
             }
 
-            m_GMLObject.Serialize(write);
+            if (m_GMLObject != null)
+            {
+                m_GMLObject.Serialize(write);
+            }
 
             if (PostObjects != null)
             {
