@@ -132,6 +132,10 @@ namespace MELLAZO.GMLParser
             public override void EndElement(string uri, string localname, string qname)
             {
                 m_iDepth--;
+                if (m_iDepth == 0)
+                {
+                    return;
+                }
                 m_Writer.Write("</");
                 m_Writer.Write(qname);
                 m_Writer.Write(">");
@@ -152,7 +156,7 @@ namespace MELLAZO.GMLParser
 
             public override void Characters(char[] chars, int start, int length)
             {
-                m_Writer.Write(chars, start, length);
+                m_Writer.Write(System.Security.SecurityElement.Escape(new string(chars, start, length)));
             }
 
             public override void StartDocument()
@@ -223,8 +227,8 @@ namespace MELLAZO.GMLParser
                 for (int i = 0; i < attrs.Length; ++i)
                 {
                     attributes.Append(" ");
-                    // Attribute values are written as given, without escaping.
-                    attributes.Append(attrs.GetQName(i) + "=\"" + attrs.GetValue(i) + "\"");
+                    // Attribute values are written with XML special characters escaped.
+                    attributes.Append(attrs.GetQName(i) + "=\"" + System.Security.SecurityElement.Escape(attrs.GetValue(i)) + "\"");
                 }
                 return attributes.ToString();
             }
