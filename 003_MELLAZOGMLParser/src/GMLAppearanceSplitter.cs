@@ -37,7 +37,7 @@ namespace MELLAZO.GMLParser
 
             // The stream is closed even when parsing fails; the part file the handler has open is
             // not.
-            FileStream fstream = new FileStream(m_GMLFile, FileMode.Open);
+            FileStream fstream = new FileStream(m_GMLFile, FileMode.Open, FileAccess.Read);
             InputSource<Stream> isource = new InputSource<Stream>(fstream);
             try
             {

@@ -193,9 +193,9 @@ namespace MELLAZO.GMLParser
             {
                 try
                 {
-                    // FileMode.Open with the default share mode gives this parser exclusive access
+                    // FileMode.Open with read access and FileShare.None gives this parser exclusive access
                     // to the file while it parses.
-                    m_XMLStream = new FileStream(sXmlFile, System.IO.FileMode.Open);
+                    m_XMLStream = new FileStream(sXmlFile, System.IO.FileMode.Open, System.IO.FileAccess.Read, System.IO.FileShare.None);
                     break;
                 }
                 catch (Exception)
@@ -581,7 +581,7 @@ namespace MELLAZO.GMLParser
                     m_curHandler.Characters(chars, start, length);
                     if (m_bSaveCurrentXML)
                     {
-                        m_CurrentXML.Append(chars, start, length);
+                        m_CurrentXML.Append(System.Security.SecurityElement.Escape(new string(chars, start, length)));
                     }
                 }
                 catch (Exception x)
@@ -753,8 +753,8 @@ namespace MELLAZO.GMLParser
                 for (int i = 0; i < attrs.Length; i++)
                 {
                     ret.Append(" ");
-                    // Attribute values are written as given, without escaping.
-                    ret.Append(attrs.GetQName(i) + "=\"" + attrs.GetValue(i) + "\"");
+                    // Attribute values are written with XML special characters escaped.
+                    ret.Append(attrs.GetQName(i) + "=\"" + System.Security.SecurityElement.Escape(attrs.GetValue(i)) + "\"");
                 }
                 return ret.ToString();
             }

@@ -100,7 +100,7 @@ namespace MELLAZO.GMLParser
 
             #region imageURI
             sb.Append("\t\t<").Append(prefix).Append("imageURI>");
-            sb.Append(m_ImageURI);
+            sb.Append(System.Security.SecurityElement.Escape(m_ImageURI));
             sb.Append("</").Append(prefix).Append("imageURI>").Append(Environment.NewLine);
             #endregion
 
