@@ -118,6 +118,7 @@ namespace MELLAZO.GMLParser
 							{
 								// Generate id on the fly.
 								CurImplicitGeometry.ImplicitXLink = "generatedImplicitGeometryID_" + System.Guid.NewGuid();
+								CurImplicitGeometry.IsPrototype = true;
 							}
 						}
 						// A prototype's geometry is parsed by the LoD handler under the prototype
