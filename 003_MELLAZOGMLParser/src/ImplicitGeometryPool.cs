@@ -79,6 +79,7 @@ namespace MELLAZO.GMLParser
 
         {
             if (model!=null)
+            lock (_lockObj)
             {
                 if (_dic_XLink_to_Geometry.ContainsKey(model))
                 {
