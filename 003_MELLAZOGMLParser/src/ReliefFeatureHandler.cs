@@ -158,6 +158,8 @@ namespace MELLAZO.GMLParser
             var qn = CurReliefFeature.QName;
             var attrs = CurReliefFeature.Attributes;
             var rf = new ReliefFeature(p, qn, attrs, m_bSaveOtherTags);
+            rf.m_Lod = CurReliefFeature.m_Lod;
+            rf.m_ID = CurReliefFeature.m_ID;
             m_Model.AddToCityObjects(rf);
             resetHandler(this.ParentHandler, rf, qn);
         }
