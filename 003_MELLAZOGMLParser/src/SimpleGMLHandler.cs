@@ -108,7 +108,7 @@ namespace MELLAZO.GMLParser
 
         protected static void AddCharsToBuffer(StringBuilder sb, char[] chars, int start, int length)
         {
-            sb.Append(chars, start, length);
+            sb.Append(System.Security.SecurityElement.Escape(new string(chars, start, length)));
         }
 
         protected static void AddEndElementToBuffer(StringBuilder sb, string uri, string localname, string qname)
@@ -120,8 +120,8 @@ namespace MELLAZO.GMLParser
 
 
         /// <summary>
-        /// Values are written verbatim without escaping, so quotes or ampersands inside a value
-        /// produce invalid XML. A null or empty collection gives null, so no leading space is
+        /// Values are escaped for XML, so quotes or ampersands inside a value stay valid markup.
+        /// A null or empty collection gives null, so no leading space is
         /// added.
         /// </summary>
         public static string saveAttributes(IAttributes attrs)
@@ -135,7 +135,7 @@ namespace MELLAZO.GMLParser
             {
                 // Attribute holen            
                 sbAttrs.Append(" ");
-                sbAttrs.Append(attrs.GetQName(i) + "=\"" + attrs.GetValue(i) + "\"");
+                sbAttrs.Append(attrs.GetQName(i) + "=\"" + System.Security.SecurityElement.Escape(attrs.GetValue(i)) + "\"");
             }
             return sbAttrs.ToString();
         }

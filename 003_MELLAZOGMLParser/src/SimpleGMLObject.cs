@@ -135,7 +135,7 @@ namespace MELLAZO.GMLParser
         protected static string saveAttributes(IAttributes attrs)
         {
             // Same format as in the SAX handler: each attribute is a leading space plus
-            // qname="value", values without escaping; null when there are no attributes.
+            // qname="value", values escaped for XML; null when there are no attributes.
             if (attrs == null || attrs.Length == 0)
             {
                 return null;
@@ -144,7 +144,7 @@ namespace MELLAZO.GMLParser
             for (int i = 0; i < attrs.Length; i++)
             {
                 ret.Append(" ");
-                ret.Append(attrs.GetQName(i) + "=\"" + attrs.GetValue(i) + "\"");
+                ret.Append(attrs.GetQName(i) + "=\"" + System.Security.SecurityElement.Escape(attrs.GetValue(i)) + "\"");
             }
             return ret.ToString();
         }
