@@ -232,7 +232,7 @@ namespace MELLAZO.GMLParser
             if (this.IsSmooth != DefaultValues.IsSmooth)
             {
                 sb.Append("\t\t<").Append(prefix).Append("isSmooth>");
-                sb.Append(IsSmooth);
+                sb.Append(IsSmooth ? "true" : "false");
                 sb.Append("</").Append(prefix).Append("isSmooth>").Append(System.Environment.NewLine);
             }
             #endregion
