@@ -95,9 +95,12 @@ namespace MELLAZO.GMLReading
             if (!String.IsNullOrEmpty(_textChangeRes.Text))
             {
                 // Empty text keeps the existing resolution. Invariant culture matches the ToString
-                // in the constructor, so "0.5" reads back the same in any locale. Non-numeric text
-                // makes Single.Parse throw.
-                rval.ChangeTerrainTextureResolution = Single.Parse(_textChangeRes.Text, CultureInfo.InvariantCulture);
+                // in the constructor, so "0.5" reads back the same in any locale; the current culture
+                // is tried next. Text that is not a number keeps the existing resolution.
+                float res;
+                if (Single.TryParse(_textChangeRes.Text, NumberStyles.Float, CultureInfo.InvariantCulture, out res)
+                    || Single.TryParse(_textChangeRes.Text, NumberStyles.Float, CultureInfo.CurrentCulture, out res))
+                    rval.ChangeTerrainTextureResolution = res;
             }
 
             // Clear first so a type unchecked in the dialog is removed from a reused params
