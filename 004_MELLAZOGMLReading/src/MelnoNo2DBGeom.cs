@@ -533,8 +533,9 @@ namespace MELLAZO.GMLReading
                 catch (Exception ex)
                 {
                     Console.WriteLine(ex);
-                    // continue skips index++. Every later index recorded in remove then points one
-                    // element too early in m_AllData.
+                    // continue skips the index++ below, so the index is raised here and later
+                    // indices recorded in remove stay aligned with m_AllData.
+                    index++;
                     continue;
                 }
                 
@@ -1148,6 +1149,8 @@ namespace MELLAZO.GMLReading
         /// </summary>
         private static void CheckAndRepairTexturecoordinatesInWrapMode(IUnpreparedSurface s) {
             // repair wrap mode texture coordinates
+            if (s.Exterior.TextureCoords == null)
+                return;
             float minx = float.MaxValue;
             float miny=float.MaxValue;
             float maxx = float.MinValue;
