@@ -139,7 +139,7 @@ namespace MELLAZO.GMLReading
                 Char[] cA = new char[4096];
                 // count is compared against the absolute index, so it acts as an end position
                 // rather than a length.
-                for (int i = startIndex; i < sb.Length && i < count; i += 4096)
+                for (int i = startIndex; i < sb.Length && i < count; i += 4096 - cs.Length)
                 {
                     int copyLen;
                     if (4096 + i > sb.Length)
@@ -148,7 +148,7 @@ namespace MELLAZO.GMLReading
                         copyLen = 4096;
                     sb.CopyTo(i, cA, 0, copyLen);
 
-                    for (int x = 0; x < copyLen - cs.Length; x++)
+                    for (int x = 0; x <= copyLen - cs.Length; x++)
                     {
                         int y;
                         for (y = 0; y < cs.Length; y++)
@@ -335,9 +335,9 @@ namespace MELLAZO.GMLReading
             {
                 Char[] cs = s.ToCharArray();
                 Char[] cA = new char[4096];
-                // Each step advances by 4096 minus the search length, so a match that straddles
-                // two blocks is still found.
-                for (int i = startIndex; i < inStream.Length && i < count; i += 4096 - s.Length)
+                // Each step advances past the bytes of the first 4096 minus the search length
+                // characters, so a match that straddles two blocks is still found.
+                for (int i = startIndex; i < inStream.Length && i < count; i += inReader.CurrentEncoding.GetByteCount(cA, 0, 4096 - s.Length))
                 {
                     inReader.DiscardBufferedData();
                     inStream.Position = i;
@@ -352,7 +352,7 @@ namespace MELLAZO.GMLReading
                         }
 
                         if (y == cs.Length)
-                            return i + x;
+                            return i + inReader.CurrentEncoding.GetByteCount(cA, 0, x);
                     }
 
                 }
@@ -366,13 +366,13 @@ namespace MELLAZO.GMLReading
                 char[] cA = new char[4096];
                 inReader.DiscardBufferedData();
                 inStream.Position = start;
-                for (int i = start; i < inStream.Length; i += 4096)
+                for (int i = start; i < inStream.Length; i += inReader.CurrentEncoding.GetByteCount(cA, 0, 4096))
                 {
                     inReader.ReadBlock(cA, 0, 4096);
 
                     for (int x = 0; x < 4096; x++)
                         if (cA[x] == c)
-                            return i + x;
+                            return i + inReader.CurrentEncoding.GetByteCount(cA, 0, x);
                 }
                 return -1;
             }
@@ -589,7 +589,7 @@ namespace MELLAZO.GMLReading
                             if (tmp.Theme != "NoTheme")
                             {
                                 sb.Append("<").Append(m_AppearanceDataProvider.GMLPrefix).Append("theme>")
-                                    .Append(tmp.Theme)
+                                    .Append(System.Security.SecurityElement.Escape(tmp.Theme))
                                     .Append("</").Append(m_AppearanceDataProvider.GMLPrefix).Append("theme>")
                                     .Append(System.Environment.NewLine);
                             }
@@ -710,9 +710,8 @@ namespace MELLAZO.GMLReading
                 end = xml.IndexOf('>', maxPos, sb.Length) + 1;
 
                 xml1 = xml.SubString(0, end);
-                // The second part starts one character past the split, so the character right
-                // after the first part's '>' is skipped.
-                xml2 = xml.SubString(end + 1, xml.Length - (end + 1));
+                // The second part starts right at the split, directly after the first part's '>'.
+                xml2 = xml.SubString(end, xml.Length - end);
             }
             catch (Exception)
             {
