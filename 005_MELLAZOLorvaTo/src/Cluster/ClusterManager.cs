@@ -104,8 +104,8 @@ namespace MELLAZO.LorvaTo.Cluster
 
                 FileStream fs = new FileStream(@"C:\MAP_ROOT\ClusterConfigs\clusterconfig.xml", FileMode.Open);
                 XmlSerializer xmls = new XmlSerializer(typeof(ClusterConfig));
-                // m_ClusterCfg is assigned before the workers are read, so if a later step throws,
-                // bClusterInitialized is still true and the lookup tables stay half filled.
+                // m_ClusterCfg is assigned before the workers are read; if a later step throws,
+                // it is reset so that bClusterInitialized is false and the next call reads again.
                 m_ClusterCfg = (ClusterConfig)xmls.Deserialize(fs);
                 fs.Close();
             
@@ -149,6 +149,7 @@ namespace MELLAZO.LorvaTo.Cluster
             }
             catch (Exception)
             {
+                m_ClusterCfg = null;
                 // Breaks into an attached debugger and then rethrows the original exception.
                 if (Debugger.IsAttached) { Debugger.Break(); } 
                 throw;
@@ -157,7 +158,10 @@ namespace MELLAZO.LorvaTo.Cluster
 
         public ClusterConfigWorker GetWorkerConfig4Owner(string owner)
         {
-            // Does not trigger lazy loading, so this throws if ReadClusterConfigs has not run yet.
+            if (!bClusterInitialized)
+            {
+                ReadClusterConfigs();
+            }
             OwnerConfig ownerCfg = m_dicOwnerConfigByName[owner]; // Exception when not existing
             return m_dicWorkerByHost[ownerCfg.Host.ToLower()]; // Exception when not existing
         }
