@@ -286,11 +286,15 @@ namespace MELLAZO.LorvaTo
                         // its own factory and connection with hbm2ddl "create", then a fresh
                         // transaction is started here.
                         tran.Rollback();
+                        tran.Dispose();
+                        tran = null;
                         Database.CreateNewPlatformDB();
                         tran = connection.BeginTransaction();
                     }
-                    catch (Exception)
+                    catch (Exception ex)
                     {
+                        log.Error(ex.Message, ex);
+                        throw;
                     }
                     cmd = new NpgsqlCommand(sb.ToString(), connection);
                     cmd.Prepare();
@@ -735,7 +739,8 @@ namespace MELLAZO.LorvaTo
             Configuration config = new Configuration();
             config.Configure();
 
-            string host = Tools.MELLAZO.GetPropertyFromString(config.Properties["connection.connection_string"], "Server");
+            string connectionStringChecked = Database.ConnectionStringPlatform ?? config.Properties["connection.connection_string"];
+            string host = Tools.MELLAZO.GetPropertyFromString(connectionStringChecked, "Server");
             if (host != "localhost" && host != "127.0.0.1")
             {
                 string theHost = Dns.GetHostName();
@@ -760,8 +765,7 @@ namespace MELLAZO.LorvaTo
             // platform database.
             config.Properties["hbm2ddl.auto"] = "create";
 
-            // Uses ConnectionStringPlatform, which may differ from the server checked above if it
-            // was set elsewhere.
+            // Uses ConnectionStringPlatform, whose server was checked above when it is set.
             using (ISessionFactory iFactory = CreateSessionFactory(config, Database.ConnectionStringPlatform))
             using (ISession session = iFactory.OpenSession())
             {
