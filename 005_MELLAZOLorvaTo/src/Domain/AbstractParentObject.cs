@@ -64,5 +64,13 @@ namespace MELLAZO.LorvaTo.Domain
         {
             return (obj is AbstractParentObject) && ((AbstractParentObject)obj).pkId == pkId;
         }
+
+        /// <summary>
+        /// Hash code is by pkId alone, matching Equals.
+        /// </summary>
+        public override int GetHashCode()
+        {
+            return pkId == null ? 0 : pkId.GetHashCode();
+        }
     }
 }
