@@ -28,5 +28,10 @@ namespace MELLAZO.LorvaTo.Domain
         {
             return (obj is AbstractParentObjectLong) && ((AbstractParentObjectLong)obj).pkId == pkId;
         }
+
+        public override int GetHashCode()
+        {
+            return pkId.GetHashCode();
+        }
     }
 }
