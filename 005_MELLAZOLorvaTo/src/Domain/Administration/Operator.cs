@@ -117,6 +117,8 @@ namespace MELLAZO.LorvaTo.Domain.Administration
             Salutation = op.Salutation;
             NotifyOnImport = op.NotifyOnImport;
             NotifyOnNews = op.NotifyOnNews;
+            NotifyOnExport = op.NotifyOnExport;
+            NotifyOnInfo = op.NotifyOnInfo;
         }
 
         /// <summary>
