@@ -47,7 +47,7 @@ namespace MELLAZO.LorvaTo.Domain.Data.Components
 
 		public static ColorValue operator *(float intensity, ColorValue c)
 		{
-			return new ColorValue(c.Red * intensity, c.Green * intensity, c.Blue * intensity);
+			return new ColorValue((byte)(c.Red * intensity), (byte)(c.Green * intensity), (byte)(c.Blue * intensity));
 		}
 
 		public static ColorValue White()
