@@ -172,7 +172,10 @@ namespace MELLAZO.LorvaTo.Domain.Data
                     m_bKnownTypesUpdated = true;
                 }
                 else
+                {
                     m_dicKnownTypes[b.Overlay.pkId] = ++count;
+                    m_bKnownTypesUpdated = true;
+                }
 
                 switch (b.Lod)
                 {
