@@ -686,7 +686,7 @@ namespace MELLAZO.LorvaTo.Domain.Data
                     // now proper index
                     triangle.Idx1.PointIdx = bV.VBIndex;
 
-                    System.Diagnostics.Debugger.Break();
+                    if (System.Diagnostics.Debugger.IsAttached) System.Diagnostics.Debugger.Break();
 
                     int offset = 0;
 
@@ -733,7 +733,7 @@ namespace MELLAZO.LorvaTo.Domain.Data
                     // now proper index
                     triangle.Idx2.PointIdx = bV.VBIndex;
 
-                    System.Diagnostics.Debugger.Break();
+                    if (System.Diagnostics.Debugger.IsAttached) System.Diagnostics.Debugger.Break();
 
                     // Corner 2 is the second 8-byte record of the triangle.
                     int offset = IndexSize;
@@ -782,7 +782,7 @@ namespace MELLAZO.LorvaTo.Domain.Data
                     // now proper index
                     triangle.Idx3.PointIdx = bV.VBIndex;
 
-                    System.Diagnostics.Debugger.Break();
+                    if (System.Diagnostics.Debugger.IsAttached) System.Diagnostics.Debugger.Break();
 
                     // Corner 3 is the third 8-byte record, starting 16 bytes into the triangle.
                     int offset = 2 * IndexSize;
@@ -1000,9 +1000,8 @@ namespace MELLAZO.LorvaTo.Domain.Data
             {
                 get
                 {
-                    // Checked against the stored TriangleCount only, not against the length-based
-                    // fallback of iTriangleCount.
-                    if (i < 0 || i >= parent.TriangleCount) throw new IndexOutOfRangeException();
+                    // Checked against iTriangleCount, which falls back to the buffer length.
+                    if (i < 0 || i >= parent.iTriangleCount) throw new IndexOutOfRangeException();
                     return new ByteTriangle(parent, i);
                 }
                 set { throw new NotImplementedException("TriangleEnumerable[i] { set }"); }
@@ -1104,9 +1103,8 @@ namespace MELLAZO.LorvaTo.Domain.Data
             {
                 get
                 {
-                    // Checked against the stored VertexCount, which is zero when only the buffer
-                    // length is known.
-                    if (i < 0 || i >= parent.VertexCount) throw new IndexOutOfRangeException();
+                    // Checked against iVertexCount, which falls back to the buffer length.
+                    if (i < 0 || i >= parent.iVertexCount) throw new IndexOutOfRangeException();
                     return new ByteVertex(parent, i);
                 }
                 set { throw new NotImplementedException("VertexEnumerable[i] { set }"); }
@@ -1136,9 +1134,9 @@ namespace MELLAZO.LorvaTo.Domain.Data
                 {
                     index++;
 
-                    // The limit is the stored VertexCount. When that count is 0, nothing is
-                    // listed, even if Vertices holds data.
-                    if (index < this.parent.VertexCount)
+                    // The limit is iVertexCount, so vertices are listed even when only the buffer
+                    // length is known.
+                    if (index < this.parent.iVertexCount)
                     {
                         return true;
                     }
