@@ -190,6 +190,8 @@ namespace MELLAZO.LorvaTo.Domain.Data
 				{
 					return false;
 				}
+				//Observe easting, backface face culling direction and geoReference
+				ConvertToDBGeometry(preparatory);
 			}
 			else
 			{
@@ -232,7 +234,7 @@ namespace MELLAZO.LorvaTo.Domain.Data
 
 			if (flipWindingOrder)
 			{
-				IVertex tmpV = v3;
+				IVertex tmpV = new GeoVector3(v3.X, v3.Y, v3.Z);
 				v3 = v2;
 				v2 = tmpV;
 			}
