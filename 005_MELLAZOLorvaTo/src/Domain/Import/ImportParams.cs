@@ -280,12 +280,13 @@ namespace MELLAZO.LorvaTo.Domain.Import
 
         #region Methods
         /// <summary>
-        /// This overload takes the derived type and does not call the base Update, so a copy made
-        /// through the copy constructor keeps the default CoordinateOrder, SRID, key and
-        /// georeference. Update(ImportParams) is not overridden here.
+        /// This overload takes the derived type and calls the base Update, so a copy made
+        /// through the copy constructor keeps the CoordinateOrder, SRID, key and
+        /// georeference of the source. Update(ImportParams) is not overridden here.
         /// </summary>
         virtual public void Update(CityAdditionalImportParams param)
         {
+            base.Update(param);
             this.InputFile = param.InputFile;
             this.Serialized = param.Serialized;
         }
@@ -293,8 +294,7 @@ namespace MELLAZO.LorvaTo.Domain.Import
 
         #region Overridden
         /// <summary>
-        /// The clone is a shallow copy made through the copy constructor, with the limits noted on
-        /// Update.
+        /// The clone is a shallow copy made through the copy constructor.
         /// </summary>
         public override ImportParams CloneForSerialisation()
         {

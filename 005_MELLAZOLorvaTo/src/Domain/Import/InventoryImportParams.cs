@@ -45,12 +45,13 @@ namespace MELLAZO.LorvaTo.Domain.Import
         }
 
         /// <summary>
-        /// This overload takes InventoryImportParams and does not override Update(ImportParams),
-        /// and it never calls base.Update. Base-class values are not copied here, and a caller that
-        /// holds the object as ImportParams reaches the base Update instead.
+        /// This overload takes InventoryImportParams and does not override Update(ImportParams);
+        /// it calls base.Update, so the base-class values are copied too. A caller that holds the
+        /// object as ImportParams reaches the base Update instead.
         /// </summary>
         public virtual void Update(InventoryImportParams param)
         {
+            base.Update(param);
             this.InputFile = param.InputFile;
             this.IDPrefix = param.IDPrefix;
             this.IDColumnIdx = param.IDColumnIdx;
