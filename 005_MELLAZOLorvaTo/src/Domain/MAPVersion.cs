@@ -599,7 +599,6 @@ namespace MELLAZO.LorvaTo.Domain
 					result.Add("ALTER TABLE modelowner ADD CONSTRAINT fk9ad1282240661dc6 FOREIGN KEY (volumeinfo) REFERENCES modelownervolumeinfo (pkid) MATCH SIMPLE ON UPDATE NO ACTION ON DELETE NO ACTION;");
 					#endregion
 
-					result.Add("ALTER TABLE terrainimportparams ADD COLUMN samplingstep integer;");
 					result.Add("ALTER TABLE terrainimportparams ADD COLUMN coarsetin integer;");
 					result.Add("ALTER TABLE melnonoimportparams ADD COLUMN coarsetin integer;");
 					return result;
