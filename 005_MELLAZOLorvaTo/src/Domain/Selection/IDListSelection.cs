@@ -49,6 +49,7 @@ namespace MELLAZO.LorvaTo.Domain.Selection
 			// The cast runs before the type check below, so a param of another Selection subclass
 			// fails here with an InvalidCastException rather than the "Invalid type" exception.
 			this.IDListBytes = ((IDListSelection)param).IDListBytes;
+			_idList = null;
 
 			if (!(param is IDListSelection) || param.Type != this.Type)
 			{
