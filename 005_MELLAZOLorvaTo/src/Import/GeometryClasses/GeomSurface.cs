@@ -690,6 +690,13 @@ namespace MELLAZO.LorvaTo.Import.GeometryClasses
 					{
 						Exterior.Vertices.Add(v);
 					}
+					if (HasNormals())
+					{
+						foreach (c.IVertex n in interior.Normals)
+						{
+							Exterior.Normals.Add(n);
+						}
+					}
 				}
 
 				m_Wrapped.InteriorSeperator = seperator;
@@ -955,8 +962,8 @@ namespace MELLAZO.LorvaTo.Import.GeometryClasses
 			}
 
 			// Vertices, texture coordinates and normals are reversed together so they stay
-			// index-aligned. Indices are not rewritten, so each face keeps its index triple while
-			// the vertices it refers to are reordered.
+			// index-aligned. Indices are remapped to the reordered vertices with each triple
+			// reversed, so every face keeps its corners and flips its winding.
 			if (needCCWRev)
 			{
 				List<c.IVertex> temp = new List<c.IVertex>(this.Exterior.Vertices.Count);
@@ -967,6 +974,18 @@ namespace MELLAZO.LorvaTo.Import.GeometryClasses
 					this.Exterior.Vertices.RemoveAt(last);
 				}
 				this.Exterior.Vertices = temp;
+
+				if (this.Indexbuffer != null)
+				{
+					int n = temp.Count;
+					for (int i = 0; i < this.Indexbuffer.Count; i++)
+					{
+						c.IFace16 tri = this.Indexbuffer[i];
+						this.Indexbuffer[i] = new c.Face16((ushort)(n - 1 - (int)tri[2]),
+							(ushort)(n - 1 - (int)tri[1]),
+							(ushort)(n - 1 - (int)tri[0]));
+					}
+				}
 
 				if (HasTexture())
 				{
