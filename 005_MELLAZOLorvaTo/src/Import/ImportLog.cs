@@ -249,9 +249,9 @@ namespace MELLAZO.LorvaTo.Import
                 case MAPWarningType.texturedirectory_not_found: return "Ordner mit Textur nicht gefunden";
                 case MAPWarningType.texture_loading_failed: return "Datei konnte nicht als Bild geöffnet werden";
 
-                case MAPWarningType.appearance_theme1: return "Kein appearanceTheme angegeben, obwohl das Modell eins verwendet";
+                case MAPWarningType.appearance_theme1: return "Das angegebene appearanceTheme wurde nicht gefunden";
                 case MAPWarningType.appearance_theme2: return "appearanceTheme angegeben, obwohl das Modell keins verwendet";
-                case MAPWarningType.appearance_theme3: return "Das angegebene appearanceTheme wurde nicht gefunden";
+                case MAPWarningType.appearance_theme3: return "Kein appearanceTheme angegeben, obwohl das Modell eins verwendet";
 
                 case MAPWarningType.double_semantic_attribute2: return "Verschiedene Werte für gleiches Gebäudeattribut (erstes Vorkommnis behalten)";
                 case MAPWarningType.surface_double_id: return "Doppelte Flächen ID";
