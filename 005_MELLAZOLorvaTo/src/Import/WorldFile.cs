@@ -181,7 +181,7 @@ namespace MELLAZO.LorvaTo.Import
         /// <returns>WorldFile object representing worldfile.</returns>
         private static WorldFile GetWorldFile_helper(string texturePath)
         {
-            FileStream fs = new FileStream(texturePath, System.IO.FileMode.Open);
+            FileStream fs = new FileStream(texturePath, System.IO.FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
             WorldFile result = new WorldFile(fs);
             fs.Close();
             return result;
@@ -291,7 +291,7 @@ namespace MELLAZO.LorvaTo.Import
             // falls einer reingeschrieben wurde, den der Benutzer so will.
 
             string line = r.ReadLine();
-            this.a = Convert.ToDecimal(line, CultureInfo.InvariantCulture);
+            this.a = decimal.Parse(line, NumberStyles.Number | NumberStyles.AllowExponent, CultureInfo.InvariantCulture);
             A = Convert.ToDouble(line, CultureInfo.InvariantCulture);
 
             line = r.ReadLine();
@@ -302,7 +302,7 @@ namespace MELLAZO.LorvaTo.Import
 
             line = r.ReadLine();
 
-            this.d = Convert.ToDecimal(line, CultureInfo.InvariantCulture);
+            this.d = decimal.Parse(line, NumberStyles.Number | NumberStyles.AllowExponent, CultureInfo.InvariantCulture);
             this.D = Convert.ToDouble(line, CultureInfo.InvariantCulture);
 
             line = r.ReadLine();
@@ -344,12 +344,12 @@ namespace MELLAZO.LorvaTo.Import
                     "worldFile does not contain 6 valid values: " + worldFileValues);
             }
 
-            this.a = Convert.ToDecimal(regexResult[0].ToString(), CultureInfo.InvariantCulture);
+            this.a = decimal.Parse(regexResult[0].ToString(), NumberStyles.Number | NumberStyles.AllowExponent, CultureInfo.InvariantCulture);
             A = Convert.ToDouble(regexResult[0].ToString(), CultureInfo.InvariantCulture);
             B = Convert.ToDouble(regexResult[1].ToString(), CultureInfo.InvariantCulture);
             C = Convert.ToDouble(regexResult[2].ToString(), CultureInfo.InvariantCulture);
 
-            this.d = Convert.ToDecimal(regexResult[3].ToString(), CultureInfo.InvariantCulture);
+            this.d = decimal.Parse(regexResult[3].ToString(), NumberStyles.Number | NumberStyles.AllowExponent, CultureInfo.InvariantCulture);
             D = Convert.ToDouble(regexResult[3].ToString(), CultureInfo.InvariantCulture);
             try
             {
@@ -398,12 +398,12 @@ namespace MELLAZO.LorvaTo.Import
                     "gmlOrientation does not contain 4 valid values: " + gmlOrientation);
             }
 
-            this.a = Convert.ToDecimal(regexResult[0].ToString(), CultureInfo.InvariantCulture);
+            this.a = decimal.Parse(regexResult[0].ToString(), NumberStyles.Number | NumberStyles.AllowExponent, CultureInfo.InvariantCulture);
             A = Convert.ToDouble(regexResult[0].ToString(), CultureInfo.InvariantCulture);
             C = Convert.ToDouble((regexResult[1].ToString()), CultureInfo.InvariantCulture);
             B = Convert.ToDouble(regexResult[2].ToString(), CultureInfo.InvariantCulture);
 
-            this.d = Convert.ToDecimal(regexResult[3].ToString(), CultureInfo.InvariantCulture);
+            this.d = decimal.Parse(regexResult[3].ToString(), NumberStyles.Number | NumberStyles.AllowExponent, CultureInfo.InvariantCulture);
             D = Convert.ToDouble(regexResult[3].ToString(), CultureInfo.InvariantCulture);
         }
 
