@@ -241,6 +241,7 @@ namespace MELLAZO.LorvaTo.MiscClasses.CSV_Shape
             y = new double[result.nVertices];
             Marshal.Copy(result.padfX, x, 0, result.nVertices);
             Marshal.Copy(result.padfY, y, 0, result.nVertices);
+            ShapeLib.SHPDestroyObject(pnt);
         }
 
         /// <summary>
@@ -258,6 +259,7 @@ namespace MELLAZO.LorvaTo.MiscClasses.CSV_Shape
             Marshal.Copy(result.padfX, x, 0, result.nVertices);
             Marshal.Copy(result.padfY, y, 0, result.nVertices);
             Marshal.Copy(result.padfZ, z, 0, result.nVertices);
+            ShapeLib.SHPDestroyObject(pnt);
         }
 
         /// <summary>
