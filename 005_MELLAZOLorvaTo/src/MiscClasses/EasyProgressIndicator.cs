@@ -147,7 +147,7 @@ namespace MELLAZO.LorvaTo.MiscClasses {
         return 10000;
 
       float b = Current.GetPercent();
-      return (int)(10000 * b);
+      return (int)(100 * b);
     }
 
     /// <summary>
@@ -271,6 +271,7 @@ namespace MELLAZO.LorvaTo.MiscClasses {
       /// </summary>
       public void NextStep() {
         if (IsLeaf) {
+          if (Parent == null) { Root.Current = null; return; }
           Parent.iStep++;
 
           if (Parent.iStep >= Parent.subSteps.Length) {
