@@ -264,11 +264,16 @@ namespace MELLAZO.LorvaTo
         {
             foreach (var listen in Listeners)
                 listen.OnEndProblemContext();
+            bool bEndedWritten = false;
             if (m_ProblemReceiverContext.Count > 0)
+            {
+                bEndedWritten = m_ProblemReceiverContext[m_ProblemReceiverContext.Count - 1].m_bWrittenStart;
                 m_ProblemReceiverContext.RemoveAt(m_ProblemReceiverContext.Count - 1);
+            }
+            m_lastProblemReceiverContext = m_ProblemReceiverContext.Count > 0 ? m_ProblemReceiverContext[m_ProblemReceiverContext.Count - 1] : null;
             // Closes only while more than one Context element is open, so the outermost Context
             // element stays open until WriteEndDocument closes all remaining elements.
-            if (m_iOpenStartElements > 1)
+            if (bEndedWritten && m_iOpenStartElements > 1)
             {
                 m_Xml.WriteEndElement();
                 m_iOpenStartElements--;
@@ -398,7 +403,7 @@ namespace MELLAZO.LorvaTo
                 contextWarnings.Add(problem, 0);
             contextWarnings[problem] = contextWarnings[problem] + 1;
 
-            // Requires an open context. Without a prior OnStartProblemContext this throws
+            // Requires an open context. Without one (none started yet, or all ended) this throws
             // NullReferenceException, unlike the single-detail OnError.
             if (m_lastProblemReceiverContext.m_occuredWarnings == null)
                 m_lastProblemReceiverContext.m_occuredWarnings = new List<Problem>();
