@@ -110,7 +110,7 @@ namespace MELLAZO.LorvaTo.Remoting
             try
             {
                 BinaryServerFormatterSinkProvider serverSinkProvider = new BinaryServerFormatterSinkProvider();
-                serverSinkProvider.TypeFilterLevel = TypeFilterLevel.Full;
+                serverSinkProvider.TypeFilterLevel = TypeFilterLevel.Low;
 
                 IDictionary props = new Hashtable();
                 props["port"] = this.m_Port;
