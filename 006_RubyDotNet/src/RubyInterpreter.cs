@@ -47,14 +47,14 @@ namespace RubyDotNet
 
         [DllImport("c:/ruby180/bin/msvcrt-ruby18.dll")]
         private static extern void ruby_init();
-        [DllImport("c:/ruby180/bin/msvcrt-ruby18.dll")]
+        [DllImport("c:/ruby180/bin/msvcrt-ruby18.dll", CallingConvention = CallingConvention.Cdecl)]
         private static extern IntPtr ruby_options(int argc, String[] argv);
         [DllImport("libc")]
         private static extern int sigaction(int sig, byte[] act, byte[] oldact);
         [DllImport("c:/ruby180/bin/msvcrt-ruby18.dll")]
         private static extern void ruby_finalize();
                 
-        [DllImport("c:/ruby180/bin/msvcrt-ruby18.dll")]
+        [DllImport("c:/ruby180/bin/msvcrt-ruby18.dll", CallingConvention = CallingConvention.Cdecl)]
         private static extern UInt64 rb_eval_string([MarshalAs(UnmanagedType.LPStr)] String s);
     }
 }
