@@ -218,6 +218,7 @@ namespace SkpWriterGUI
                         _strInputFile = inFile;
 
                         _threadConversion = new Thread(ConversionMethod);
+                        Thread threadConversion = _threadConversion;
                         _threadConversion.IsBackground = true;
                         _threadConversion.Name = "Convert_Process";
                         _threadConversion.Start();
@@ -225,7 +226,7 @@ namespace SkpWriterGUI
                         // Joining here keeps the batch strictly sequential, one conversion thread
                         // at a time. An Abort of the batch thread lands while it waits in this
                         // Join.
-                        _threadConversion.Join();
+                        threadConversion.Join();
                     }
                 }
             }
