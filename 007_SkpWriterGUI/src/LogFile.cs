@@ -47,7 +47,14 @@ namespace SkpWriterGUI
         { 
             // Closes the writer if Close was not called explicitly. Buffered text that never
             // reaches the file is lost.
-            Close();
+            try
+            {
+                Close();
+            }
+            catch (Exception)
+            {
+                // The underlying file stream may already have been finalized.
+            }
         }
 
 
