@@ -383,16 +383,17 @@ namespace SkpWriterGUI
 			// the triangulation.
 			_triangulator.EndPolygon(GLU_TESS_WINDING_POSITIVE);
 
-			if (geomSurface.HasTextureWithCoords())
+			bool useTexture = geomSurface.HasTextureWithCoords() && _load_texture;
+			if (useTexture)
 			{
 				foreach (int index in _triangulator.Indices)
 				{
-					// A single out-of-range index drops the whole surface before any triangle face
-					// is created.
+					// A single out-of-range index leaves all triangles of the surface without
+					// texture.
 					if (index >= geomSurface.Exterior.TextureCoords.Count) //texturkoordinaten sind kaputt
 					{
-						_curTriangulatedSurface = null;
-						return;
+						useTexture = false;
+						break;
 					}
 				}
 			}
@@ -405,7 +406,7 @@ namespace SkpWriterGUI
 			{
 				MelnoNo.Shared.Common_Interfaces.IVector3double vector = _triangulator.Vertices[_triangulator.Indices[i]];
 				addNewPoint(vector.X, vector.Y, vector.Z);
-				if (geomSurface.HasTextureWithCoords())
+				if (useTexture)
 				{
 					texuv[j, 0] = geomSurface.Exterior.TextureCoords[_triangulator.Indices[i]].t1;
 					texuv[j, 1] = geomSurface.Exterior.TextureCoords[_triangulator.Indices[i]].t2;
@@ -419,7 +420,10 @@ namespace SkpWriterGUI
 							_logFile.CreateTriaSurfaceSucceeded();
 							// i is the index of the triangle's third vertex, so i / 3 numbers the
 							// triangles. i = 2 gives "_0" and i = 5 gives "_1".
-							addTextureTriangulated(geomSurface.TexturePath, geomSurface.Id + "_" + i / 3, texuv);
+							if (useTexture)
+							{
+								addTextureTriangulated(geomSurface.TexturePath, geomSurface.Id + "_" + i / 3, texuv);
+							}
 							addDiffuseColor(geomSurface, geomSurface.Id + "_" + i / 3);
 							addDictionary(0, "Standard attribute".ToCharArray());
 							addDictionaryEntry("PolygonID", geomSurface.Id + "_" + i / 3);

@@ -443,16 +443,17 @@ namespace SkpWriterGUI.Converter
             _triangulator.EndPolygon(GLU_TESS_WINDING_POSITIVE);
 
             // The triangulator can add vertices where edges cross, and the callback appends
-            // texture coordinates for them. If any index still has no coordinate, the whole
-            // surface is dropped instead of reading past the list.
-            if (geomSurface.HasTextureWithCoords())
+            // texture coordinates for them. If any index still has no coordinate, the triangles
+            // are written without texture instead of reading past the list.
+            bool useTexture = geomSurface.HasTextureWithCoords();
+            if (useTexture)
             {
                 foreach (int index in _triangulator.Indices)
                 {
                     if (index >= geomSurface.Exterior.TextureCoords.Count)
                     {
-                        _curTriangulatedSurface = null;
-                        return;
+                        useTexture = false;
+                        break;
                     }
                 }
             }
@@ -467,7 +468,7 @@ namespace SkpWriterGUI.Converter
                     (vertex.X * _factor),
                     (vertex.Y * _factor),
                     (vertex.Z * _factor));
-                if (geomSurface.HasTextureWithCoords())
+                if (useTexture)
                 {
                     uv[trigPointCount ,0] = geomSurface.Exterior.TextureCoords[_triangulator.Indices[i]].t1;
                     uv[trigPointCount ,1] = geomSurface.Exterior.TextureCoords[_triangulator.Indices[i]].t2;
@@ -482,7 +483,8 @@ namespace SkpWriterGUI.Converter
                         case 0:
                             _logFile.CreateTriaSurfaceSucceeded();
                             //texture
-                            addTextureTriangulated(geomSurface.TexturePath, geomSurface.Id + "_" + i/3, uv);
+                            if (useTexture)
+                                addTextureTriangulated(geomSurface.TexturePath, geomSurface.Id + "_" + i/3, uv);
                             //diffuse color
                             addDiffuseColor(geomSurface);
                             addDictionary(0, "Standard attribute".ToCharArray());
