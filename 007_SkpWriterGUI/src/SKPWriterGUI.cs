@@ -183,7 +183,7 @@ namespace SkpWriterGUI
                 MessageBox.Show("Process already started!", "Info", MessageBoxButtons.OK, MessageBoxIcon.Information);
                 return;
             }
-            if (KonvertThread.ThreadState == System.Threading.ThreadState.Stopped)
+            if ((KonvertThread.ThreadState & System.Threading.ThreadState.Stopped) != 0)
             {
                 KonvertThread = new Thread(KonvertierungStart);
             }
@@ -490,7 +490,7 @@ namespace SkpWriterGUI
                     return;
                 // Same single-start rule as the convert thread: a finished abort thread is
                 // replaced.
-                if (AbbruchThread.ThreadState == System.Threading.ThreadState.Stopped)
+                if ((AbbruchThread.ThreadState & System.Threading.ThreadState.Stopped) != 0)
                 {
                     AbbruchThread = new Thread(KonvertierungAbbruch);
                 }
