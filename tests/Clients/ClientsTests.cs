@@ -140,7 +140,8 @@ namespace Tests.Clients
             int iBefore = m_server.Received.Length;
             Assert.Equal(new[] { "Invalid input" }, Send("Tester", "tester@example", "Tagline", "Text"));
             Assert.Equal(new[] { "Invalid input" }, Send("Tester", "tester@example.com", "Tagline", ""));
-            Assert.Equal(iBefore, m_server.Received.Length);
+            Assert.Equal(new[] { "Message sent" }, Send("Tester", "tester@example.info", "Tagline", "Text"));
+            Assert.Equal(iBefore + 1, m_server.Received.Length);
         }
     }
 

@@ -79,6 +79,42 @@ namespace Tests.SkpWriter
         }
 
         [Fact]
+        public void Convert_TriangulatesATexturedNonPlanarSurfaceWithAHole()
+        {
+            string dir = NewDir(), gml = Path.Combine(dir, "city.gml"), skp = Path.Combine(dir, "city.skp");
+            File.WriteAllText(gml, File.ReadAllText(Path.Combine(Data, "city.gml"))
+                .Replace("\"P3\"><gml:exterior><gml:LinearRing>", "\"P3\"><gml:exterior><gml:LinearRing gml:id=\"R3\">")
+                .Replace("1000 2000 100</gml:posList></gml:LinearRing></gml:exterior></gml:Polygon>", "1000 2000 100</gml:posList></gml:LinearRing></gml:exterior>"
+                         + "<gml:interior><gml:LinearRing gml:id=\"R4\"><gml:posList>1002 2002 100 1004 2002 100 1004 2004 100 1002 2004 100 1002 2002 100</gml:posList></gml:LinearRing></gml:interior></gml:Polygon>")
+                .Replace("<app:target uri=\"#P1\">", "<app:target uri=\"#P3\"><app:TexCoordList><app:textureCoordinates ring=\"#R3\">0 0 0 1 1 1 1 0 0 0</app:textureCoordinates>"
+                         + "<app:textureCoordinates ring=\"#R4\">0.2 0.2 0.4 0.2 0.4 0.4 0.2 0.4 0.2 0.2</app:textureCoordinates></app:TexCoordList></app:target><app:target uri=\"#P1\">"));
+            var worker = new ConversionWorker("1.8", 5554);
+            string summary = Run(worker, () => worker.Start(gml, skp, true, true, true, false, false)).Single();
+
+            Assert.DoesNotContain("failed:", summary);
+            Assert.Contains("entry\tPolygonID\tP3_0\n", File.ReadAllText(skp));
+        }
+
+        /// <summary>The terrain texture keeps its image when the georeferenced texture names a mime type, and its orientation may be written with exponents.</summary>
+        [Fact]
+        public void Convert_ReadsTheTerrainTextureWithMimeTypeAndExponentOrientation()
+        {
+            foreach (var change in new[] {
+                Tuple.Create("<app:imageURI>terrain.png</app:imageURI>", "<app:imageURI>terrain.png</app:imageURI><app:mimeType>image/png</app:mimeType>"),
+                Tuple.Create("<app:orientation>1 0 0 -1<", "<app:orientation>1.0E0 0 0 -1.0E0<") })
+            {
+                string dir = NewDir(), gml = Path.Combine(dir, "city.gml"), skp = Path.Combine(dir, "city.skp");
+                File.WriteAllText(gml, File.ReadAllText(Path.Combine(Data, "city.gml")).Replace(change.Item1, change.Item2));
+                File.Copy(Path.Combine(Data, "terrain.png"), Path.Combine(dir, "terrain.png"));
+                var worker = new ConversionWorker("1.8", 5554);
+                string summary = Run(worker, () => worker.Start(gml, skp, true, true, true, false, false)).Single();
+
+                Assert.DoesNotContain("failed:", summary);
+                Assert.Contains("terrain.png\t-10\t50\t-10\t50\n", File.ReadAllText(skp));
+            }
+        }
+
+        [Fact]
         public void Batch_WritesOneSkpAndLogPerFileWithoutOverwriting()
         {
             string input = NewDir(), dir = NewDir();
