@@ -595,18 +595,18 @@ namespace MELLAZO.GMLParser
                     {
                         m_Model.m_AppearanceThemes.Add(theme);
                     }
-                    var appearanceMemory = (AppearanceMember)this.m_curObject;
+                    var appearanceMember = (AppearanceMember)this.m_curObject;
                     if (m_bIsLocalAppearanceHandler)
                     {
                         if (!(m_curObject.Parent is Generic3DObject))
                         {
                             throw new GMLParserException("Appearance muss zu einem Generic3DObject gehören");
                         }
-                        appearanceMemory.Theme = theme;
+                        appearanceMember.Theme = theme;
                     }
                     else
                     {
-                        appearanceMemory.Theme = theme;
+                        appearanceMember.Theme = theme;
                     }
                     this.Leave(this.THEME);
                     element_parsed = true;
@@ -712,7 +712,7 @@ namespace MELLAZO.GMLParser
     internal class NullAppearanceMemberHandler : SimpleGMLHandler
     {
         public NullAppearanceMemberHandler(CityModel model, IGMLParserChunkReceiver receiver, bool bSaveOtherTags)
-            : base(model, receiver, (ISaveXMLSwitcher)null, bSaveOtherTags)
+            : base(model, receiver, null, bSaveOtherTags)
         {
         }
 

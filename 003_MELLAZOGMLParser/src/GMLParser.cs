@@ -366,7 +366,7 @@ namespace MELLAZO.GMLParser
 
             internal int DebugXMLLine;
             private readonly IXmlReader m_Parent;
-            protected readonly CityModelHandler m_CityObjectHandler;
+            protected readonly CityModelHandler m_CityModelHandler;
             private bool m_bSaveCurrentXML;
             private StringBuilder m_CurrentXML=null;
             private FileStream m_CurrentXML_FileDump = null;
@@ -412,10 +412,10 @@ namespace MELLAZO.GMLParser
                 m_ParserChunkReceiver = receiver;
 
                 // curHandler ist der root-Handler
-                m_CityObjectHandler = new CityModelHandler(m_GMLStatistics, model,this,receiver,metaReceiver,appearanceDataProvider, bReadBuildings, bReadTIN, bSaveOtherTags);
+                m_CityModelHandler = new CityModelHandler(m_GMLStatistics, model,this,receiver,metaReceiver,appearanceDataProvider, bReadBuildings, bReadTIN, bSaveOtherTags);
                 // The CityModelHandler is the root of the handler chain; StartElement and
                 // EndElement move m_curHandler down and back up this chain.
-                m_curHandler = m_CityObjectHandler;
+                m_curHandler = m_CityModelHandler;
                 m_curHandler.resetHandler(m_curHandler, m_Model, m_Model.QName);
             }
 
@@ -486,8 +486,8 @@ namespace MELLAZO.GMLParser
                     if (m_XmlReceiver != null)
                     {
                         string sNamespaces = string.IsNullOrEmpty(m_Model.Namespaces) ? "" : " " + m_Model.Namespaces;
-                        string sArrtributes = SimpleGMLHandler.saveAttributes(attrs);
-                        string sXMLStart = "<CityModel" + sNamespaces + sArrtributes + ">";
+                        string sAttributes = SimpleGMLHandler.saveAttributes(attrs);
+                        string sXMLStart = "<CityModel" + sNamespaces + sAttributes + ">";
 
                         m_XmlReceiver.OnRootParsed(sXMLStart);
                     }

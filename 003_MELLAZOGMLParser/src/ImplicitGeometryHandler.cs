@@ -55,8 +55,8 @@ namespace MELLAZO.GMLParser
 				    // The LoD object is built now and its id is filled in once the geometry's id
 				    // is known.
 				    string lodLocalName = "lod" + CurImplicitGeometry.Lod + "ImplicitRepresentation";
-				    string imageURI = "WillBeSetLater";
-				    m_lodXTemp = new LodXObject(curObject, qname, attrs, m_bSaveOtherTags, lodLocalName, imageURI);
+				    string objectID = "WillBeSetLater";
+				    m_lodXTemp = new LodXObject(curObject, qname, attrs, m_bSaveOtherTags, lodLocalName, objectID);
 				        try
 					    {
 							if (attrs.IsSpecified("xlink:href"))
@@ -144,7 +144,7 @@ namespace MELLAZO.GMLParser
 
 		public override bool EndElement(string uri, string localname, string qname)
 		{
-			bool bLetQmgler = false;
+			bool bClearBuffer = false;
 			switch (localname)
 			{
 				case "transformationMatrix":
@@ -159,13 +159,13 @@ namespace MELLAZO.GMLParser
 							transformationMatrix = null;
 						}
 						CurImplicitGeometry.transformationMatrix = transformationMatrix;
-						bLetQmgler = true;
+						bClearBuffer = true;
 						break;
 					}
 				case "referencePoint":
 					Leave(REFERENCEPOINT);
 					CurImplicitGeometry.ReferencePoint = new GeoVector3(m_CharBuffer.ToString());
-					bLetQmgler = true;
+					bClearBuffer = true;
 					break;
 				case "Point":
 					Leave(GMLPOINT);
@@ -177,18 +177,18 @@ namespace MELLAZO.GMLParser
 				case "mimeType":
 					Leave(MIMETYPE);
 					CurImplicitGeometry.mimeType = m_CharBuffer.ToString();
-					bLetQmgler = true;
+					bClearBuffer = true;
 					break;
 				case "libraryObject":
 					Leave(LIBRARYOBJECT);
 					CurImplicitGeometry.libraryObject = m_CharBuffer.ToString();
 					ImplicitGeometryPool.AddInstance(m_Model, CurImplicitGeometry);
-					bLetQmgler = true;
+					bClearBuffer = true;
 					break;
 			}
 			// Buffer is cleared only after tags whose text was consumed, so Point text stays
 			// buffered until referencePoint ends.
-			if (bLetQmgler)
+			if (bClearBuffer)
 			{
 				m_CharBuffer.Remove(0, m_CharBuffer.Length);
 			}

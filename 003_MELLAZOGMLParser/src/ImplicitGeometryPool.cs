@@ -47,13 +47,13 @@ namespace MELLAZO.GMLParser
         {
             lock (_lockObj)
             {
-                Dictionary<string, List<ImplicitGeometry>> lstGeomLibraryObjectPointCloudObjects;
-                if (!_dic_XLink_waiting_Geometrys.TryGetValue(model, out lstGeomLibraryObjectPointCloudObjects))
+                Dictionary<string, List<ImplicitGeometry>> dic;
+                if (!_dic_XLink_waiting_Geometrys.TryGetValue(model, out dic))
                 {
-                    lstGeomLibraryObjectPointCloudObjects = new Dictionary<string, List<ImplicitGeometry>>();
-                    _dic_XLink_waiting_Geometrys.Add(model, lstGeomLibraryObjectPointCloudObjects);
+                    dic = new Dictionary<string, List<ImplicitGeometry>>();
+                    _dic_XLink_waiting_Geometrys.Add(model, dic);
                 }
-                return lstGeomLibraryObjectPointCloudObjects;
+                return dic;
             }
         }
 

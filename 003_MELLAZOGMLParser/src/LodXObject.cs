@@ -159,9 +159,9 @@ namespace MELLAZO.GMLParser
                 // still hold null slots afterwards.
                 if (newMembers_withTheme[i] == null && tempMembers[i] != null && tempMembers[i].Count > 0)
                 {
-                    var aprearaceMember = new AppearanceMember(null,"DUMMY_APPEARANCE",null,false);
-                    aprearaceMember.Theme = tempMembers[i].Theme;
-                    newMembers_withTheme[i] = aprearaceMember;
+                    var appearanceMember = new AppearanceMember(null,"DUMMY_APPEARANCE",null,false);
+                    appearanceMember.Theme = tempMembers[i].Theme;
+                    newMembers_withTheme[i] = appearanceMember;
                 }
 
             }

@@ -233,9 +233,7 @@ namespace MELLAZO.GMLParser
             /// </summary>
             public object Clone()
             {
-                Target clone = (Target)MemberwiseClone();
-                
-                return clone;
+                return MemberwiseClone();
             }
             #endregion
         }

@@ -415,8 +415,7 @@ namespace MELLAZO.GMLParser
                 return false;
             }
 
-            bool bTryGetValue = m_TargetsWithAppearance.TryGetValue(tarApp, out member);
-            return bTryGetValue;
+            return m_TargetsWithAppearance.TryGetValue(tarApp, out member);
         }
 
         /// <summary>
@@ -479,7 +478,7 @@ namespace MELLAZO.GMLParser
                                     // Texture entries were stored with a
                                     // ParameterizedTexture.Target as the second value, so this
                                     // cast relies on that.
-                                    ParameterizedTexture.Target target2 = (ParameterizedTexture.Target)(object)pairSurfacesWithTarget.value2;
+                                    ParameterizedTexture.Target target2 = (ParameterizedTexture.Target)pairSurfacesWithTarget.value2;
                                     ParameterizedTexture.Target targetN = (ParameterizedTexture.Target)target2.Clone();
                                     // The cloned target is moved onto the cloned texture, so later
                                     // lookups through m_Parent reach the local copy.
@@ -497,7 +496,7 @@ namespace MELLAZO.GMLParser
                                 // A later surface of this building that uses an already cloned
                                 // source member is added as a target to the existing copy instead
                                 // of creating a second one.
-                                bool addet = false;
+                                bool added = false;
                                 foreach (var v in list)
                                 {
                                     if (v is MELLAZO.GMLParser.X3DMaterial)
@@ -506,7 +505,7 @@ namespace MELLAZO.GMLParser
                                         if (m.Equals(pairSurfacesWithTarget.value1.Material))
                                         {
                                             m.Targets.Add(tar);
-                                            addet = true;
+                                            added = true;
                                             break;
                                         }
                                     }
@@ -515,15 +514,15 @@ namespace MELLAZO.GMLParser
                                         var m = v as ParameterizedTexture.Target;
                                         if (m.m_Parent.Equals(pairSurfacesWithTarget.value1.Texture))
                                         {
-                                            m.m_Parent.Targets.Add((ParameterizedTexture.Target)(object)pairSurfacesWithTarget.value2);
-                                            addet = true;
+                                            m.m_Parent.Targets.Add((ParameterizedTexture.Target)pairSurfacesWithTarget.value2);
+                                            added = true;
                                         }
                                     }
                                 }
 
                                 // Throws when no existing copy matches, so a building is never
                                 // returned with a surface silently dropped.
-                                if (addet == false)
+                                if (added == false)
                                 {
                                     if (Debugger.IsAttached)
                                     {

@@ -77,7 +77,7 @@ namespace MELLAZO.GMLReading
 
                 // The model starts from the first file's folder before missing files are filtered
                 // out, so that folder may belong to a file that is later skipped.
-                this.m_DataReceiver.OnStartNewModel(Path.GetDirectoryName(inputfiles[0]), ((ImportParams)gmlImportParams).CoordinateOrder == CoordinateOrder.LAT_LON_ELEV_EAST_NORTH_UP? CoordinateSystemAxis.LatLonElev_EastNorthUp : CoordinateSystemAxis.EastNorthUp_LatLonElev, CullMode.EXPORT);
+                this.m_DataReceiver.OnStartNewModel(Path.GetDirectoryName(inputfiles[0]), gmlImportParams.CoordinateOrder == CoordinateOrder.LAT_LON_ELEV_EAST_NORTH_UP? CoordinateSystemAxis.LatLonElev_EastNorthUp : CoordinateSystemAxis.EastNorthUp_LatLonElev, CullMode.EXPORT);
 
                 // Missing files are dropped in place; the index steps back after RemoveAt so the
                 // element that moves into slot i is still checked.
@@ -441,17 +441,17 @@ namespace MELLAZO.GMLReading
                     }
                 if (sdm.HasMaterial() && !this.bParseWithPreParser)
                 {
-                    var specc = new ColorValue(sdm.Material.DiffuseColor);
+                    var diffuseColor = new ColorValue(sdm.Material.DiffuseColor);
                     // Ambient colour is the diffuse colour scaled by ambient intensity. Shininess
                     // in 0–1 is scaled to 0–128, and transparency is inverted into opacity, so
                     // 0.25 transparency becomes 0.75.
-                    var ambiColor = specc * sdm.Material.AmbientIntensity;
+                    var ambiColor = diffuseColor * sdm.Material.AmbientIntensity;
                     var specularColor = new ColorValue(sdm.Material.SpecularColor);
                     var emissiveColor = new ColorValue(sdm.Material.EmisiveColor);
                     float shininess = sdm.Material.Shininess * 128.0f;
                     float transparency = 1 - sdm.Material.Transparency;
 
-                    LorvaTo.Domain.Data.Material newMaterial = LorvaTo.Domain.Data.Material.GetMaterial(DBDataSourceParams.Session, DBDataSourceParams.ModelOwner, specc, ambiColor, specularColor, emissiveColor, shininess, transparency);
+                    LorvaTo.Domain.Data.Material newMaterial = LorvaTo.Domain.Data.Material.GetMaterial(DBDataSourceParams.Session, DBDataSourceParams.ModelOwner, diffuseColor, ambiColor, specularColor, emissiveColor, shininess, transparency);
 
                     foreach (string sTarget in sdm.Material.Targets)
                     {
@@ -529,13 +529,13 @@ namespace MELLAZO.GMLReading
                 // Each stream-based XML part is spooled through its own temporary file, which is
                 // closed and deleted even when conversion throws.
                 string filename = Path.GetTempFileName();
-                FileStream fstrem = null;
+                FileStream fstream = null;
                 XML2MelnoNoSemantic.StreamTextContainer textContainer;
                 try
                 {
-                    fstrem = new FileStream(filename, FileMode.Create);
+                    fstream = new FileStream(filename, FileMode.Create);
 
-                    textContainer = new XML2MelnoNoSemantic.StreamTextContainer(xml, fstrem);
+                    textContainer = new XML2MelnoNoSemantic.StreamTextContainer(xml, fstream);
 
                     // Pre and post parts are never written in save mode, because the saved output
                     // already receives the root element and the closing tag itself.
@@ -554,8 +554,8 @@ namespace MELLAZO.GMLReading
                 }
                 finally
                 {
-                    if (fstrem != null)
-                        fstrem.Close();
+                    if (fstream != null)
+                        fstream.Close();
                     File.Delete(filename);
                 }
             }

@@ -255,10 +255,9 @@ namespace MELLAZO.GMLReading
                 {
                     foreach (Pair<string, GMLParser.LodXObject> pair in pl)
                     {
-                        string id = pair.value1;
-                        GMLParser.LodXObject lodOXobject = pair.value2;
+                        GMLParser.LodXObject lodXObject = pair.value2;
 
-                        addSurfacesToDictionaries_Helper(lodOXobject, m_dicBSurfacesByID, m_dicBXlinkSurfaces, m_Warnings);
+                        addSurfacesToDictionaries_Helper(lodXObject, m_dicBSurfacesByID, m_dicBXlinkSurfaces, m_Warnings);
                     }
                 }
             }
@@ -306,8 +305,7 @@ namespace MELLAZO.GMLReading
                                 break;
                             GMLParser.Generic3DObject obj = (GMLParser.Generic3DObject)m_CityObjects[0];
                             
-                            bool b  = chooseLODSurfaces( obj, i , false, null);
-                            if (b)
+                            if (chooseLODSurfaces( obj, i , false, null))
                                 break;
                         }
                         else if (m_CityObjects[0] is GMLParser.CityObjectGroup)
@@ -1266,8 +1264,8 @@ namespace MELLAZO.GMLReading
                             // With the empty lookup dictionaries, any xlink inside the prototype
                             // throws.
                             Dictionary<string, IUnpreparedSurface> dicLodXObjectSurfacesByID = new Dictionary<string, IUnpreparedSurface>();
-                            Dictionary<string, GMLParser.SurfaceMember> dicSurface1 = new Dictionary<string, GMLParser.SurfaceMember>();
-                            Dictionary<string, GMLParser.SurfaceMember> dicSurface2 = new Dictionary<string, GMLParser.SurfaceMember>();
+                            Dictionary<string, GMLParser.SurfaceMember> dicBSurfacesByID = new Dictionary<string, GMLParser.SurfaceMember>();
+                            Dictionary<string, GMLParser.SurfaceMember> dicNBSurfacesByID = new Dictionary<string, GMLParser.SurfaceMember>();
                             Dictionary<string, List<string>> dicComposites = new Dictionary<string, List<string>>();
                             if (m_dicCompositeSurfacesIDs == null && o.CompositeSurfaceIDs != null)
                             {
@@ -1289,7 +1287,7 @@ namespace MELLAZO.GMLReading
                             
                             if (targetGeomGroup != null)
                             {
-                                chooseLODSurfaces_Helper(m_Params, o, targetGeomGroup, dicLodXObjectSurfacesByID, dicSurface2, dicSurface1,
+                                chooseLODSurfaces_Helper(m_Params, o, targetGeomGroup, dicLodXObjectSurfacesByID, dicNBSurfacesByID, dicBSurfacesByID,
                                    ref m_bIsTextured, m_Warnings, dicComposites);
                                 // now lets add all the texures defined in the defining cityobject
                                 int countW = 0;

@@ -663,8 +663,7 @@ namespace MELLAZO.GMLReading
                 if (cityObjectMemberPos == -1) start = 0;
                 else start = xml.IndexOf('>', cityObjectMemberPos, endFirstGMLPart) + 1;
 
-                int j = xml.IndexOf('>', start, endFirstGMLPart);
-                int end = j;
+                int end = xml.IndexOf('>', start, endFirstGMLPart);
 
                 // Properties are searched from last to first so the latest one found decides the
                 // split point. boundedBy is given the GML prefix; the others are found by name

@@ -22,8 +22,7 @@ namespace MELLAZO.GMLParser.Handler
 
         public override bool EndElement(string uri, string localname, string qname)
         {
-            bool bOK = base.EndElement(uri, localname, qname);
-            return bOK;
+            return base.EndElement(uri, localname, qname);
         }
     }
 }
