@@ -30,17 +30,16 @@ namespace AssemblyLoading{
 
                 // The handler may run on any thread that triggers a load, so all work happens
                 // under the lock on the cache.
-                domain.AssemblyResolve += (a,b)=>{
+                domain.AssemblyResolve += (sender,args)=>{
 
-                    Hashtable loadedAssemblies = resolvedAssemblies;
-                    lock (loadedAssemblies)
+                    lock (resolvedAssemblies)
                     {
 
 
 
                         // The requested name is the full display name, trimmed, and the cache is
                         // keyed on exactly that string.
-                        String assemblyName = b.Name.Trim();
+                        String assemblyName = args.Name.Trim();
 
 
                         Object foundAssembly = resolvedAssemblies[assemblyName];
@@ -53,14 +52,14 @@ namespace AssemblyLoading{
                             {
                                 String targetAssemblyName = GetSimpleName(assemblyName);
 
-                                Assembly[] loadedAssemblies2 = AppDomain.CurrentDomain.GetAssemblies();
+                                Assembly[] loadedAssemblies = AppDomain.CurrentDomain.GetAssemblies();
 
                                 // Only the simple name is compared, so a loaded assembly of any
                                 // version or culture satisfies the request.
-                                foreach (Assembly ass in loadedAssemblies2)
+                                foreach (Assembly assembly in loadedAssemblies)
                                 {
-                                    if (ass.GetName().Name.ToUpper() == targetAssemblyName.ToUpper())
-                                        return ass;
+                                    if (assembly.GetName().Name.ToUpper() == targetAssemblyName.ToUpper())
+                                        return assembly;
                                 }
 
                             }
@@ -90,28 +89,28 @@ namespace AssemblyLoading{
                                     // the runtime report its usual load failure.
                                     if (stream != null)
                                     {
-                                        using (var BinaryReader = new BinaryReader(stream))
+                                        using (var reader = new BinaryReader(stream))
                                         {
 
                                             // Reads the whole resource into memory so it can be
                                             // loaded from a byte array.
-                                            BinaryReader.BaseStream.Position = 0;
+                                            reader.BaseStream.Position = 0;
 
                                             var buffer = new byte[stream.Length];
 
-                                            BinaryReader.Read(buffer, 0, buffer.Length);
-                                            BinaryReader.Close();
+                                            reader.Read(buffer, 0, buffer.Length);
+                                            reader.Close();
 
                                             bool fallback = false;
 
-                                            Assembly tmp = null;
+                                            Assembly loadedAssembly = null;
 
                                             // Loading from bytes fails for some images, such as
                                             // mixed-mode assemblies; those go to the file-based
                                             // path below.
                                             try
                                             {
-                                                tmp = System.Reflection.Assembly.Load(buffer);
+                                                loadedAssembly = System.Reflection.Assembly.Load(buffer);
                                             }
                                             catch (System.IO.FileLoadException)
                                             {
@@ -145,16 +144,16 @@ namespace AssemblyLoading{
 
                                                 }
 
-                                                tmp = Assembly.LoadFile(destPath);
+                                                loadedAssembly = Assembly.LoadFile(destPath);
                                                 // Hashtable.Add throws on a duplicate key; the outer
                                                 // catch then returns null for that request.
-                                                resolvedAssemblies.Add(assemblyName, tmp);
-                                                return tmp;
+                                                resolvedAssemblies.Add(assemblyName, loadedAssembly);
+                                                return loadedAssembly;
                                             }
                                             else
                                             {
-                                                resolvedAssemblies.Add(assemblyName, tmp);
-                                                return tmp;
+                                                resolvedAssemblies.Add(assemblyName, loadedAssembly);
+                                                return loadedAssembly;
                                             }
 
                                         }
@@ -193,9 +192,9 @@ namespace AssemblyLoading{
             return true;
         }
 
-        static private String GetSimpleName(String a)
+        static private String GetSimpleName(String fullName)
         {
-            String originalName = a.Trim();
+            String originalName = fullName.Trim();
             int index = originalName.IndexOf(',');
 
             if (index >= 0)

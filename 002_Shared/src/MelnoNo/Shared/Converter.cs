@@ -63,8 +63,8 @@ namespace MelnoNo.Shared
 					{
 					// Splitting "<a><b>" on both brackets gives ["", "a", "", "b", ""], so indexes
 					// 1 and 3 hold the two names of the pair.
-					string [] test = m.Value.Split(new char []{'<', '>'});
-					aList.Add(new Common_Classes.Pair<string>(test[1], test[3]));
+					string [] pair = m.Value.Split(new char []{'<', '>'});
+					aList.Add(new Common_Classes.Pair<string>(pair[1], pair[3]));
 					}
 				}
 
@@ -206,8 +206,8 @@ namespace MelnoNo.Shared
             // Writes Z before Y, undoing the swap in StringToVector. Numbers use the current
             // culture, and the replace turns a comma decimal separator into a dot; group
             // separators are not produced by this default float formatting.
-            string color = vec.X + " " + vec.Z + " " + vec.Y;
-            return color.Replace(',', '.');
+            string strVector = vec.X + " " + vec.Z + " " + vec.Y;
+            return strVector.Replace(',', '.');
         }
 
         /// <summary>
@@ -218,8 +218,8 @@ namespace MelnoNo.Shared
         /// <returns>converted string</returns>
         public static string VectorToStringEx(Microsoft.Xna.Framework.Vector3 vec)
         {
-          string color = vec.X + " " + vec.Y + " " + vec.Z;
-          return color.Replace(',', '.');
+          string strVector = vec.X + " " + vec.Y + " " + vec.Z;
+          return strVector.Replace(',', '.');
         }
 
 		/// <summary>

@@ -52,11 +52,11 @@ namespace MelnoNo.Shared
         /// Results are built from Model values, so reading them needs the transformation when an
         /// operand holds only Geo.
         /// </summary>
-        public static Location operator -(Location loc1, Location loc2) { Vector3 temp = loc1.Model - loc2.Model; return new Location(temp); }
-        public static Location operator +(Location loc1, Location loc2) { Vector3 temp = loc1.Model + loc2.Model; return new Location(temp); }
+        public static Location operator -(Location loc1, Location loc2) { return new Location(loc1.Model - loc2.Model); }
+        public static Location operator +(Location loc1, Location loc2) { return new Location(loc1.Model + loc2.Model); }
 
-        public static Location operator +(Location loc1, Vector3 vec1) { Vector3 temp = loc1.Model + vec1; return new Location(temp); }
-        public static Location operator -(Location loc1, Vector3 vec1) { Vector3 temp = loc1.Model - vec1; return new Location(temp); }
+        public static Location operator +(Location loc1, Vector3 vec1) { return new Location(loc1.Model + vec1); }
+        public static Location operator -(Location loc1, Vector3 vec1) { return new Location(loc1.Model - vec1); }
 
         public static explicit operator Vector3(Location operand)        { return operand.Model; }
         public static explicit operator GeoVector3(Location operand)     { return operand.Geo; }          
@@ -94,29 +94,21 @@ namespace MelnoNo.Shared
 
         public override string ToString()
         {
-            string target = null;
-
-            target = "[" + ModelX.ToString() + " | " + ModelY + " | " + ModelZ + "]";
-
-            return target;
+            return "[" + ModelX.ToString() + " | " + ModelY + " | " + ModelZ + "]";
         }
 
         public string ToStringXML()
         {
-            string target = null;
-
             // Replaces commas so that cultures using a comma as the decimal separator still write
             // dot decimals.
-            target = string.Format("{0} {1} {2}", ModelX, ModelY, ModelZ).Replace(",",".");
-
-            return target;
+            return string.Format("{0} {1} {2}", ModelX, ModelY, ModelZ).Replace(",",".");
         }
 
         public Location() { }
-        public Location(Vector3 temp)
+        public Location(Vector3 model)
         {
             // Only the model form is valid here. Geo is computed on first read.
-            m_vecModel = temp;
+            m_vecModel = model;
             m_bModelValid = true;
             m_bGeoValid = false;
 
@@ -125,10 +117,10 @@ namespace MelnoNo.Shared
 
         public Location(decimal x, decimal y, decimal z): this( new GeoVector3(x, y, z) ){  }
 
-        public Location(GeoVector3 temp)
+        public Location(GeoVector3 geo)
         {
             // Copies the components into a new GeoVector3 rather than keeping the argument itself.
-            m_vecGeo = new GeoVector3(temp.X, temp.Y, temp.Z);
+            m_vecGeo = new GeoVector3(geo.X, geo.Y, geo.Z);
             m_bGeoValid = true;
 
             m_vecModel = new Vector3();

@@ -152,7 +152,7 @@ namespace MelnoNo.Shared.Semantic.Data
             getContext(context).version = version;
 
             // Only version values 0 and 1 can be read; any higher byte stops the load.
-            if ((byte)version > 1)
+            if ((byte)version > (byte)SemanticBinaryVersion.Latest)
             {
                 throw new NotSupportedException("The Version of this Buildingfile is not known (" + version + ")");
             }

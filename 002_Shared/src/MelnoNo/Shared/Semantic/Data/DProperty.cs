@@ -56,9 +56,9 @@ namespace MelnoNo.Shared.Semantic.Data
 
             foreach (Location x in loc)
             {
-                customfX = (float)(float)(x.Geo.X - offset.X);
-                customfY = (float)(float)(x.Geo.Y - offset.Y);
-                customfZ = (float)(float)(x.Geo.Z - offset.Z);
+                customfX = (float)(x.Geo.X - offset.X);
+                customfY = (float)(x.Geo.Y - offset.Y);
+                customfZ = (float)(x.Geo.Z - offset.Z);
                 
                 dx = (x.Geo.X - offset.X);
                 dy = (x.Geo.Y - offset.Y);
