@@ -38,33 +38,33 @@ namespace Shared.CCF3
             m_StreamStartPos = m_Stream.Position;
         }
 
-        private int mb;
+        private int vertexCount;
 
         public int VertexCount
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get { return mb; }
+            get { return vertexCount; }
             [MethodImpl(MethodImplOptions.NoInlining)]
-            private set { mb = value; }
+            private set { vertexCount = value; }
         }
 
-        private int mc;
+        private int faceCount;
 
         public int FaceCount
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get { return mc; }
+            get { return faceCount; }
             [MethodImpl(MethodImplOptions.NoInlining)]
-            private set { mc = value; }
+            private set { faceCount = value; }
         }
 
-        private bool md;
+        private bool has32BitIndices;
         public bool Has32BitIndices
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get { return md; }
+            get { return has32BitIndices; }
             [MethodImpl(MethodImplOptions.NoInlining)]
-            private set { md = value; }
+            private set { has32BitIndices = value; }
         }
 
         /// <summary>

@@ -45,10 +45,10 @@ namespace Shared.CCF3
         {
             this.TextureCount = textureFiles.Count;
             this.m_TexturePositions = new Pair<long>[textureFiles.Count];
-            long num1 = 0;
+            long fileLength = 0;
             using (FileStream fileStream = new FileStream(outPath, FileMode.Create, FileAccess.ReadWrite, FileShare.None))
             {
-                BinaryWriter binaryWriter = new BinaryWriter((Stream) fileStream);
+                BinaryWriter binaryWriter = new BinaryWriter(fileStream);
                 binaryWriter.Write(this.TextureCount);
                 // Zero entries reserve the table space. The real values are patched in once every
                 // texture has been copied and its size is known.
@@ -64,11 +64,11 @@ namespace Shared.CCF3
                 List<Pair<long>> pairList = new List<Pair<long>>(textureFiles.Count);
                 foreach (string textureFile in textureFiles)
                 {
-                    FileStream fileStream2 = (FileStream) null;
-                    string tempFileName = (string) null;
+                    FileStream sourceStream = null;
+                    string tempFileName = null;
                     try
                     {
-                        fileStream2 = new FileStream(textureFile, FileMode.Open, FileAccess.Read, FileShare.Read);
+                        sourceStream = new FileStream(textureFile, FileMode.Open, FileAccess.Read, FileShare.Read);
                     }
                     catch (Exception)
                     {
@@ -76,7 +76,7 @@ namespace Shared.CCF3
                         // instead. The copy is tried 3 times with 500 ms pauses, and the last
                         // failure is rethrown.
                         tempFileName = Path.GetTempFileName();
-                        int num2 = 3;
+                        int attemptsLeft = 3;
                         while (true)
                         {
                             try
@@ -86,27 +86,27 @@ namespace Shared.CCF3
                             }
                             catch (Exception)
                             {
-                                if (--num2 > 0)
+                                if (--attemptsLeft > 0)
                                     Thread.Sleep(500);
                                 else
                                     throw;
                             }
                         }
-                        fileStream2 = new FileStream(tempFileName, FileMode.Open, FileAccess.Read, FileShare.Read);
+                        sourceStream = new FileStream(tempFileName, FileMode.Open, FileAccess.Read, FileShare.Read);
                     }
                     finally
                     {
                         // This runs from finally, so a texture is appended whenever a stream was
                         // opened. The temp copy is deleted even if the copy attempts throw.
-                        if (fileStream2 != null)
+                        if (sourceStream != null)
                         {
                             // The offset is the distance from the data start. It is taken before
                             // the bytes are appended, so each entry points at its own texture.
-                            long num2 = fileStream.Position - position;
-                            long length = fileStream2.Length;
-                            pairList.Add(new Pair<long>(num2, length));
-                            CoreTools.CopyStream((Stream) fileStream2, (Stream) fileStream);
-                            fileStream2.Close();
+                            long offset = fileStream.Position - position;
+                            long length = sourceStream.Length;
+                            pairList.Add(new Pair<long>(offset, length));
+                            CoreTools.CopyStream(sourceStream, fileStream);
+                            sourceStream.Close();
                         }
                         if (tempFileName != null)
                             File.Delete(tempFileName);
@@ -122,9 +122,9 @@ namespace Shared.CCF3
                     binaryWriter.Write(pair.V2);
                 }
                 binaryWriter.Flush();
-                num1 = fileStream.Length;
+                fileLength = fileStream.Length;
             }
-            return num1;
+            return fileLength;
         }
 
         /// <summary>
@@ -160,17 +160,16 @@ namespace Shared.CCF3
             this.HeaderExtensionLength = binaryReader.ReadInt32();
             // Extension bytes are skipped unread, so readers can step over a longer header.
             if (this.HeaderExtensionLength != 0)
-                fs.Position += (long) this.HeaderExtensionLength;
+                fs.Position += this.HeaderExtensionLength;
             // The end of the header plus streamOffset turns the relative offsets into absolute
             // positions. For example, a header ending at 56 inside a container placed at 1000 maps
             // offset 0 to 1056.
-            long num = fs.Position;
-            if (num == 0L && streamOffset == 0L)
+            long headerEnd = fs.Position;
+            if (headerEnd == 0L && streamOffset == 0L)
                 return;
             foreach (Pair<long> texturePosition in this.m_TexturePositions)
             {
-                Pair<long> pair = texturePosition;
-                pair.V1 = pair.V1 + (num + streamOffset);
+                texturePosition.V1 = texturePosition.V1 + (headerEnd + streamOffset);
             }
         }
     }

@@ -19,7 +19,7 @@ namespace Shared.CCF3
         /// Five columns per row: diffuse, ambient, emissive and specular colours, then the encoded
         /// specular power.
         /// </summary>
-        public const int ImageWidth = (int) 5;
+        public const int ImageWidth = 5;
 
         /// <summary>
         /// Row 0 of every file holds these colours as a marker row. A material row equal to it
@@ -27,11 +27,11 @@ namespace Shared.CCF3
         /// </summary>
         public static readonly Color[] RainbowColors = new[]
         {
-            Color.FromArgb((int) 0xED, (int) 0x1C, (int) 0x24),
-            Color.FromArgb((int) 0xFB, (int) 0xE1, (int) 0x2B),
-            Color.FromArgb((int) 0x22, (int) 0xB1, (int) 0x4C),
-            Color.FromArgb((int) 0x00, (int) 0xA2, (int) 0xE8),
-            Color.FromArgb((int) 0x96, (int) 0x47, (int) 0xA7)
+            Color.FromArgb(0xED, 0x1C, 0x24),
+            Color.FromArgb(0xFB, 0xE1, 0x2B),
+            Color.FromArgb(0x22, 0xB1, 0x4C),
+            Color.FromArgb(0x00, 0xA2, 0xE8),
+            Color.FromArgb(0x96, 0x47, 0xA7)
         };
 
         private readonly List<object[]> m_Materials;

@@ -69,7 +69,7 @@ namespace Shared.CCF3
         {
             if (string.IsNullOrEmpty(url))
             {
-                this._url = (string) null;
+                this._url = null;
             }
             else
             {
@@ -118,7 +118,7 @@ namespace Shared.CCF3
             {
                 // An empty string is treated as null, so "" equals the main model.
                 if (obj is string)
-                    return ((string.IsNullOrEmpty(obj.ToString()) ? (string) null : obj.ToString()) == this._url);
+                    return ((string.IsNullOrEmpty(obj.ToString()) ? null : obj.ToString()) == this._url);
                 return false;
             }
             return modelUrl._url == this._url;

@@ -37,7 +37,7 @@ namespace Shared.Classes
                 list.Add(Convert.ToDecimal(m.ToString(), CultureInfo.InvariantCulture));
             }
 
-            return (decimal[]) list.ToArray();
+            return list.ToArray();
         }
 
         public static IList<MelnoNo.Shared.Common_Classes.Pair<string>> NamedLinksToList(string strNamedLinks)

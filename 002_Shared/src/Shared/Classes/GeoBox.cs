@@ -125,7 +125,7 @@ namespace Shared.Classes
             decimal z = 0m;
             // A Z at either decimal extreme marks an unset height, so Z stays 0 instead of
             // overflowing the sum.
-            if ((box.LowerLeft.Z != new decimal(-1, -1, -1, false, 0)) && (box.LowerLeft.Z != new decimal(-1, -1, -1, true, 0)) && (box.UpperRight.Z != new decimal(-1, -1, -1, false, 0)) && (box.UpperRight.Z != new decimal(-1, -1, -1, true, 0)))
+            if ((box.LowerLeft.Z != decimal.MaxValue) && (box.LowerLeft.Z != decimal.MinValue) && (box.UpperRight.Z != decimal.MaxValue) && (box.UpperRight.Z != decimal.MinValue))
             {
                 z = box.LowerLeft.Z + (box.UpperRight.Z - box.LowerLeft.Z) / 2m;
             }

@@ -238,12 +238,9 @@ namespace Shared.Classes
             }
             if (((this.m_DisplacementX != 0m) || (this.m_DisplacementY != 0m)) || (this.m_DisplacementZ != 0m))
             {
-                decimal tempx = this.m_DisplacementX;
-                decimal tempy = this.m_DisplacementY;
-                decimal tempz = this.m_DisplacementZ;
-                x += tempx;
-                y += tempy;
-                z += tempz;
+                x += this.m_DisplacementX;
+                y += this.m_DisplacementY;
+                z += this.m_DisplacementZ;
             }
             // The vertex is updated in place, so it must have working setters.
             v.X = x;

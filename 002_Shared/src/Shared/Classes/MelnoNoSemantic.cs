@@ -90,7 +90,6 @@ namespace Shared.Classes
                 // The writer is only flushed, not disposed, so the caller's stream stays open;
                 // text is written as UTF-8.
                 StreamWriter xw = new StreamWriter(stream);
-                int length = XML.Length;
                 xw.Write(XML);
                 xw.Flush();
             }

@@ -10,32 +10,32 @@ public static class CleanColumnName
   public static string GetCleanColumnName(string str)
   {
     str = str.Replace("¼", "e").Replace("¾", "ss").Replace("¤", "s").Replace("Ý", "E").Replace("Ü", "SS").Replace("ô", "S").Replace("þ", "Ae");
-    char[] chArray1 = str.ToCharArray();
-    bool flag = false;
-    for (int index = 0; index < chArray1.Length; ++index)
+    char[] chars = str.ToCharArray();
+    bool changed = false;
+    for (int index = 0; index < chars.Length; ++index)
     {
-      char ch = chArray1[index];
+      char ch = chars[index];
       if ((ch < 'a' || ch > 'z') && (ch < 'A' || ch > 'Z') && (index == 0 || ch < '0' || ch > '9') && (index == 0 || ch != '_'))
       {
         if (index == 0)
         {
-          char[] chArray2 = new char[chArray1.Length - 1];
-          Array.Copy((Array) chArray1, 1, (Array) chArray2, 0, chArray2.Length);
-          chArray1 = chArray2;
+          char[] shortened = new char[chars.Length - 1];
+          Array.Copy(chars, 1, shortened, 0, shortened.Length);
+          chars = shortened;
           --index;
         }
         else
-          chArray1[index] = '_';
-        flag = true;
+          chars[index] = '_';
+        changed = true;
       }
     }
-    if (!flag)
+    if (!changed)
       return str;
-    if (chArray1.Length == 0)
+    if (chars.Length == 0)
     {
       double result;
-      return double.TryParse(str, NumberStyles.Any, (IFormatProvider) CultureInfo.InvariantCulture, out result) ? "v_" + str : "column_" + Guid.NewGuid().ToString();
+      return double.TryParse(str, NumberStyles.Any, CultureInfo.InvariantCulture, out result) ? "v_" + str : "column_" + Guid.NewGuid().ToString();
     }
-    return new string(chArray1);
+    return new string(chars);
   }
 }

@@ -33,7 +33,7 @@ public class SemanticReader
   [MethodImpl(MethodImplOptions.NoInlining)]
   private static Stream Unzip(Stream stream, string strEntryName)
   {
-    ZipFile zipFile = (ZipFile) null;
+    ZipFile zipFile = null;
     try
     {
       zipFile = ZipFile.Read(stream);
@@ -43,16 +43,16 @@ public class SemanticReader
         if (entry.FileName == strEntryName)
         {
           MemoryStream memoryStream = new MemoryStream();
-          entry.ExtractWithPassword((Stream) memoryStream, SemanticReader.Password);
+          entry.ExtractWithPassword(memoryStream, SemanticReader.Password);
           memoryStream.Position = 0L;
-          return (Stream) memoryStream;
+          return memoryStream;
         }
       }
       throw new Exception("Element could not be found in the archive");
     }
     catch (Ionic.Zip.ZipException)
     {
-      return (Stream) null;
+      return null;
     }
     finally
     {
@@ -73,10 +73,9 @@ public class SemanticReader
     geoVector3.X = br.ReadDecimal();
     geoVector3.Y = br.ReadDecimal();
     geoVector3.Z = br.ReadDecimal();
-    GeoVector3 geoVector = geoVector3;
     BuildingWrapper buildingWrapper = new BuildingWrapper();
-    buildingWrapper.offset = geoVector;
-    binaryFormatter.Context = new StreamingContext(binaryFormatter.Context.State, (object) buildingWrapper);
+    buildingWrapper.offset = geoVector3;
+    binaryFormatter.Context = new StreamingContext(binaryFormatter.Context.State, buildingWrapper);
     IProperty property = (IProperty) binaryFormatter.Deserialize(stream);
     br.Close();
     return property;

@@ -63,7 +63,7 @@ public class MapSettings
         {
           foreach (string selectedLayer in this.SelectedLayers)
             this._listSelectedStyledLayers.Add(new Pair<string>(selectedLayer, string.Empty));
-          this.SelectedLayers = (List<string>) null;
+          this.SelectedLayers = null;
         }
       }
       return this._listSelectedStyledLayers;
@@ -120,8 +120,8 @@ public class MapSettings
   public override int GetHashCode() => this.SelectedSource * 397 ^ this.MapZoom.GetHashCode();
 
   [MethodImpl(MethodImplOptions.NoInlining)]
-  public static bool operator ==(MapSettings left, MapSettings right) => object.Equals((object) left, (object) right);
+  public static bool operator ==(MapSettings left, MapSettings right) => object.Equals(left, right);
 
   [MethodImpl(MethodImplOptions.NoInlining)]
-  public static bool operator !=(MapSettings left, MapSettings right) => !object.Equals((object) left, (object) right);
+  public static bool operator !=(MapSettings left, MapSettings right) => !object.Equals(left, right);
 }

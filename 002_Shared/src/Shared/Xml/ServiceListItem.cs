@@ -73,7 +73,7 @@ public class ServiceListItem
   [MethodImpl(MethodImplOptions.NoInlining)]
   public bool Equals(ServiceListItem other)
   {
-    return (object) other != null && ((object) this == (object) other || object.Equals((object) other.Title, (object) this.Title) && object.Equals((object) other.Value, (object) this.Value));
+    return (object) other != null && ((object) this == (object) other || object.Equals(other.Title, this.Title) && object.Equals(other.Value, this.Value));
   }
 
   [MethodImpl(MethodImplOptions.NoInlining)]
@@ -83,8 +83,8 @@ public class ServiceListItem
   }
 
   [MethodImpl(MethodImplOptions.NoInlining)]
-  public static bool operator ==(ServiceListItem left, ServiceListItem right) => object.Equals((object) left, (object) right);
+  public static bool operator ==(ServiceListItem left, ServiceListItem right) => object.Equals(left, right);
 
   [MethodImpl(MethodImplOptions.NoInlining)]
-  public static bool operator !=(ServiceListItem left, ServiceListItem right) => !object.Equals((object) left, (object) right);
+  public static bool operator !=(ServiceListItem left, ServiceListItem right) => !object.Equals(left, right);
 }

@@ -12,37 +12,33 @@ namespace Shared.CCF3.Rastering
             return new CCMIdx(x, y);
         }
 
-        private static short GetCCMIdx_helper(short a)
+        private static short GetCCMIdx_helper(short blockIndex)
         {
             // Block indices skip 0, so 0 is rejected as invalid.
-            if (a == 0)
+            if (blockIndex == 0)
             {
                 throw new System.Exception("Block 0 is not allowed");
             }
-            if (a < 0)
+            if (blockIndex < 0)
             {
                 // Rounds the magnitude to the nearest hundred and keeps the sign: 149 gives 1, 150
                 // gives 2, -150 gives -2, and 1..49 gives 0. checked throws on short overflow.
-                short num = checked((short) (-(System.Math.Abs(a) + 50)/100));
-                return num;
+                return checked((short) (-(System.Math.Abs(blockIndex) + 50)/100));
             }
-            short num2 = checked((short) ((System.Math.Abs(a) + 50)/100));
-            return num2;
+            return checked((short) ((System.Math.Abs(blockIndex) + 50)/100));
         }
 
-        private static short GetCCMIdx_helper_10(short a)
+        private static short GetCCMIdx_helper_10(short blockIndex)
         {
-            if (a == 0)
+            if (blockIndex == 0)
             {
                 throw new System.Exception("Block 0 is not allowed");
             }
-            if (a < 0)
+            if (blockIndex < 0)
             {
-                short num = checked((short) (-System.Math.Abs(a)/2));
-                return num;
+                return checked((short) (-System.Math.Abs(blockIndex)/2));
             }
-            short num2 = checked((short) (System.Math.Abs(a)/2));
-            return num2;
+            return checked((short) (System.Math.Abs(blockIndex)/2));
         }
     }
 }

@@ -48,40 +48,40 @@ namespace Shared.CCF3.Rastering
             // Positive indices start at (i-1)*dim and negative ones at i*dim, because there is no
             // index 0. With dim 100: index 1 spans 0..100 (centre 50), and -1 spans -100..0
             // (centre -50).
-            decimal num = origin.X + (indexX - (indexX > 0 ? 1 : 0))*blockDimension;
-            decimal num2 = origin.Y + (indexY - (indexY > 0 ? 1 : 0))*blockDimension;
-            decimal num3 = num + (blockDimension/new decimal(2));
-            num2 += blockDimension/new decimal(2);
-            return new GeoVector3(num3, num2, 0M);
+            decimal minX = origin.X + (indexX - (indexX > 0 ? 1 : 0))*blockDimension;
+            decimal centerY = origin.Y + (indexY - (indexY > 0 ? 1 : 0))*blockDimension;
+            decimal centerX = minX + (blockDimension/new decimal(2));
+            centerY += blockDimension/new decimal(2);
+            return new GeoVector3(centerX, centerY, 0M);
         }
 
         public void GetRasterRegionInModelCoordinatesystem(int indexX, int indexY, bool bWithDelta, out Vector3 min,
             out Vector3 max)
         {
-            var num = (float) blockDimension;
-            float num2 = (indexX - (indexX > 0 ? 1 : 0))*num;
-            float num3 = (indexY - (indexY > 0 ? 1 : 0))*num;
-            float num4 = num2 + num;
-            float num5 = num3 + num;
+            var dimension = (float) blockDimension;
+            float minX = (indexX - (indexX > 0 ? 1 : 0))*dimension;
+            float minY = (indexY - (indexY > 0 ? 1 : 0))*dimension;
+            float maxX = minX + dimension;
+            float maxY = minY + dimension;
             // Widens the box by 1E-05 on every side so that points lying exactly on an edge are
             // still included.
             if (bWithDelta)
             {
-                num2 -= 1E-05f;
-                num3 -= 1E-05f;
-                num4 += 1E-05f;
-                num5 += 1E-05f;
+                minX -= 1E-05f;
+                minY -= 1E-05f;
+                maxX += 1E-05f;
+                maxY += 1E-05f;
             }
             // With Y as the up axis the ground plane is X-Z, so the second index goes into Z.
             if (Location.UpAxis == CoordinateSystemAxis.Y)
             {
-                min = new Vector3(num2, 0f, num3);
-                max = new Vector3(num4, 0f, num5);
+                min = new Vector3(minX, 0f, minY);
+                max = new Vector3(maxX, 0f, maxY);
             }
             else
             {
-                min = new Vector3(num2, num3, 0f);
-                max = new Vector3(num4, num5, 0f);
+                min = new Vector3(minX, minY, 0f);
+                max = new Vector3(maxX, maxY, 0f);
             }
         }
 
@@ -91,20 +91,20 @@ namespace Shared.CCF3.Rastering
             {
                 indexX = -indexX;
             }
-            decimal num = origin.X + (indexX - (indexX > 0 ? 1 : 0))*blockDimension;
-            decimal num2 = origin.Y + (indexY - (indexY > 0 ? 1 : 0))*blockDimension;
-            decimal num3 = num + blockDimension;
-            decimal num4 = num2 + blockDimension;
+            decimal minX = origin.X + (indexX - (indexX > 0 ? 1 : 0))*blockDimension;
+            decimal minY = origin.Y + (indexY - (indexY > 0 ? 1 : 0))*blockDimension;
+            decimal maxX = minX + blockDimension;
+            decimal maxY = minY + blockDimension;
             if (bWithDelta)
             {
-                num -= 0.00001m;
-                num2 -= 0.00001m;
-                num3 += 0.00001m;
-                num4 += 0.00001m;
+                minX -= 0.00001m;
+                minY -= 0.00001m;
+                maxX += 0.00001m;
+                maxY += 0.00001m;
             }
             IGeoBox box = new GeoBox();
-            box.LowerLeft = new GeoVector3(num, num2, 0M);
-            box.UpperRight = new GeoVector3(num3, num4, 0M);
+            box.LowerLeft = new GeoVector3(minX, minY, 0M);
+            box.UpperRight = new GeoVector3(maxX, maxY, 0M);
             return box;
         }
 
@@ -121,16 +121,16 @@ namespace Shared.CCF3.Rastering
             // Index lookup must use model coordinates; this also swaps X for right-handed systems
             // so that min stays at or below max.
             TransformCoordinate_GeoToModel(min, max);
-            int index;
-            int index2;
-            VertexToGlobalIndex(min, out index, out index2);
-            int num2;
-            int num3;
-            VertexToGlobalIndex(max, out num2, out num3);
-            int num4;
-            int num5;
-            GlobalIndexToBlockAndIndex(index, index2, out minBlockX, out minBlockY, out num4, out num5);
-            GlobalIndexToBlockAndIndex(num2, num3, out maxBlockX, out maxBlockY, out num4, out num5);
+            int minIndexX;
+            int minIndexY;
+            VertexToGlobalIndex(min, out minIndexX, out minIndexY);
+            int maxIndexX;
+            int maxIndexY;
+            VertexToGlobalIndex(max, out maxIndexX, out maxIndexY);
+            int localX;
+            int localY;
+            GlobalIndexToBlockAndIndex(minIndexX, minIndexY, out minBlockX, out minBlockY, out localX, out localY);
+            GlobalIndexToBlockAndIndex(maxIndexX, maxIndexY, out maxBlockX, out maxBlockY, out localX, out localY);
             for (int i = minBlockX; i <= maxBlockX; i++)
             {
                 for (int j = minBlockY; j <= maxBlockY; j++)
@@ -271,27 +271,27 @@ namespace Shared.CCF3.Rastering
         /// </summary>
         protected int GetIndexFromPos(decimal pos)
         {
-            bool flag = false;
+            bool negative = false;
             if (pos < 0M)
             {
-                flag = true;
+                negative = true;
                 pos = -pos;
             }
-            var num = 1 + (int) (pos/dRasterDimension);
-            return flag ? -num : num;
+            var index = 1 + (int) (pos/dRasterDimension);
+            return negative ? -index : index;
         }
 
         protected int GetIndexFromPos(float pos)
         {
-            bool flag = false;
+            bool negative = false;
             if (pos < 0f)
             {
-                flag = true;
+                negative = true;
                 pos = -pos;
             }
             // This overload divides by the whole block dimension, not by the subdivision size.
-            var num = 1 + (int) (pos/fRasterDimension);
-            return flag ? -num : num;
+            var index = 1 + (int) (pos/fRasterDimension);
+            return negative ? -index : index;
         }
 
         protected void GlobalIndexToBlockAndIndex(int gTileX, int gTileY, out int blockX, out int blockY, out int X,
@@ -307,20 +307,20 @@ namespace Shared.CCF3.Rastering
         /// </summary>
         protected void GetBlockAndIndexFromGlobalIndex(int gTile, out int block, out int localIndex)
         {
-            bool flag = false;
+            bool negative = false;
             if (gTile < 0)
             {
-                flag = true;
+                negative = true;
                 gTile = -gTile;
             }
             block = (gTile - 1)/blockSubdivisions;
             block += 1;
-            if (flag)
+            if (negative)
             {
                 block = -block;
             }
             localIndex = (gTile - 1)%blockSubdivisions;
-            if (flag)
+            if (negative)
             {
                 // For negative blocks the local index is mirrored, so local positions still
                 // increase toward +X/+Y.

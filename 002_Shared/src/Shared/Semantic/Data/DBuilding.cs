@@ -193,26 +193,26 @@ namespace Shared.Semantic.Data
         /// The default of Int32.MinValue set in the constructor means "not set", as distinct from
         /// zero storeys.
         /// </summary>
-        private int hw;
+        private int storeysAboveGround;
 
         public int StoreysAboveGround
         {
-            get { return hw; }
-            set { hw = value; }
+            get { return storeysAboveGround; }
+            set { storeysAboveGround = value; }
         }
-        private int hx;
+        private int storeysBelowGround;
 
         public int StoreysBelowGround
         {
-            get { return hx; }
-            set { hx = value; }
+            get { return storeysBelowGround; }
+            set { storeysBelowGround = value; }
         }
-        private string[] hy;
+        private string[] themes;
 
         public string[] Themes
         {
-            get { return hy; }
-            set { hy = value; }
+            get { return themes; }
+            set { themes = value; }
         }
         private IAppearance[] appearances;
 
@@ -221,19 +221,19 @@ namespace Shared.Semantic.Data
             set { appearances = value; }
         }
 
-        private IStoreyHeigths hz;
+        private IStoreyHeigths storeysHeightBelowGround;
 
         public IStoreyHeigths StoreysHeightBelowGround
         {
-            get { return hz; }
-            set { hz = value; }
+            get { return storeysHeightBelowGround; }
+            set { storeysHeightBelowGround = value; }
         }
-        private IStoreyHeigths ia;
+        private IStoreyHeigths storeysHeightAboveGround;
 
         public IStoreyHeigths StoreysHeightAboveGround
         {
-            get { return ia; }
-            set { ia = value; }
+            get { return storeysHeightAboveGround; }
+            set { storeysHeightAboveGround = value; }
         }
         private String[] function;
 
