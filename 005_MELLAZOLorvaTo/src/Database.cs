@@ -865,14 +865,14 @@ namespace MELLAZO.LorvaTo
 
             IQuery q = session.CreateQuery("FROM AbstractSet AS o WHERE o.pkId = :pkId");
             q.SetParameter<long>("pkId", pkId);
-            AbstractSet owner = q.UniqueResult<AbstractSet>();
+            AbstractSet set = q.UniqueResult<AbstractSet>();
 
-            if (owner == null)
+            if (set == null)
             {
                 throw new MellaZoException("Unknown AbstractSet.pkId: " + pkId);
             }
 
-            return owner;
+            return set;
         }
 
         public static AbstractSet GetAbstractSetCommon(ISession session, AbstractSet.SetType type, string name, bool bThrowOnNull)
@@ -1189,15 +1189,15 @@ namespace MELLAZO.LorvaTo
             IQuery q = session.CreateQuery("FROM InventorySet AS o WHERE o.Name = :name and o.Owner = :owner");
             q.SetParameter<string>("name", strName);
             q.SetParameter<ModelOwner>("owner", owner);
-            InventorySet ms = q.UniqueResult<InventorySet>();
+            InventorySet set = q.UniqueResult<InventorySet>();
 
-            if (ms == null)
+            if (set == null)
             {
                 if (bThrowOnNull)
                     throw new MellaZoException("Unknown InventorySet.Name: " + strName);
             }
 
-            return ms;
+            return set;
         }
 
         public static InventorySetCommon GetInventorySetCommon(ISession session, string strName, bool bThrowOnNull)
@@ -1206,14 +1206,14 @@ namespace MELLAZO.LorvaTo
 
             IQuery q = session.CreateQuery("FROM InventorySetCommon AS o WHERE o.Name = :name");
             q.SetParameter<string>("name", strName);
-            InventorySetCommon ms = q.UniqueResult<InventorySetCommon>();
+            InventorySetCommon set = q.UniqueResult<InventorySetCommon>();
 
-            if (bThrowOnNull && ms == null)
+            if (bThrowOnNull && set == null)
             {
                 throw new MellaZoException("Unknown InventorySetCommon.Name: " + strName);
             }
 
-            return ms;
+            return set;
         }
 
         /// <summary>
@@ -1663,9 +1663,9 @@ namespace MELLAZO.LorvaTo
             qMaterial.ExecuteUpdate();
 
             //first delete surfaces
-            ISQLQuery qX = session.CreateSQLQuery("DELETE FROM surface AS s where s.building IN (SELECT b.pkid FROM building as b WHERE b.set = :pkid);");
-            qX.SetParameter("pkid", bs.pkId);
-            int rows = qX.ExecuteUpdate();
+            ISQLQuery qSurface = session.CreateSQLQuery("DELETE FROM surface AS s where s.building IN (SELECT b.pkid FROM building as b WHERE b.set = :pkid);");
+            qSurface.SetParameter("pkid", bs.pkId);
+            int rows = qSurface.ExecuteUpdate();
             rowsTotal += rows;
             //second delete buildings
             ISQLQuery q = session.CreateSQLQuery("DELETE FROM building AS b where b.set = :pkid");

@@ -38,18 +38,18 @@ namespace MELLAZO.LorvaTo
             return 0;
         }
 
-        public void OnWarning(ProblemType strType, MAPWarningType problem, List<KeyValuePair<String, String>> details)
+        public void OnWarning(ProblemType type, MAPWarningType problem, List<KeyValuePair<String, String>> details)
         {
         }
-        public void OnWarning(ProblemType strType, MAPWarningType problem, KeyValuePair<String, String> detail)
+        public void OnWarning(ProblemType type, MAPWarningType problem, KeyValuePair<String, String> detail)
         {
         }
-        public void OnError(ProblemType strType, String strDescription, List<KeyValuePair<String, String>> errorSourceDescriptions, Exception e)
+        public void OnError(ProblemType type, String strDescription, List<KeyValuePair<String, String>> errorSourceDescriptions, Exception e)
         {
         }
 
 
-        public void OnError(ProblemType strType, String strDescription, KeyValuePair<String, String> errorSourceDescription, Exception e)
+        public void OnError(ProblemType type, String strDescription, KeyValuePair<String, String> errorSourceDescription, Exception e)
         {
         }
     }

@@ -378,7 +378,7 @@ namespace MELLAZO.LorvaTo
         /// Warning with several details. Warnings are counted, recorded in the current context and
         /// flushed immediately.
         /// </summary>
-        public void OnWarning(ProblemType strType, MAPWarningType problem, List<KeyValuePair<String, String>> details)
+        public void OnWarning(ProblemType type, MAPWarningType problem, List<KeyValuePair<String, String>> details)
         {
             switch (problem)
             {
@@ -392,12 +392,12 @@ namespace MELLAZO.LorvaTo
                     break;
             }
             foreach (var listen in Listeners)
-                listen.OnWarning(strType, problem, details);
+                listen.OnWarning(type, problem, details);
             Dictionary<MAPWarningType, int> contextWarnings;
-            if (!m_Warnings.TryGetValue(strType, out contextWarnings))
+            if (!m_Warnings.TryGetValue(type, out contextWarnings))
             {
                 contextWarnings = new Dictionary<MAPWarningType, int>();
-                m_Warnings.Add(strType, contextWarnings);
+                m_Warnings.Add(type, contextWarnings);
             }
             if (!contextWarnings.ContainsKey(problem))
                 contextWarnings.Add(problem, 0);
@@ -408,7 +408,7 @@ namespace MELLAZO.LorvaTo
             if (m_lastProblemReceiverContext.m_occuredWarnings == null)
                 m_lastProblemReceiverContext.m_occuredWarnings = new List<Problem>();
 
-            var p = new Problem(strType, problem, details);
+            var p = new Problem(type, problem, details);
             m_lastProblemReceiverContext.m_occuredWarnings.Add(p);
 
             // Flushes on every warning, so details.xml is current even if the process ends
@@ -416,7 +416,7 @@ namespace MELLAZO.LorvaTo
             FlushProblems();
         }
 
-        public void OnWarning(ProblemType strType, MAPWarningType problem, KeyValuePair<String, String> detail)
+        public void OnWarning(ProblemType type, MAPWarningType problem, KeyValuePair<String, String> detail)
         {
             switch (problem)
             {
@@ -428,12 +428,12 @@ namespace MELLAZO.LorvaTo
                     break;
             }
             foreach (var listen in Listeners)
-                listen.OnWarning(strType, problem, detail);
+                listen.OnWarning(type, problem, detail);
             Dictionary<MAPWarningType, int> contextWarnings;
-            if (!m_Warnings.TryGetValue(strType, out contextWarnings))
+            if (!m_Warnings.TryGetValue(type, out contextWarnings))
             {
                 contextWarnings = new Dictionary<MAPWarningType, int>();
-                m_Warnings.Add(strType, contextWarnings);
+                m_Warnings.Add(type, contextWarnings);
             }
             if (!contextWarnings.ContainsKey(problem))
                 contextWarnings.Add(problem, 0);
@@ -442,7 +442,7 @@ namespace MELLAZO.LorvaTo
             if (m_lastProblemReceiverContext.m_occuredWarnings == null)
                 m_lastProblemReceiverContext.m_occuredWarnings = new List<Problem>();
 
-            var p = new Problem(strType, problem, new List<KeyValuePair<String, String>>(1) { detail });
+            var p = new Problem(type, problem, new List<KeyValuePair<String, String>>(1) { detail });
             m_lastProblemReceiverContext.m_occuredWarnings.Add(p);
 
             FlushProblems();
@@ -456,19 +456,19 @@ namespace MELLAZO.LorvaTo
         /// The exception, when present, goes only to log4net; the XML records just the description
         /// and the details.
         /// </summary>
-        public void OnError(ProblemType strType, String strDescription, List<KeyValuePair<String, String>> details, Exception e)
+        public void OnError(ProblemType type, String strDescription, List<KeyValuePair<String, String>> details, Exception e)
         {
             foreach (var listen in Listeners)
-                listen.OnError(strType, strDescription, details, e);
+                listen.OnError(type, strDescription, details, e);
             if (e != null)
                 log.Error(strDescription, e);
             else
                 log.Error(strDescription);
             Dictionary<String, int> contextErrors;
-            if (!m_Errors.TryGetValue(strType, out contextErrors))
+            if (!m_Errors.TryGetValue(type, out contextErrors))
             {
                 contextErrors = new Dictionary<String, int>();
-                m_Errors.Add(strType, contextErrors);
+                m_Errors.Add(type, contextErrors);
             }
             if (!contextErrors.ContainsKey(strDescription))
                 contextErrors.Add(strDescription, 0);
@@ -477,7 +477,7 @@ namespace MELLAZO.LorvaTo
             if (m_lastProblemReceiverContext.m_occuredErrors == null)
                 m_lastProblemReceiverContext.m_occuredErrors = new List<Error>();
 
-            Error p = new Error(strType, strDescription, details);
+            Error p = new Error(type, strDescription, details);
             m_lastProblemReceiverContext.m_occuredErrors.Add(p);
 
             FlushProblems();
@@ -486,19 +486,19 @@ namespace MELLAZO.LorvaTo
         /// <summary>
         /// Here logging happens before listeners are notified, the reverse of the list overload.
         /// </summary>
-        public void OnError(ProblemType strType, String strDescription, KeyValuePair<String, String> detail, Exception e)
+        public void OnError(ProblemType type, String strDescription, KeyValuePair<String, String> detail, Exception e)
         {
             if (e != null)
                 log.Error(strDescription, e);
             else
                 log.Error(strDescription);
             foreach (var listen in Listeners)
-                listen.OnError(strType, strDescription, detail, e);
+                listen.OnError(type, strDescription, detail, e);
             Dictionary<String, int> contextErrors;
-            if (!m_Errors.TryGetValue(strType, out contextErrors))
+            if (!m_Errors.TryGetValue(type, out contextErrors))
             {
                 contextErrors = new Dictionary<String, int>();
-                m_Errors.Add(strType, contextErrors);
+                m_Errors.Add(type, contextErrors);
             }
             if (!contextErrors.ContainsKey(strDescription))
                 contextErrors.Add(strDescription, 0);
@@ -514,7 +514,7 @@ namespace MELLAZO.LorvaTo
 
             if (m_lastProblemReceiverContext.m_occuredErrors == null)
                 m_lastProblemReceiverContext.m_occuredErrors = new List<Error>();
-            Error p = new Error(strType, strDescription, new List<KeyValuePair<String, String>>(1) { detail });
+            Error p = new Error(type, strDescription, new List<KeyValuePair<String, String>>(1) { detail });
             m_lastProblemReceiverContext.m_occuredErrors.Add(p);
 
             FlushProblems();

@@ -183,12 +183,12 @@ namespace MELLAZO.LorvaTo
                 // check if coordinates are consistent with SRID definition
                 // gk input validation
 
-                if (SRID >= 25828 && SRID <= 25838) {
+                if (SRID >= Domain.Data.AbstractSet.SRID_UTM_min && SRID <= Domain.Data.AbstractSet.SRID_UTM_max) {
                     // for these EPSG codes a definiton exists that is named gauss kruege and/or has a 500km false northing
                     int x = (int) p.X;
                     int y = (int) p.Y;
                     int z = (int) p.Z;
-                    int zone = 28 + (SRID - 25828); // 28-38
+                    int zone = 28 + (SRID - Domain.Data.AbstractSet.SRID_UTM_min); // 28-38
 
                     // An easting given without its zone prefix gets it added, so 500000 in SRID
                     // 25832 becomes 32500000 and later steps see one form.

@@ -128,10 +128,10 @@ namespace MELLAZO.LorvaTo.Cluster
                     m_dicOwnerConfigsByWorkerName.Add(oc.Name.ToLower(), new List<OwnerConfig>());
                     foreach (var f in ownerConfigFiles)
                     {
-                        XmlSerializer xmlx = new XmlSerializer(typeof(OwnerConfig));
-                        FileStream fsts = new FileStream(f, FileMode.Open, FileAccess.Read);
-                        OwnerConfig o = (OwnerConfig)xmlx.Deserialize(fsts);
-                        fsts.Close();
+                        XmlSerializer ownerSerializer = new XmlSerializer(typeof(OwnerConfig));
+                        FileStream ownerStream = new FileStream(f, FileMode.Open, FileAccess.Read);
+                        OwnerConfig o = (OwnerConfig)ownerSerializer.Deserialize(ownerStream);
+                        ownerStream.Close();
 
                         // An owner file must name the same host as its worker, and the comparison
                         // is case-sensitive.

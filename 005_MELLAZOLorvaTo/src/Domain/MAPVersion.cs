@@ -1020,7 +1020,7 @@ namespace MELLAZO.LorvaTo.Domain
 					// Update Code not for fresh ownerdb
 					List<VoidString> result = new List<VoidString>();
 
-					result.Add(new VoidString(DeleteAllTempSurfaceDirectories_Update));
+					result.Add(new VoidString(AppendFolderNumberToSurfaceTextures_Update));
 					return result;
 				}
 				/// <summary>
@@ -1028,7 +1028,7 @@ namespace MELLAZO.LorvaTo.Domain
 				/// its containing subfolder. For example, SurfaceTextures\7\roof.jpg becomes
 				/// SurfaceTextures\7\roof_7.jpg.
 				/// </summary>
-				private static void DeleteAllTempSurfaceDirectories_Update(string ownername)
+				private static void AppendFolderNumberToSurfaceTextures_Update(string ownername)
 				{
 					ClusterManager cluster = new ClusterManager(false);
 					string surfacespath = cluster.GetAsAbsolutePathFromOwner(ownername, "SurfaceTextures");

@@ -131,10 +131,9 @@ namespace MELLAZO.LorvaTo.Import
 
             if (m_DisplacementX != 0 || m_DisplacementY != 0 || m_DisplacementZ != 0)
             {
-                decimal dx = m_DisplacementX, dy = m_DisplacementY, dz = m_DisplacementZ;
-                x += dx;
-                y += dy;
-                z += dz;
+                x += m_DisplacementX;
+                y += m_DisplacementY;
+                z += m_DisplacementZ;
             }
 
             v.X = x;

@@ -123,13 +123,13 @@ namespace MELLAZO.LorvaTo.Import
         {
             int i = texturePath.LastIndexOf(".");
             string sStart = texturePath.Substring(0, i + 1);
-            string sLastLetter = texturePath.Substring(i + 1, 1);
-            string sSecondLetter = texturePath.Substring(texturePath.Length - 1, 1);
+            string sFirstLetter = texturePath.Substring(i + 1, 1);
+            string sLastLetter = texturePath.Substring(texturePath.Length - 1, 1);
 
             switch (extType)
             {
                 case WorldFileExtension.FIRST_LAST_W: {
-                        string wldPath = sStart + sLastLetter + sSecondLetter + "w";
+                        string wldPath = sStart + sFirstLetter + sLastLetter + "w";
                         if (File.Exists(wldPath))
                         {
                             WorldFile wf = GetWorldFile_helper(wldPath);
@@ -177,11 +177,11 @@ namespace MELLAZO.LorvaTo.Import
         /// <summary>
         /// Reads a worldFile and returns a WorldFile object read from the worldfile.
         /// </summary>
-        /// <param name="texturePath">Path to the worldfile.</param>
+        /// <param name="worldFilePath">Path to the worldfile.</param>
         /// <returns>WorldFile object representing worldfile.</returns>
-        private static WorldFile GetWorldFile_helper(string texturePath)
+        private static WorldFile GetWorldFile_helper(string worldFilePath)
         {
-            FileStream fs = new FileStream(texturePath, System.IO.FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
+            FileStream fs = new FileStream(worldFilePath, System.IO.FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
             WorldFile result = new WorldFile(fs);
             fs.Close();
             return result;

@@ -354,7 +354,7 @@ namespace MELLAZO.LorvaTo.Domain.Data
                     set.BoundingBox = geom;
                 }
 
-                if (set.SRID == -1 && this.SRID != -1)
+                if (set.SRID == SRID_INVALID && this.SRID != SRID_INVALID)
                     set.SRID = this.SRID;
 
                 set.BuildingCount = TotalBuildings;

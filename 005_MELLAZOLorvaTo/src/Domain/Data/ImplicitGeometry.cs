@@ -109,8 +109,8 @@ namespace MELLAZO.LorvaTo.Domain.Data
 
                 for (int j = 0; j < 4; j++)
                 {
-                    byte[] bitArray = BitConverter.GetBytes(m[i][j]);
-                    Array.Copy(bitArray, 0, btrans1, n, 8);
+                    byte[] bytes = BitConverter.GetBytes(m[i][j]);
+                    Array.Copy(bytes, 0, btrans1, n, 8);
                     n += 8;
                 }
             }

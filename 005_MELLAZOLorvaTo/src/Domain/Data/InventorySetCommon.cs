@@ -225,7 +225,7 @@ namespace MELLAZO.LorvaTo.Domain.Data
                     set.LinkIDsCount = m_dicKnownTypes.Count - ignored;
                 }
 
-                if ((set.SRID == -1) && (SRID != -1))
+                if ((set.SRID == SRID_INVALID) && (SRID != SRID_INVALID))
                     set.SRID = SRID;
 
                 set.TotalItems = TotalItems;

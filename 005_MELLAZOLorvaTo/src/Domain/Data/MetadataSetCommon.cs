@@ -72,7 +72,7 @@ namespace MELLAZO.LorvaTo.Domain.Data
 		/// </summary>
 		public override int SRID
 		{
-			get { return -1; }
+			get { return SRID_INVALID; }
 			set { }
 		}
 

@@ -409,10 +409,9 @@ namespace MELLAZO.LorvaTo.Domain.Data
                 }
                 set
                 {
-                    decimal val1 = value;
                     // Overwrites the 16 bytes of X in the parent's array in place.
                     parent.msVertices.Position = idx;
-                    parent.wrVertices.Write(val1);
+                    parent.wrVertices.Write(value);
                     parent.wrVertices.Flush();
                 }
             }

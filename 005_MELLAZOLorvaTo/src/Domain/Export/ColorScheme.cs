@@ -110,22 +110,22 @@ namespace MELLAZO.LorvaTo.Domain.Export
         /// </summary>
         public virtual void Update(ISession session, IDictionary<string, Color> dicMappings)
         {
-            ColorMapping color;
+            ColorMapping mapping;
 
             // update existing types and add new types
             foreach (var kvp in dicMappings)
             {
                 // Type matching is exact and case-sensitive. An existing mapping keeps its object
                 // and only gets a new Material. The alpha channel of Color is dropped.
-                color = GetMapping(kvp.Key);
-                if (color != null)
+                mapping = GetMapping(kvp.Key);
+                if (mapping != null)
                 {
-                    color.Material = GetMaterial(session, Owner, new ColorValue(kvp.Value.R, kvp.Value.G, kvp.Value.B));
+                    mapping.Material = GetMaterial(session, Owner, new ColorValue(kvp.Value.R, kvp.Value.G, kvp.Value.B));
                 }
                 else
                 {
-                    color = new ColorMapping(kvp.Key, GetMaterial(session, Owner, new ColorValue(kvp.Value.R, kvp.Value.G, kvp.Value.B)));
-                    Mappings.Add(color);
+                    mapping = new ColorMapping(kvp.Key, GetMaterial(session, Owner, new ColorValue(kvp.Value.R, kvp.Value.G, kvp.Value.B)));
+                    Mappings.Add(mapping);
                 }
             } // update types
 

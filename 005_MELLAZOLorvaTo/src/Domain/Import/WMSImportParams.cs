@@ -16,8 +16,8 @@ namespace MELLAZO.LorvaTo.Domain.Import
             List<string> urls = new List<string>();
             // Url holds a list separated by ';'. Empty entries are dropped, so "a;;b;" yields
             // ["a","b"]. A null Url throws here.
-            string[] idkWhatINeedThis = this.Url.Split(new char[] { ';' });
-            foreach (string str in idkWhatINeedThis)
+            string[] entries = this.Url.Split(new char[] { ';' });
+            foreach (string str in entries)
             {
                 if (!str.Equals(string.Empty))
                 {

@@ -120,12 +120,12 @@ namespace MELLAZO.LorvaTo.Domain.Selection
 				return _idList;
 
 			ASCIIEncoding encoding	= new ASCIIEncoding();
-			String test = encoding.GetString(IDListBytes);
+			String text = encoding.GetString(IDListBytes);
 			// The trailing separator yields an empty last element, which the loop below skips;
 			// "A1<B22<" gives ["A1", "B22"].
-			string[] bytes			= test.Split(idSeperator);
-			_idList= new List<string>(bytes.Length);
-			foreach(string value in bytes)
+			string[] ids			= text.Split(idSeperator);
+			_idList= new List<string>(ids.Length);
+			foreach(string value in ids)
 				if (!string.IsNullOrEmpty(value))
 					_idList.Add(value);
 

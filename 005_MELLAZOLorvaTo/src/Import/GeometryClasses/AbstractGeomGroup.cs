@@ -320,8 +320,7 @@ namespace MELLAZO.LorvaTo.Import.GeometryClasses
 
 
             // SRID Test
-            IVertex bmin = reference;
-            if (!Tools.Geomtry.CheckCoordinateConsistency(bmin, m_Wrapped.Set.SRID))
+            if (!Tools.Geomtry.CheckCoordinateConsistency(reference, m_Wrapped.Set.SRID))
             {
                 // Coordinates are truncated to whole units for the warning text only, e.g.
                 // 3512345.87 is reported as 3512345.

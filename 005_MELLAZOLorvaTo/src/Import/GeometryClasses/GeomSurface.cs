@@ -263,7 +263,7 @@ namespace MELLAZO.LorvaTo.Import.GeometryClasses
 
 				// Interior texture coordinates are checked only when the exterior already passed,
 				// so each surface reports at most one texture mismatch.
-				if (hasInterior && overall_status == 0)
+				if (hasInterior && overall_status == ConsistentStatus.VALID)
 				{
 					foreach (Ring ring in Interiors)
 					{
@@ -632,7 +632,7 @@ namespace MELLAZO.LorvaTo.Import.GeometryClasses
 
 			triangulator.BeginPolygon();
 
-			// use offset for numeric precison of triangulator #72
+			// use offset for numeric precison of triangulator
 			c.IVertex offset = null;
 
 			triangulator.BeginContour();
@@ -726,7 +726,6 @@ namespace MELLAZO.LorvaTo.Import.GeometryClasses
 				//add new vertices from triangulator
 				for (int i = Exterior.Vertices.Count; i < triangulator.Vertices.Count; i++)
 				{
-					// use offset for #72
 					c.IVertex v = new GeoVector3((decimal)triangulator.Vertices[i].X + offset.X,
 						(decimal)triangulator.Vertices[i].Y + offset.Y, (decimal)triangulator.Vertices[i].Z + offset.Z);
 					this.Exterior.Vertices.Add(v);
@@ -1319,7 +1318,7 @@ namespace MELLAZO.LorvaTo.Import.GeometryClasses
 			// Each vertex record is 68 bytes: 8 for two float texture coordinates, 12 for three
 			// float normal components, then 48 for X, Y and Z at 16 bytes apiece, as the offsets
 			// below lay out. Changing the layout changes how every stored surface is read back.
-			int datalength = this.Exterior.Vertices.Count * 68;
+			int datalength = this.Exterior.Vertices.Count * AbstractSurface.VertexSize;
 			byte[] data = new byte[datalength];
 
 			//calculate bounding box
@@ -1328,7 +1327,7 @@ namespace MELLAZO.LorvaTo.Import.GeometryClasses
 
 			for (int i = 0; i < this.Exterior.Vertices.Count; i++)
 			{
-				int start = i * 68;
+				int start = i * AbstractSurface.VertexSize;
 				int arrpos = start;
 
 				try
@@ -1392,12 +1391,12 @@ namespace MELLAZO.LorvaTo.Import.GeometryClasses
 
 			// Each triangle takes 6 bytes, three 16-bit indices in the byte order of BitConverter.
 			// This is why Triangulate refuses indices above ushort range.
-			int indlength = this.Indexbuffer.Count * 6;
+			int indlength = this.Indexbuffer.Count * AbstractSurface.FaceSize;
 			byte[] indices = new byte[indlength];
 
 			for (int i = 0; i < this.Indexbuffer.Count; i++)
 			{
-				int start = i * 6;
+				int start = i * AbstractSurface.FaceSize;
 				c.IFace16 tri = this.Indexbuffer[i];
 				byte[] i1 = System.BitConverter.GetBytes(tri[0]);
 				byte[] i2 = System.BitConverter.GetBytes(tri[1]);

@@ -101,8 +101,8 @@ namespace MELLAZO.LorvaTo.Import.GeometryClasses
                 ITinChunk pChunk;
                 if (!dic.TryGetValue(chunkpkid, out pChunk))
                 {
-                    TinChunk pT = preparatory.GetExistingChunk(preparatory.TerrainSet, (int)idx_X, (int)idx_Y);
-                    chunk = new GeomTinChunk(pT, dic, preparatory.TerrainSet, (int)idx_X, (int)idx_Y);
+                    TinChunk pT = preparatory.GetExistingChunk(preparatory.TerrainSet, idx_X, idx_Y);
+                    chunk = new GeomTinChunk(pT, dic, preparatory.TerrainSet, idx_X, idx_Y);
                     dic.Add(chunkpkid, chunk);
                 }
                 else
@@ -166,8 +166,8 @@ namespace MELLAZO.LorvaTo.Import.GeometryClasses
             #region Hole Chunk
             if (!dic.TryGetValue(chunkpkid, out pPreChunk))
             {
-                TinChunk pT = preparatory.GetExistingChunk(set, (int)chunk_X, (int)chunk_Y);
-                pChunk = new GeomTinChunk(pT, dic, set, (int)chunk_X, (int)chunk_Y);
+                TinChunk pT = preparatory.GetExistingChunk(set, chunk_X, chunk_Y);
+                pChunk = new GeomTinChunk(pT, dic, set, chunk_X, chunk_Y);
                 dic.Add(chunkpkid, pChunk);
             }
             else

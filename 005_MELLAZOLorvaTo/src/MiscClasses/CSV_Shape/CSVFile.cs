@@ -23,8 +23,8 @@ namespace MELLAZO.LorvaTo.MiscClasses.CSV_Shape
             {
                 // The default ANSI code page is used unless a byte order mark is found, in which
                 // case that encoding wins.
-                StreamReader u = new StreamReader(f, Encoding.Default, true);
-                string curLine = u.ReadLine();
+                StreamReader reader = new StreamReader(f, Encoding.Default, true);
+                string curLine = reader.ReadLine();
                 if (curLine == null)
                     throw new Exception("File is empty");
 
@@ -53,7 +53,7 @@ namespace MELLAZO.LorvaTo.MiscClasses.CSV_Shape
                 // The post-increment is checked before reading, so at most maxRecordCount data
                 // rows are read. For example, with maxRecordCount = 2, the rows at index 0 and 1
                 // are read, and the third check fails without a read.
-                while (recordCounter++ < maxRecordCount && (curLine = u.ReadLine()) != null)
+                while (recordCounter++ < maxRecordCount && (curLine = reader.ReadLine()) != null)
                 {
                     string[] rowFields = curLine.Split(delimiter);
                     List<string> dataRow;

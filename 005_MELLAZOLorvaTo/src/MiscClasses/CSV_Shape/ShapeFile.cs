@@ -130,17 +130,17 @@ namespace MELLAZO.LorvaTo.MiscClasses.CSV_Shape
                             record.Add(sColumn);
                         }
 
-                        double[] oData, oData1;
-                        double[] oData2;
+                        double[] x, y;
+                        double[] z;
                         switch (shapeLibShapeType)
                         {
                             case ShapeLib.ShapeType.Point:
                                 {
                                     // Only the first vertex is shown; a point record is expected
                                     // to hold one vertex.
-                                    sf.GetGeomCoordinates(iRecordIndex, out oData, out oData1);
-                                    record.Add((oData[0]).ToString(System.Globalization.CultureInfo.InvariantCulture));
-                                    record.Add((oData1[0]).ToString(System.Globalization.CultureInfo.InvariantCulture));
+                                    sf.GetGeomCoordinates(iRecordIndex, out x, out y);
+                                    record.Add((x[0]).ToString(System.Globalization.CultureInfo.InvariantCulture));
+                                    record.Add((y[0]).ToString(System.Globalization.CultureInfo.InvariantCulture));
                                 }
                                 break;
                             case ShapeLib.ShapeType.PointZ:
@@ -148,10 +148,10 @@ namespace MELLAZO.LorvaTo.MiscClasses.CSV_Shape
                             // shows the value read into the Z array under the header "PointM".
                             case ShapeLib.ShapeType.PointM:
                                 {
-                                    sf.GetGeomCoordinates(iRecordIndex, out oData, out oData1, out oData2);
-                                    record.Add((oData[0]).ToString(System.Globalization.CultureInfo.InvariantCulture));
-                                    record.Add((oData1[0]).ToString(System.Globalization.CultureInfo.InvariantCulture));
-                                    record.Add((oData2[0]).ToString(System.Globalization.CultureInfo.InvariantCulture));
+                                    sf.GetGeomCoordinates(iRecordIndex, out x, out y, out z);
+                                    record.Add((x[0]).ToString(System.Globalization.CultureInfo.InvariantCulture));
+                                    record.Add((y[0]).ToString(System.Globalization.CultureInfo.InvariantCulture));
+                                    record.Add((z[0]).ToString(System.Globalization.CultureInfo.InvariantCulture));
                                 }
                                 break;
                         }
@@ -397,11 +397,11 @@ namespace MELLAZO.LorvaTo.MiscClasses.CSV_Shape
         public ShapeLib.ShapeType GetShapeLibShapeType()
         {
             int unusedNEntities = -1;
-            ShapeLib.ShapeType unusedShapeType = default(ShapeLib.ShapeType);
+            ShapeLib.ShapeType shapeType = default(ShapeLib.ShapeType);
             double[] unused1DArray = null; //quasi double[]
             double[] unused2DArray = null; //quasi double[]
-            ShapeLib.SHPGetInfo(_shp, ref unusedNEntities, ref unusedShapeType, unused1DArray, unused2DArray);
-            return unusedShapeType;
+            ShapeLib.SHPGetInfo(_shp, ref unusedNEntities, ref shapeType, unused1DArray, unused2DArray);
+            return shapeType;
         }
         /// <summary>
         /// Maps Shapelib types onto ShapeType. Types not listed, such as PolygonZ, ArcZ or
