@@ -608,7 +608,7 @@ namespace MelnoNo.FeedbackClient
 
             if (m_exError != null)
             {
-                m_cmbType.SelectedIndex = 0;
+                m_cmbType.SelectedIndex = (int)CompactFeedbackMessage.ReportType.Error;
                 m_cmbType.Enabled = false;
                 for (Exception ex = m_exError; ex != null; ex = ex.InnerException)
                 {

@@ -88,7 +88,7 @@ namespace SkpWriterGUI
 
         //####################
 
-        public void OnBebinnBuilding(String id)
+        public void OnBeginnBuilding(String id)
         {
             // A null id is stored as an empty string so that surface lines still print a building
             // field.

@@ -293,9 +293,8 @@ namespace SkpWriterGUI
 				this.AddVertex(vertex);
 			}
 
-			int status = this.CreateFace(objectType);
 			// Any status other than 0 or -1 creates nothing and only ends the surface in the log.
-			switch (status)
+			switch (this.CreateFace(objectType))
 			{
 				// Surface creation succeeded
 				case 0:
@@ -472,9 +471,7 @@ namespace SkpWriterGUI
 					type = 3;
 					break;
 			}
-			var returnstatus = createNewFace(type);
-
-			return returnstatus;
+			return createNewFace(type);
 		}
 		/// <summary>
 		/// Newell's method. The result is not normalised; its length equals the ring's area. For
@@ -713,11 +710,9 @@ namespace SkpWriterGUI
 			// Rejected groups are collected and removed after the loop, because a List cannot
 			// change while it is being enumerated.
 			List<MELLAZO.LorvaTo.Import.GeometryClasses.GeomGroup> remove = null;
-			bool bSurfaceKept;
 			foreach (var group in groups)
 			{
-				bSurfaceKept = group.PrepareForSKPInsert(m_ProblemReceiver, this);
-				if (!bSurfaceKept)
+				if (!group.PrepareForSKPInsert(m_ProblemReceiver, this))
 				{
 					if (remove == null)
 					{
@@ -748,7 +743,7 @@ namespace SkpWriterGUI
 				foreach (MELLAZO.LorvaTo.Import.GeometryClasses.GeomGroup group in groups)
 				{
 					skpgui.set_infolabel("Create building", 0);
-					_logFile.OnBebinnBuilding(group.Id);
+					_logFile.OnBeginnBuilding(group.Id);
 					if (!String.IsNullOrEmpty(group.Id))
 					{
 						skpgui.set_infolabel(", ID: ", 1);
@@ -859,8 +854,7 @@ namespace SkpWriterGUI
 		{
 			// Dictionary.Add throws if the same identifier is registered twice.
 			this.m_dicImplicitGeometries.Add(identifier.ToString(), prototype);
-			var ret = new MELLAZO.LorvaTo.Domain.Data.OverlayPrototype.ITempPrototype(identifier);
-			return ret;
+			return new MELLAZO.LorvaTo.Domain.Data.OverlayPrototype.ITempPrototype(identifier);
 		}
 
 
@@ -1118,63 +1112,63 @@ namespace SkpWriterGUI
 		{
 			// Category 0 holds the standard building attributes, and category 1 holds generic
 			// attributes.
-			_semanticbuffer.AddEntry(0, name, value);
+			_semanticbuffer.AddEntry(SemanticAttributeNameCategories.Standard, name, value);
 		}
 
 
 		public void OnClass(string strClass)
 		{
-			_semanticbuffer.AddEntry(0, "class", strClass);
+			_semanticbuffer.AddEntry(SemanticAttributeNameCategories.Standard, "class", strClass);
 		}
 
 		public void OnName(string strName)
 		{
-			_semanticbuffer.AddEntry(0, "name", strName);
+			_semanticbuffer.AddEntry(SemanticAttributeNameCategories.Standard, "name", strName);
 		}
 
 		public void OnDescription(string strDescription)
 		{
-			_semanticbuffer.AddEntry(0, "description", strDescription);
+			_semanticbuffer.AddEntry(SemanticAttributeNameCategories.Standard, "description", strDescription);
 		}
 
 		public void OnFunction(string strFunction)
 		{
-			_semanticbuffer.AddEntry(0, "function", strFunction);
+			_semanticbuffer.AddEntry(SemanticAttributeNameCategories.Standard, "function", strFunction);
 		}
 
 		public void OnUsage(string strUsage)
 		{
-			_semanticbuffer.AddEntry(0, "usage", strUsage);
+			_semanticbuffer.AddEntry(SemanticAttributeNameCategories.Standard, "usage", strUsage);
 		}
 
 		public void OnYearOfConstruction(string strYearOfConstruction)
 		{
-			_semanticbuffer.AddEntry(0, "yearOfConstruction", strYearOfConstruction);
+			_semanticbuffer.AddEntry(SemanticAttributeNameCategories.Standard, "yearOfConstruction", strYearOfConstruction);
 		}
 
 		public void OnYearOfDemolition(string strYearOfDemolition)
 		{
-			_semanticbuffer.AddEntry(0, "yearOfDemolition", strYearOfDemolition);
+			_semanticbuffer.AddEntry(SemanticAttributeNameCategories.Standard, "yearOfDemolition", strYearOfDemolition);
 		}
 
 		public void OnRoofType(string strRoof)
 		{
-			_semanticbuffer.AddEntry(0, "roofType", strRoof);
+			_semanticbuffer.AddEntry(SemanticAttributeNameCategories.Standard, "roofType", strRoof);
 		}
 
 		public void OnMeasuredHeight(string strHeight)
 		{
-			_semanticbuffer.AddEntry(0, "measuredHeight", strHeight);
+			_semanticbuffer.AddEntry(SemanticAttributeNameCategories.Standard, "measuredHeight", strHeight);
 		}
 
 		public void OnStoreysAboveGround(string strStoreysAboveGround)
 		{
-			_semanticbuffer.AddEntry(0, "storeysAboveGround", strStoreysAboveGround);
+			_semanticbuffer.AddEntry(SemanticAttributeNameCategories.Standard, "storeysAboveGround", strStoreysAboveGround);
 		}
 
 		public void OnStoreysBelowGround(string strStoreysBelowGround)
 		{
-			_semanticbuffer.AddEntry(0, "storeysBelowGround", strStoreysBelowGround);
+			_semanticbuffer.AddEntry(SemanticAttributeNameCategories.Standard, "storeysBelowGround", strStoreysBelowGround);
 		}
 
 		public void OnAdress(string xml)
@@ -1183,37 +1177,37 @@ namespace SkpWriterGUI
 
 		public void OnStringAttribute(string attributeName, string stringAttribute)
 		{
-			_semanticbuffer.AddEntry(1, attributeName, stringAttribute);
+			_semanticbuffer.AddEntry(SemanticAttributeNameCategories.Generic, attributeName, stringAttribute);
 		}
 
 		public void OnIntAttribute(string attributeName, string intAttribute)
 		{
-			_semanticbuffer.AddEntry(1, attributeName, intAttribute);
+			_semanticbuffer.AddEntry(SemanticAttributeNameCategories.Generic, attributeName, intAttribute);
 		}
 
 		public void OnDoubleAttribute(string attributeName, string doubleAttribute)
 		{
-			_semanticbuffer.AddEntry(1, attributeName, doubleAttribute);
+			_semanticbuffer.AddEntry(SemanticAttributeNameCategories.Generic, attributeName, doubleAttribute);
 		}
 
 		public void OnDateAttribute(string attributeName, string dateAttribute)
 		{
-			_semanticbuffer.AddEntry(1, attributeName, dateAttribute);
+			_semanticbuffer.AddEntry(SemanticAttributeNameCategories.Generic, attributeName, dateAttribute);
 		}
 
 		public void OnUriAttribute(string attributeName, string uriAttribute)
 		{
-			_semanticbuffer.AddEntry(1, attributeName, uriAttribute);
+			_semanticbuffer.AddEntry(SemanticAttributeNameCategories.Generic, attributeName, uriAttribute);
 		}
 
 		public void OnCreationDate(string strCreationDaten)
 		{
-			_semanticbuffer.AddEntry(0, "creationDate", strCreationDaten);
+			_semanticbuffer.AddEntry(SemanticAttributeNameCategories.Standard, "creationDate", strCreationDaten);
 		}
 
 		public void OnTerminationDate(string strTerminationDaten)
 		{
-			_semanticbuffer.AddEntry(0, "terminationDate", strTerminationDaten);
+			_semanticbuffer.AddEntry(SemanticAttributeNameCategories.Standard, "terminationDate", strTerminationDaten);
 		}
 
 		#endregion

@@ -45,7 +45,7 @@ namespace SkpWriterGUI
 			}
 		}
 		
-		public void AddEntry(int category, string left, string right)
+		public void AddEntry(SemanticAttributeNameCategories category, string left, string right)
 		{
 			if(_currentEntry == null)
                 return;
@@ -54,7 +54,7 @@ namespace SkpWriterGUI
 				return;
 			
 			// A category outside Standard and Generic matches no case and is ignored.
-			switch ((SemanticAttributeNameCategories)category)
+			switch (category)
             {
                 case SemanticAttributeNameCategories.Standard:
                     // Groups are created on first use, so a building with no attributes of a kind

@@ -96,8 +96,7 @@ namespace MelnoNo.UpdateClient
                 foreach (NetworkInterface niNic in NetworkInterface.GetAllNetworkInterfaces())
                 {
                     PhysicalAddress pa = niNic.GetPhysicalAddress();
-                    byte[] bytes = pa.GetAddressBytes();
-                    if (bytes.Length > 0)
+                    if (pa.GetAddressBytes().Length > 0)
                     {
                         result.Add(pa.ToString());
                     }
@@ -163,26 +162,26 @@ namespace MelnoNo.UpdateClient
             IUpdateListener listener = (IUpdateListener)objParam;
             try
             {
-                WebRequest objFwebRequest = WebRequest.Create("http://updates.example:8080/Backoffice/update?action=update");
+                WebRequest objWebRequest = WebRequest.Create("http://updates.example:8080/Backoffice/update?action=update");
                 // We use this HttpWebRequest to enforce 1.0 protocol version
-                HttpWebRequest httpWebRequest = (HttpWebRequest)objFwebRequest;
+                HttpWebRequest httpWebRequest = (HttpWebRequest)objWebRequest;
                 httpWebRequest.UserAgent = "SoftwareUpdateClient";
                 httpWebRequest.Credentials = s_crdRequest;
                 httpWebRequest.SendChunked = false;
                 httpWebRequest.ProtocolVersion = HttpVersion.Version10;
-                objFwebRequest.Method = "POST";
-                objFwebRequest.ContentType = "text/xml";
+                objWebRequest.Method = "POST";
+                objWebRequest.ContentType = "text/xml";
 
-                Stream objPostStream = objFwebRequest.GetRequestStream();
+                Stream objPostStream = objWebRequest.GetRequestStream();
 
-                XmlSerializer serGenLic = new XmlSerializer(typeof(CompactUpdateRequest));
+                XmlSerializer requestSerializer = new XmlSerializer(typeof(CompactUpdateRequest));
                 s_msgUpdate.UUID = s_Settings.UUID;
-                serGenLic.Serialize(objPostStream, s_msgUpdate);
+                requestSerializer.Serialize(objPostStream, s_msgUpdate);
                 objPostStream.Close();
 
                 s_Settings.LastUpdate = DateTime.Now;
 
-                WebResponse objResponse = objFwebRequest.GetResponse();
+                WebResponse objResponse = objWebRequest.GetResponse();
 
                 if (((HttpWebResponse)objResponse).StatusCode != HttpStatusCode.OK)
                 {

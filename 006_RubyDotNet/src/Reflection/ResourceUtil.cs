@@ -11,10 +11,10 @@ namespace RubyDotNet.Reflection
             StreamReader sr = null;
             try
             {
-                Assembly _ass = Assembly.GetExecutingAssembly();
+                Assembly assembly = Assembly.GetExecutingAssembly();
                 // The resource name must include the default namespace prefix, as in the helper
                 // script name.
-                sr = new StreamReader(_ass.GetManifestResourceStream(name));
+                sr = new StreamReader(assembly.GetManifestResourceStream(name));
                 return sr.ReadToEnd();
             }
             finally

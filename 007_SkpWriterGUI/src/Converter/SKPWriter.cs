@@ -731,7 +731,7 @@ namespace SkpWriterGUI.Converter
                 StatusUpdate.Invoke(this, new EventArgs<String>(Resources.strStatusCreateBuilding));
             
             //---------------------Logfile---------------------------
-             _logFile.OnBebinnBuilding(group.Id);
+             _logFile.OnBeginnBuilding(group.Id);
             //-------------------------------------------------------  
             
             if (!String.IsNullOrEmpty(group.Id))
@@ -1005,8 +1005,7 @@ namespace SkpWriterGUI.Converter
             List<GeomGroup> preparationErrorsGeomGroups = null;
             foreach (GeomGroup group in groups)
             {
-                bool b = group.PrepareForSKPInsert(m_ProblemReceiver, this);
-                if (!b)
+                if (!group.PrepareForSKPInsert(m_ProblemReceiver, this))
                 {
                     if (preparationErrorsGeomGroups == null)
                         preparationErrorsGeomGroups = new List<GeomGroup>();
@@ -1160,8 +1159,7 @@ namespace SkpWriterGUI.Converter
         {
             // Dictionary.Add throws on a duplicate identifier.
             m_dicImplicitGeometries.Add(identifier.ToString(), prototype);
-            IPrototype ptypReturn = new ITempPrototype(identifier);
-            return ptypReturn;
+            return new ITempPrototype(identifier);
         }
 
         public GeomGroup GetGeometryPrototypeFromLibraryObject(String path, String mimeType, String libraryObject)
@@ -1380,62 +1378,62 @@ namespace SkpWriterGUI.Converter
 
         public void onExternValue(string name, string value)
         {
-            _semanticbuffer.AddEntry(0, name, value);
+            _semanticbuffer.AddEntry(SemanticAttributeNameCategories.Standard, name, value);
         }
 
         public void OnClass(string strClass)
         {
-            _semanticbuffer.AddEntry(0, "class", strClass);
+            _semanticbuffer.AddEntry(SemanticAttributeNameCategories.Standard, "class", strClass);
         }
 
         public void OnName(string strName)
         {
-            _semanticbuffer.AddEntry(0, "name", strName);
+            _semanticbuffer.AddEntry(SemanticAttributeNameCategories.Standard, "name", strName);
         }
 
         public void OnDescription(string strDescription)
         {
-            _semanticbuffer.AddEntry(0, "description", strDescription);
+            _semanticbuffer.AddEntry(SemanticAttributeNameCategories.Standard, "description", strDescription);
         }
 
         public void OnFunction(string strFunction)
         {
-            _semanticbuffer.AddEntry(0, "function", strFunction);
+            _semanticbuffer.AddEntry(SemanticAttributeNameCategories.Standard, "function", strFunction);
         }
 
         public void OnUsage(string strUsage)
         {
-            _semanticbuffer.AddEntry(0, "usage", strUsage);
+            _semanticbuffer.AddEntry(SemanticAttributeNameCategories.Standard, "usage", strUsage);
         }
 
         public void OnYearOfConstruction(string strYearOfConstruction)
         {
-            _semanticbuffer.AddEntry(0, "yearOfConstruction", strYearOfConstruction);
+            _semanticbuffer.AddEntry(SemanticAttributeNameCategories.Standard, "yearOfConstruction", strYearOfConstruction);
         }
 
         public void OnYearOfDemolition(string strYearOfDemolition)
         {
-            _semanticbuffer.AddEntry(0, "yearOfDemolition", strYearOfDemolition);
+            _semanticbuffer.AddEntry(SemanticAttributeNameCategories.Standard, "yearOfDemolition", strYearOfDemolition);
         }
 
         public void OnRoofType(string strRoof)
         {
-            _semanticbuffer.AddEntry(0, "roofType", strRoof);
+            _semanticbuffer.AddEntry(SemanticAttributeNameCategories.Standard, "roofType", strRoof);
         }
 
         public void OnMeasuredHeight(string strHeight)
         {
-            _semanticbuffer.AddEntry(0, "measuredHeight", strHeight);
+            _semanticbuffer.AddEntry(SemanticAttributeNameCategories.Standard, "measuredHeight", strHeight);
         }
 
         public void OnStoreysAboveGround(string strStoreysAboveGround)
         {
-            _semanticbuffer.AddEntry(0, "storeysAboveGround", strStoreysAboveGround);
+            _semanticbuffer.AddEntry(SemanticAttributeNameCategories.Standard, "storeysAboveGround", strStoreysAboveGround);
         }
 
         public void OnStoreysBelowGround(string strStoreysBelowGround)
         {
-            _semanticbuffer.AddEntry(0, "storeysBelowGround", strStoreysBelowGround);
+            _semanticbuffer.AddEntry(SemanticAttributeNameCategories.Standard, "storeysBelowGround", strStoreysBelowGround);
         }
 
         public void OnAdress(string xml)
@@ -1444,37 +1442,37 @@ namespace SkpWriterGUI.Converter
 
         public void OnStringAttribute(string attributeName, string stringAttribute)
         {
-            _semanticbuffer.AddEntry(1, attributeName, stringAttribute);
+            _semanticbuffer.AddEntry(SemanticAttributeNameCategories.Generic, attributeName, stringAttribute);
         }
 
         public void OnIntAttribute(string attributeName, string intAttribute)
         {
-            _semanticbuffer.AddEntry(1, attributeName, intAttribute);
+            _semanticbuffer.AddEntry(SemanticAttributeNameCategories.Generic, attributeName, intAttribute);
         }
 
         public void OnDoubleAttribute(string attributeName, string doubleAttribute)
         {
-            _semanticbuffer.AddEntry(1, attributeName, doubleAttribute);
+            _semanticbuffer.AddEntry(SemanticAttributeNameCategories.Generic, attributeName, doubleAttribute);
         }
 
         public void OnDateAttribute(string attributeName, string dateAttribute)
         {
-            _semanticbuffer.AddEntry(1, attributeName, dateAttribute);
+            _semanticbuffer.AddEntry(SemanticAttributeNameCategories.Generic, attributeName, dateAttribute);
         }
 
         public void OnUriAttribute(string attributeName, string uriAttribute)
         {
-            _semanticbuffer.AddEntry(1, attributeName, uriAttribute);
+            _semanticbuffer.AddEntry(SemanticAttributeNameCategories.Generic, attributeName, uriAttribute);
         }
 
         public void OnCreationDate(string strCreationDaten)
         {
-            _semanticbuffer.AddEntry(0, "creationDate", strCreationDaten);
+            _semanticbuffer.AddEntry(SemanticAttributeNameCategories.Standard, "creationDate", strCreationDaten);
         }
 
         public void OnTerminationDate(string strTerminationDaten)
         {
-            _semanticbuffer.AddEntry(0, "terminationDate", strTerminationDaten);
+            _semanticbuffer.AddEntry(SemanticAttributeNameCategories.Standard, "terminationDate", strTerminationDaten);
         }
 
         #endregion
