@@ -505,21 +505,21 @@ namespace SkpWriterGUI
                 switch (e.Value)
                 {
                     case 0:
-                        _pgOverall.Value = 0;
-                        _lblOverallProgressCurrent.Text = @"0";
+                        _pgProcess.Value = 0;
+                        _lblProcessProgressCurrent.Text = @"0";
                         // "X" stands for a maximum that is not known yet, until a value other than
                         // 0 or -1 arrives.
-                        _lblOverallProgressMax.Text = @"X";
+                        _lblProcessProgressMax.Text = @"X";
                         break;
 
                     case -1:
-                        _pgOverall.PerformStep();
-                        _lblOverallProgressCurrent.Text = _pgOverall.Value.ToString();
+                        _pgProcess.PerformStep();
+                        _lblProcessProgressCurrent.Text = _pgProcess.Value.ToString();
                         break;
 
                     default:
-                        _pgOverall.Maximum = e.Value;
-                        _lblOverallProgressMax.Text = _pgOverall.Maximum.ToString();
+                        _pgProcess.Maximum = e.Value;
+                        _lblProcessProgressMax.Text = _pgProcess.Maximum.ToString();
                         break;
                 }
             }
@@ -543,19 +543,19 @@ namespace SkpWriterGUI
                 switch (e.Value)
                 {
                     case 0:
-                        _pgProcess.Value = 0;
-                        _lblProcessProgressCurrent.Text = @"0";
-                        _lblProcessProgressMax.Text = @"X";
+                        _pgOverall.Value = 0;
+                        _lblOverallProgressCurrent.Text = @"0";
+                        _lblOverallProgressMax.Text = @"X";
                         break;
 
                     case -1:
-                        _pgProcess.PerformStep();
-                        _lblProcessProgressCurrent.Text = _pgProcess.Value.ToString();
+                        _pgOverall.PerformStep();
+                        _lblOverallProgressCurrent.Text = _pgOverall.Value.ToString();
                         break;
 
                     default:
-                        _pgProcess.Maximum = e.Value;
-                        _lblProcessProgressMax.Text = _pgProcess.Maximum.ToString();
+                        _pgOverall.Maximum = e.Value;
+                        _lblOverallProgressMax.Text = _pgOverall.Maximum.ToString();
                         break;
                 }
             }

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Text;
 using System.Threading;
 using System.Windows.Forms;
@@ -123,6 +124,7 @@ namespace Tests.SkpWriter
             File.WriteAllText(Path.Combine(dir, "city.skp"), "kept");
             var messages = new List<string>();
             var closed = new List<bool>();
+            var bars = new List<bool>();
             StartTests.RunWindow(form =>
             {
                 Func<string, Control> find = name => form.Controls.Find(name, true)[0];
@@ -133,6 +135,10 @@ namespace Tests.SkpWriter
                 find("_textInput").Text = input + "/";
                 find("_textOutput").Text = dir + "/";
                 Button convert = (Button)find("_btnConvert");
+                // each progress event has set the maximum of its own bar by the time the next handler runs
+                var worker = (ConversionWorker)typeof(SkpWriterForm).GetField("_worker", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
+                worker.OverallProgressUpdate += (s, e) => { if (e.Value > 0) bars.Add(e.Value == form._pgOverall.Maximum); };
+                worker.ProcessProgressUpdate += (s, e) => { if (e.Value > 0) bars.Add(e.Value == form._pgProcess.Maximum); };
                 // the batch question is answered Yes; OK is pressed on each summary box
                 var timer = new System.Windows.Forms.Timer { Interval = 100 };
                 timer.Tick += (s, e) =>
@@ -160,6 +166,8 @@ namespace Tests.SkpWriter
             });
 
             Assert.Equal(new[] { true, true }, closed);
+            Assert.NotEmpty(bars);
+            Assert.All(bars, Assert.True);
             Assert.Equal(3, messages.Count);
             Assert.Contains("2" + Resources.strBatchQuestion, messages[0]);
             Assert.Contains(messages, m => m.Contains(Resources.strOutputFile + ": " + Path.Combine(dir, "city_1.skp")));
