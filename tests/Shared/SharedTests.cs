@@ -1,4 +1,6 @@
 using System.Collections.Generic;
+using System.IO;
+using System.Runtime.Serialization.Formatters.Binary;
 using MelnoNo.Shared;
 using MelnoNo.Shared.Common_Classes;
 using Xunit;
@@ -18,6 +20,15 @@ namespace Tests.Shared
             Assert.Equal(30f, loc.ModelZ);
             Assert.Equal(new GeoVector3(1010m, 5030m, 25m), loc.Geo);
             Assert.Equal(new GeoVector3(1010m, 5030m, 25m), new Location(loc.Model).Geo);
+
+            // negation leaves its operand; a location kept as Geo only keeps it through serialization
+            Assert.Equal(10f, (-loc).ModelX);
+            Assert.Equal(-10f, loc.ModelX);
+            var formatter = new BinaryFormatter();
+            var stream = new MemoryStream();
+            formatter.Serialize(stream, new Location(1010m, 5030m, 25m));
+            stream.Position = 0;
+            Assert.Equal(new GeoVector3(1010m, 5030m, 25m), ((Location)formatter.Deserialize(stream)).Geo);
         }
 
         [Fact]

@@ -1,4 +1,5 @@
 using System;
+using System.Runtime.Serialization;
 using System.Security.Permissions;
 
 using Microsoft.Xna.Framework;
@@ -45,8 +46,8 @@ namespace MelnoNo.Shared
 
 
         #region Simple Arithmetic Operators and Conversions
-        //unary negation - negates the model vector of the operand
-        public static Location operator -(Location loc1) { loc1.Model = -loc1.Model; return loc1; }
+        //unary negation - a new location with the negated model vector; the operand stays as it is
+        public static Location operator -(Location loc1) { return new Location(-loc1.Model); }
 
         /// <summary>
         /// Results are built from Model values, so reading them needs the transformation when an
@@ -136,10 +137,18 @@ namespace MelnoNo.Shared
          [NonSerialized]
         private bool m_bGeoValid = false;
         /// <summary>
-        /// Geo and its flag are not serialized. A deserialized instance keeps only the model form.
+        /// Geo and its flag are not serialized. A deserialized instance keeps only the model form,
+        /// which is brought up to date before serializing.
         /// </summary>
         [NonSerialized]
         private GeoVector3 m_vecGeo;
+
+        [OnSerializing]
+        private void OnSerializing(StreamingContext context)
+        {
+            if (!m_bModelValid)
+                TransformModel();
+        }
 
         /// <summary>
         /// Gives the world position of the location.

@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Runtime.Serialization;
 using SlimMath;
 using Shared.Interfaces;
 using GeoVector3 = MelnoNo.Shared.GeoVector3;
@@ -41,7 +42,7 @@ namespace Shared.Classes
 
         /// <summary>
         /// Not serialized, so after deserialization this flag is false and Geo is recomputed from
-        /// the model on first read.
+        /// the model on first read; the model is brought up to date before serializing.
         /// </summary>
         [NonSerialized]
         // should we recalculate the geo vector from the model?
@@ -56,6 +57,13 @@ namespace Shared.Classes
         // Backing variable.
         private Vector3 m_vecModel;
         #endregion
+
+        [OnSerializing]
+        private void OnSerializing(StreamingContext context)
+        {
+            if (!m_bModelValid)
+                TransformModel();
+        }
 
         #region Constructors
         public Location()
@@ -265,13 +273,11 @@ namespace Shared.Classes
 
         #region operators
         /// <summary>
-        /// Negates the operand in place and returns the same instance, so the caller's location
-        /// changes too.
+        /// Returns a new location with the negated model vector; the operand stays as it is.
         /// </summary>
         public static Location operator -(Location loc1)
         {
-            loc1.Model = -loc1.Model;
-            return loc1;
+            return new Location(-loc1.Model);
         }
 
         /// <summary>
