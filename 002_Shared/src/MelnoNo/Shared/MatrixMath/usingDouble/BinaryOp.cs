@@ -67,7 +67,7 @@ namespace MelnoNo.Shared.MatrixMath.usingDouble {
     public override void Compile(ILGenerator g,CompilerContext cc) {
       if (cc.IsFirstPass()) return;
       // Ldc_R4 takes a float, so the value loses double precision in compiled code.
-      g.Emit(OpCodes.Ldc_R4,thevalue);
+      g.Emit(OpCodes.Ldc_R4,(float)thevalue);
     }
 
     public override double Eval(int i, int j) {
@@ -87,9 +87,7 @@ namespace MelnoNo.Shared.MatrixMath.usingDouble {
     }
 
     public override double Eval(int i, int j) {
-      // Eval swaps the indices, so this reads the inner expression transposed, while Compile
-      // passes through unchanged.
-      return e.Eval(j,i);
+      return e.Eval(i,j);
     }
 
     public override OpSize Size {
@@ -176,7 +174,7 @@ namespace MelnoNo.Shared.MatrixMath.usingDouble {
         mi = typeof(Math).GetMethod("Sin");
         break;
       case FxType.Ln:
-        mi = typeof(Math).GetMethod("Log");
+        mi = typeof(Math).GetMethod("Log", new Type[] { typeof(double) });
         break;
       case FxType.Log:
         mi = typeof(Math).GetMethod("Log10");
