@@ -36,10 +36,9 @@ namespace Shared.CCF3
             this.CenterPoint = center.X.ToString(CultureInfo.InvariantCulture) + " " + center.Y.ToString(CultureInfo.InvariantCulture) + " " + center.Z.ToString(CultureInfo.InvariantCulture);
 
             this.Width = (float)w;
-            // Depth takes the Y extent and Height the Z extent, mirroring the order in which w, h
-            // and d are taken.
-            this.Depth = (float)h;
-            this.Height = (float)d;
+            // Y is the vertical axis: Height takes the Y extent and Depth the Z extent.
+            this.Height = (float)h;
+            this.Depth = (float)d;
         }
 
         public string CenterPoint
