@@ -112,14 +112,14 @@ namespace MELLAZO.LorvaTo.Import
             decimal y = v.Y;
             decimal z = v.Z;
 
+            // The center is always taken off, since the displacement is added relative to it.
             // The rotate and scale step is skipped for the identity case, which avoids
             // decimal/double rounding on the untransformed path.
+            x -= m_CenterX;
+            y -= m_CenterY;
+            z -= m_CenterZ;
             if(m_mScaleX != 1 || m_mScaleY != 1 || m_mScaleZ != 1 || m_fYaw != 0)
             {
-                x -= m_CenterX;
-                y -= m_CenterY;
-                z -= m_CenterZ;
-
                 // For example, a yaw of 90 degrees maps (1,0) to (0,1) at scale 1. Z is only
                 // scaled and never rotated.
                 double dYawRad = (m_fYaw * Math.PI) / 180;

@@ -220,13 +220,13 @@ namespace Shared.Classes
                     y = (decimal)dy;
                 }
             }
-            // Scale and rotation run only when not identity, so the center offset is skipped too
-            // when scale is 1 and yaw 0.
+            // The center is always taken off, since the displacement is added relative to it;
+            // scale and rotation run only when not identity.
+            x -= this.m_CenterX;
+            y -= this.m_CenterY;
+            z -= this.m_CenterZ;
             if ((m_mScaleX != 1m) || (m_mScaleY != 1m) || (m_mScaleZ != 1m) || (m_fYaw != 0f))
             {
-                x -= this.m_CenterX;
-                y -= this.m_CenterY;
-                z -= this.m_CenterZ;
                 double fYaw = ((double)this.m_fYaw) * Math.PI / 180;
                 decimal tempX = this.m_mScaleX * x;
                 decimal tempY = this.m_mScaleY * y;
