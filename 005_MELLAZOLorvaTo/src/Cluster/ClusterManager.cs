@@ -22,11 +22,11 @@ namespace MELLAZO.LorvaTo.Cluster
 
         /// <summary>
         /// Worker lookups ignore case because their keys are lowercased; owner names are stored
-        /// exactly as they appear in the file.
+        /// exactly as they appear in the file and looked up ignoring case.
         /// </summary>
         private readonly Dictionary<string, ClusterConfigWorker> m_dicWorkerByName; // Key: name.tolower
         private readonly Dictionary<string, ClusterConfigWorker> m_dicWorkerByHost; // Key: hostname.tolower
-        private readonly Dictionary<string, OwnerConfig> m_dicOwnerConfigByName; // Key: ownername
+        private readonly Dictionary<string, OwnerConfig> m_dicOwnerConfigByName; // Key: ownername, any case
 
         public List<OwnerConfig> OwnerConfigs
         {
@@ -83,7 +83,7 @@ namespace MELLAZO.LorvaTo.Cluster
             m_dicOwnerConfigsByWorkerName = new Dictionary<string, List<OwnerConfig>>();
             m_dicWorkerByName = new Dictionary<string, ClusterConfigWorker>();
             m_dicWorkerByHost = new Dictionary<string, ClusterConfigWorker>();
-            m_dicOwnerConfigByName = new Dictionary<string, OwnerConfig>();
+            m_dicOwnerConfigByName = new Dictionary<string, OwnerConfig>(StringComparer.OrdinalIgnoreCase);
         }
 
         #region ClusterInfo parsing
@@ -141,8 +141,8 @@ namespace MELLAZO.LorvaTo.Cluster
                         }
                         m_listOwnerConfigs.Add(o);
                         m_dicOwnerConfigsByWorkerName[oc.Name.ToLower()].Add(o);
-                        // The owner name is the key as written in the file; a duplicate owner name
-                        // across workers throws.
+                        // The owner name is the key as written in the file; a duplicate owner name,
+                        // in any case, across workers throws.
                         m_dicOwnerConfigByName.Add(o.OwnerName, o);
                     }
                 }
@@ -245,8 +245,6 @@ namespace MELLAZO.LorvaTo.Cluster
                 ReadClusterConfigs();
             }
 
-            // The lookup uses the lowercased name, but the keys keep the file's case, so it
-            // succeeds only for owners whose names are stored in lower case.
             OwnerConfig ownerCfg = m_dicOwnerConfigByName[owner.Name.ToLower()]; // Exception when not existing
             ClusterConfigWorker wc = m_dicWorkerByHost[ownerCfg.Host.ToLower()]; // Exception when not existing
 
@@ -311,8 +309,6 @@ namespace MELLAZO.LorvaTo.Cluster
                 ReadClusterConfigs();
             }
 
-            // The same lowercased lookup applies here, so owners whose stored names contain
-            // capitals are not found.
             OwnerConfig ownerCfg = m_dicOwnerConfigByName[ownerName.ToLower()]; // Exception when not existing
             ClusterConfigWorker wC = m_dicWorkerByHost[ownerCfg.Host.ToLower()]; // Exception when not existing
 
