@@ -640,8 +640,9 @@ namespace MELLAZO.GMLReading
 
         /// <summary>
         /// Inserts the appearance XML after the last leading GML property of the building, searched
-        /// only before the first "exterior". If there is no "exterior" or any error occurs, it
-        /// returns without writing anything to sb, so the fragment is dropped from the output.
+        /// only before the first "exterior", or in the whole fragment when it has none. If an error
+        /// occurs, it returns without writing anything to sb, so the fragment is dropped from the
+        /// output.
         /// </summary>
         private static void MergeAppearanceInMelnoNoBuilding(ITextContainer sb, ITextContainer xml, StringBuilder xmlAppearance, IAppearanceDataProvider appearanceDataProvider)
         {
@@ -653,7 +654,7 @@ namespace MELLAZO.GMLReading
                 if (endFirstGMLPart == -1)
                 {
                     if (Debugger.IsAttached) Debugger.Break();
-                    return;
+                    endFirstGMLPart = xml.Length;
                 }
 
                 int cityObjectMemberPos = xml.IndexOf("cityObjectMember", 0, endFirstGMLPart);
