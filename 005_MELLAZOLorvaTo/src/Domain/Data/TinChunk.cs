@@ -72,11 +72,11 @@ namespace MELLAZO.LorvaTo.Domain.Data
             get { return m_Vertices; }
             // Each assignment builds a new stream, reader and writer over the given array. The
             // stream wraps that array directly, so writes land in it and cannot grow it. A null
-            // value throws here, because MemoryStream does not accept null.
+            // value (a chunk with no buffers yet) gets a stream over an empty array.
             set
             {
                 m_Vertices = value;
-                msVertices = new MemoryStream(value);
+                msVertices = new MemoryStream(value ?? new byte[0]);
                 wrVertices = new BinaryWriter(msVertices);
                 rdVertices = new BinaryReader(msVertices);
             }
@@ -89,7 +89,7 @@ namespace MELLAZO.LorvaTo.Domain.Data
             set
             {
                 m_Indices = value;
-                msIndices = new MemoryStream(value);
+                msIndices = new MemoryStream(value ?? new byte[0]);
                 wrIndices = new BinaryWriter(msIndices);
                 rdIndices = new BinaryReader(msIndices);
             }
